@@ -1,0 +1,68 @@
+namespace LanlaRen.AutomationObjects
+{
+    using System;
+    using Galritra.Objects;
+    using Galritra.Objects.StateVariableAuto;
+
+    /// <summary>
+    /// Reply handler for input dynamics automation; decoded messages are logged to the main window.
+    /// </summary>
+    public class AutoIpDynRlpyObj : Syvotro_CentreSurface.AutoIpDynObj
+    {
+        SamSurfaceDm my_DM;
+
+        public AutoIpDynRlpyObj(Galritra.Objects.DeviceManager dm, int channelIndex)
+			: base(dm, channelIndex)
+		{
+            // The cast throws at construction unless the manager is a SamSurfaceDm.
+            my_DM = (SamSurfaceDm)dm;
+		}
+
+		public override UInt16 EntryPointMessage(Galritra.Messages.Message message)
+		{
+			try
+			{
+				switch (message.MessageType)
+				{
+					case Galritra.Messages.Message.eMsgType.SMT_SHORT_VALUE:
+						{
+							var	SvParamID = message.SvParamID;
+
+						    Galritra.Objects.AutoStateVars Msg;
+						    // Unmapped ids leave Msg null, and the null still reaches
+						    // DecodeMessage and LogMsg.
+						    SvMap.TryGetValue((StateVariableAutoIDs.AutoIpDynIds)SvParamID, out Msg);
+
+                            DecodeMessage(message, Msg);
+                            my_DM.MyMainWindows.LogMsg(Msg);
+                            
+						}
+						break;
+					case Galritra.Messages.Message.eMsgType.SMT_DATA:
+						{
+							var svParamId = message.SvParamID;
+
+                            Galritra.Objects.AutoStateVars Msg;
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoIpDynIds)svParamId, out Msg);
+
+							// This branch passes the base Message without casting to DataMsg,
+							// unlike the bus and gain handlers.
+							DecodeMessage(message, Msg);
+
+							my_DM.MyMainWindows.LogMsg(Msg);
+						}
+						break;
+					default:
+						AutoEntryPointMessage(message);
+						break;
+				}
+			}
+			catch (System.Exception exc)
+			{
+				// Failures are reported here and swallowed, and the return value stays 0.
+				Galritra.Globals.ReportMsgError(exc);
+			}
+			return 0; ;
+		}
+	}
+}

@@ -1,0 +1,69 @@
+namespace LanlaRen.AutomationObjects
+{
+    using System;
+    using Galritra.Objects;
+    using Galritra.Objects.StateVariableAuto;
+
+    /// <summary>
+    /// Reply handler for input pan automation; decoded messages are logged to the main window.
+    /// </summary>
+    internal class AutoIpPanRplyObj : Syvotro_CentreSurface.AutoIpPanObj
+    {
+        SamSurfaceDm my_DM;
+
+		public AutoIpPanRplyObj(Galritra.Objects.DeviceManager dm, int channelIndex)
+			: base(dm, channelIndex)
+		{
+            // The cast throws at construction unless the manager is a SamSurfaceDm.
+            my_DM = (SamSurfaceDm)dm;
+		}
+
+        public override UInt16 EntryPointMessage(Galritra.Messages.Message message)
+		{
+			UInt16 SvParamID = 0;
+
+			try
+			{
+				switch (message.MessageType)
+				{
+					case Galritra.Messages.Message.eMsgType.SMT_SHORT_VALUE:
+						{
+							SvParamID = message.SvParamID;
+
+                            Galritra.Objects.AutoStateVars Msg;
+                            // Unmapped ids leave Msg null, and the null is still decoded and
+                            // logged.
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoIpPanIDs)SvParamID, out Msg);
+                            DecodeMessage(message, Msg);
+
+							my_DM.MyMainWindows.LogMsg(Msg);
+						}
+						break;
+					case Galritra.Messages.Message.eMsgType.SMT_DATA:
+						{
+							// This assumes SMT_DATA messages are DataMsg instances; any other type
+							// throws into the catch below.
+							Galritra.Messages.DataMsg newMessage = (Galritra.Messages.DataMsg)message;
+							SvParamID = newMessage.SvParamID;
+
+                            Galritra.Objects.AutoStateVars Msg;
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoIpPanIDs)SvParamID, out Msg);
+                            DecodeMessage(newMessage, Msg);
+
+							my_DM.MyMainWindows.LogMsg(Msg);
+						}
+						break;
+					default:
+						AutoEntryPointMessage(message);
+						break;
+				}
+			}
+			catch (System.Exception exc)
+			{
+				// Failures are reported here and swallowed, and the return value stays 0.
+				Galritra.Globals.ReportMsgError(exc);
+			}
+			return 0; ;
+		}
+	}
+}

@@ -1,0 +1,548 @@
+using System;
+using System.Net;
+using Galritra;
+using Galritra.Data;
+using Galritra.Objects;
+using Galritra.Data.Linkages;
+using Syvotro_CentreSurface;
+using LanlaRen.AutomationObjects;
+
+namespace LanlaRen
+{
+    public partial class CommandParser
+    {
+        /// <summary>
+        /// Builds the list of enabled output matrices for the _MATRICES operation; every other op
+        /// returns an empty string. The value, ChannelNo and Get arguments do not change the
+        /// result, so get and set requests return the same list.
+        /// </summary>
+        public string OutMatrix(string value, int ChannelNo, Galritra.Globals.opIDs Op, bool Get)
+        {
+            // An empty value leaves OutApp at 0 rather than being parsed, so an empty argument is
+            // treated as zero.
+            double OutApp = 0;
+            if (value != "")
+                OutApp = MultiCultureNumberConvert(value);
+
+            // Formatted with one decimal place using the current culture, e.g. 3.14 becomes "3.1".
+            string OutTemp = string.Format("{0:0.0}", OutApp);
+
+            if (Op == Globals.opIDs._MATRICES)
+            {
+                // If the audio device name is not in the map, o stays null and the cast below
+                // throws a NullReferenceException.
+                DM.ObjectNameMap.TryGetValue(Galritra.Globals.STR_AudioDeviceName, out var o);
+
+                var EnabledMatricesList = ""; 
+                // Each output channel i is read from state variable 71 + i, so channel 0 maps to
+                // index 71 and channel 5 to index 76.
+                for (var i = 0; i < Galritra.Objects.BaseObject.MaxOutputChannels; i++)
+                {
+                    svs = ((AutoAudioDeviceObj)o).getAutoSV((ushort)(71 + i)) as AutoStateVarsSwitch;
+                    // A switch reading of exactly 2 counts as enabled; any other value leaves the
+                    // channel out of the list.
+                    if (svs.DataFromAudio == 2)
+                    {
+                        // The separator goes only between entries, so the list never starts or
+                        // ends with one and is empty when no matrix is enabled. Channels 0, 3 and
+                        // 7 enabled give "0␟3␟7".
+                        if (EnabledMatricesList.Length!=0)
+                        {
+                            EnabledMatricesList += "␟";
+                        }
+                        EnabledMatricesList += i;                    
+                    }
+                }
+               
+                // The message is built with TCP on the message port and filled with matrix
+                // metadata, but it is never sent or returned; only the list string leaves this
+                // method.
+                var PSC = new CommandMSG("SETPAR", IPAddress.Parse("225.3.4.5"))
+                {
+                    UDP = false,
+                    Port = SamSurfaceDm.MessagePortNo
+                };
+                var GMD = new GMDef
+                {
+                    _ModuleType = "MATRIX",
+                    _DataType = "NONE",
+                    _DataIndex = "0",
+                    _subType = "NONE",
+                    _subDIndex = "0"
+                };
+                var MetaDataStr = "";
+                // The list is wrapped in a DESC named MATRICES inside a MATRIX module definition,
+                // then serialised to XML as the message metadata.
+                var MD = new DESC("MATRICES", $"{EnabledMatricesList}", "10");
+                GMD._Desc.Add(MD);
+
+                MetaDataStr = PSC.MakeXMLFromGMDef(GMD, false);
+                PSC.MetaData = MetaDataStr;
+                PSC.UDP = false;
+                // The caller receives the zero-based channel indices joined by the separator, not
+                // the XML.
+                var FinalResult = $"{EnabledMatricesList}";
+                return FinalResult;
+            }
+
+            return "";
+        }
+
+        /// <summary>
+        /// Reads or writes one effects parameter for the FX unit, reverb, modulation or delay
+        /// object of a channel. With Get set, the current DataFromAudio is returned as a string;
+        /// otherwise the value is written to DataToAudio, subscribers are notified, and null is
+        /// returned. Unknown ops also return null.
+        /// </summary>
+        public string FXFunction(string value, int ChannelNo, Galritra.Globals.opIDs Op, bool Get)
+        {
+            BaseObject Auto;
+            double OutApp = 0;
+            // An empty value leaves OutApp at 0, so a set with no value writes zero, or "0.0" for
+            // text parameters.
+            if(value != "")
+                OutApp = MultiCultureNumberConvert(value);
+
+            // Text and switch parameters take this one-decimal string, so a name set from "Hall"
+            // goes through the number converter rather than being stored as text.
+            string OutTemp = string.Format("{0:0.0}", OutApp);
+            
+            // Every notification in this method carries response ID 0.
+            var RespID = (ushort)0;
+
+            switch (Op)
+            {
+                case Globals.opIDs._FX_UnitName:                          
+                case Globals.opIDs._FxUnitConfiguration:
+                case Globals.opIDs._FxReverbMixLevel:  
+                case Globals.opIDs._FxDelayMixLevel:  
+                case Globals.opIDs._FxModulationMixLevel:  
+                case Globals.opIDs._FxPercentageWet:   
+                case Globals.opIDs._FxOutputPan:    
+                case Globals.opIDs._FxOutputLevel:
+                    {
+                        // Objects are looked up by base name plus the channel number as a
+                        // two-digit, one-based suffix: ChannelNo 0 gives "01" and ChannelNo 11
+                        // gives "12". A missing object leaves Auto null and the cast throws.
+                        var apppath = BaseObject.FxUnitName + string.Format("{0:D2}", ChannelNo + 1);
+                        DM.ObjectNameMap.TryGetValue(apppath, out Auto);
+                        // The inner switch picks the state variable index for each parameter; the
+                        // indices belong to the FX unit object and are not shared with the reverb,
+                        // modulation or delay objects.
+                        switch (Op)
+                        {
+                          
+                            case Globals.opIDs._FX_UnitName:
+                                svstr = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(0) as AutoStateVarsString;
+                                if (Get)
+                                    return string.Format("{0}", svstr.DataFromAudio);
+                                // Names are written as the formatted number string, not as the raw
+                                // value text.
+                                svstr.DataToAudio = OutTemp;
+                                svstr.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._FxUnitConfiguration:
+                                svs = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(1) as AutoStateVarsSwitch;
+                                if (Get)
+                                    return string.Format("{0}", svs.DataFromAudio);
+                                // Switch values go through the one-decimal string and then to a
+                                // byte, so 1.96 becomes "2.0" and then 2. Values outside 0 to 255
+                                // wrap under an unchecked cast.
+                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._FxReverbMixLevel:
+                                svg = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(15) as AutoStateVarsGain;
+                                if (Get)
+                                    return string.Format("{0}", svg.DataFromAudio);
+                                // Gains are stored as float, so double precision beyond float is
+                                // lost.
+                                svg.DataToAudio = (float)OutApp;
+                                svg.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._FxDelayMixLevel:
+                                svg = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(16) as AutoStateVarsGain;
+                                if (Get)
+                                    return string.Format("{0}", svg.DataFromAudio);
+                                svg.DataToAudio = (float)OutApp;
+                                svg.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._FxModulationMixLevel:
+                                svg = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(17) as AutoStateVarsGain;
+                                if (Get)
+                                    return string.Format("{0}", svg.DataFromAudio);
+                                svg.DataToAudio = (float)OutApp;
+                                svg.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._FxPercentageWet:
+
+                                // The wet percentage and output pan are degree values and are
+                                // truncated to int: 45.9 becomes 45 and -45.9 becomes -45.
+                                svd = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(11) as AutoStateVarsDegree;
+                                if (Get)
+                                    return string.Format("{0}", svd.DataFromAudio);
+                                svd.DataToAudio = (int)OutApp;
+                                svd.NotifySubscriber(true, RespID);
+
+                                break;
+                            case Globals.opIDs._FxOutputPan:
+                                svd = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(10) as AutoStateVarsDegree;
+                                if (Get)
+                                    return string.Format("{0}", svd.DataFromAudio);
+                                svd.DataToAudio = (int)OutApp;
+                                svd.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._FxOutputLevel:
+                                svg = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(12) as AutoStateVarsGain;
+                                if (Get)
+                                    return string.Format("{0}", svg.DataFromAudio);
+                                svg.DataToAudio = (float)OutApp;
+                                svg.NotifySubscriber(true, RespID);
+                                break;
+                        }
+
+                        break;
+                    }
+
+                case Globals.opIDs._FxReverbPresetNumber:
+                case Globals.opIDs._ReverbTime:                
+                case Globals.opIDs._ReverbName:
+                case Globals.opIDs._ReverbPreDelay:              
+                case Globals.opIDs._Rev_HS_FilterFreq:               
+                case Globals.opIDs._Rev_HS_FilterGain:                 
+                case Globals.opIDs._Rev_HS_FilterIn:
+                case Globals.opIDs._Rev_LS_FilterFreq:
+                case Globals.opIDs._Rev_LS_FilterGain:       
+                case Globals.opIDs._Rev_LS_FilterIn:
+                    {
+                        // Reverb objects use the same two-digit, one-based naming as FX units,
+                        // with the reverb base name.
+                        var apppath = BaseObject.FxReverbName + string.Format("{0:D2}", ChannelNo + 1);
+                        DM.ObjectNameMap.TryGetValue(apppath, out Auto);
+
+                        // Reverb indices: 1 name, 2 to 4 high-shelf frequency, gain and in, 5 to 7
+                        // low-shelf frequency, gain and in, 8 pre-delay, 9 preset, 11 time.
+                        switch (Op)
+                        {
+                           
+                            case Globals.opIDs._FxReverbPresetNumber:
+                                svs = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(9) as AutoStateVarsSwitch;
+                                if (Get)
+                                    return string.Format("{0}", svs.DataFromAudio);
+                                // The preset number goes through the same rounded byte conversion
+                                // as other switches, so 4.96 selects 5.
+                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._ReverbTime:
+                                svt = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(11) as AutoStateVarsTime;
+                                if (Get)
+                                    return string.Format("{0}", svt.DataFromAudio);
+                                svt.DataToAudio = (float)OutApp;
+                                svt.NotifySubscriber(true, RespID);
+                                break;                            
+                            case Globals.opIDs._ReverbName:
+                                svstr = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(1) as AutoStateVarsString;
+                                if (Get)
+                                    return string.Format("{0}", svstr.DataFromAudio);
+                                svstr.DataToAudio = OutTemp;
+                                svstr.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._ReverbPreDelay:
+                                svt = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(8) as AutoStateVarsTime;
+                                if (Get)
+                                    return string.Format("{0}", svt.DataFromAudio);
+                                svt.DataToAudio = (float)OutApp;
+                                svt.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Rev_HS_FilterFreq:
+                                svf = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(2) as AutoStateVarsFreq;
+                                if (Get)
+                                    return string.Format("{0}", svf.DataFromAudio);
+                                svf.DataToAudio = (float)OutApp;
+                                svf.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Rev_HS_FilterGain:
+                                svg = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(3) as AutoStateVarsGain;
+                                if (Get)
+                                    return string.Format("{0}", svg.DataFromAudio);
+                                svg.DataToAudio = (float)OutApp;
+                                svg.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Rev_HS_FilterIn:
+                                svs = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(4) as AutoStateVarsSwitch;
+                                if (Get)
+                                    return string.Format("{0}", svs.DataFromAudio);
+                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Rev_LS_FilterFreq:
+                                svf = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(5) as AutoStateVarsFreq;
+                                if (Get)
+                                    return string.Format("{0}", svf.DataFromAudio);
+                                svf.DataToAudio = (float)OutApp;
+                                svf.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Rev_LS_FilterGain:
+                                svg = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(6) as AutoStateVarsGain;
+                                if (Get)
+                                    return string.Format("{0}", svg.DataFromAudio);
+                                svg.DataToAudio = (float)OutApp;
+                                svg.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Rev_LS_FilterIn:
+                                svs = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(7) as AutoStateVarsSwitch;
+                                if (Get)
+                                    return string.Format("{0}", svs.DataFromAudio);
+                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.NotifySubscriber(true, RespID);
+                                break;
+                        }
+
+                        break;
+                    }
+
+                case Globals.opIDs._FxModulationPresetNumber:
+                case Globals.opIDs._ModulationName:
+                case Globals.opIDs._Speed:
+                case Globals.opIDs._Intensity:
+                case Globals.opIDs._ModulationPreDelay:
+                case Globals.opIDs._Mod_HS_FilterFreq:
+                case Globals.opIDs._Mod_HS_FilterGain:
+                case Globals.opIDs._Mod_HS_FilterIn:
+                case Globals.opIDs._Mod_LS_FilterFreq:
+                case Globals.opIDs._Mod_LS_FilterGain:
+                case Globals.opIDs._Mod_LS_FilterIn:
+                    {
+                        // Modulation objects use the same channel suffix rule as the reverb, with
+                        // the modulation base name.
+                        var apppath = BaseObject.FxModulationName + string.Format("{0:D2}", ChannelNo + 1);
+                        DM.ObjectNameMap.TryGetValue(apppath, out Auto);
+
+                        // Shelf filter, name, pre-delay and preset indices follow the reverb
+                        // layout; speed and intensity are ratio values at 11 and 12.
+                        switch (Op)
+                        {
+                          
+                            case Globals.opIDs._FxModulationPresetNumber:
+                                svs = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(9) as AutoStateVarsSwitch;
+                                if (Get)
+                                    return string.Format("{0}", svs.DataFromAudio);
+                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Speed:
+                                svr = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(11) as AutoStateVarsRatio;
+                                if (Get)
+                                    return string.Format("{0}", svr.DataFromAudio);
+                                svr.DataToAudio = (float)OutApp;
+                                svr.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Intensity:
+                                svr = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(12) as AutoStateVarsRatio;
+                                if (Get)
+                                    return string.Format("{0}", svr.DataFromAudio);
+                                svr.DataToAudio = (float)OutApp;
+                                svr.NotifySubscriber(true, RespID);
+                                break;                           
+                            case Globals.opIDs._ModulationName:
+                                svstr = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(1) as AutoStateVarsString;
+                                if (Get)
+                                    return string.Format("{0}", svstr.DataFromAudio);
+                                svstr.DataToAudio = OutTemp;
+                                svstr.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._ModulationPreDelay:
+                                svt = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(8) as AutoStateVarsTime;
+                                if (Get)
+                                    return string.Format("{0}", svt.DataFromAudio);
+                                svt.DataToAudio = (float)OutApp;
+                                svt.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Mod_HS_FilterFreq:
+                                svf = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(2) as AutoStateVarsFreq;
+                                if (Get)
+                                    return string.Format("{0}", svf.DataFromAudio);
+                                svf.DataToAudio = (float)OutApp;
+                                svf.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Mod_HS_FilterGain:
+                                svg = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(3) as AutoStateVarsGain;
+                                if (Get)
+                                    return string.Format("{0}", svg.DataFromAudio);
+                                svg.DataToAudio = (float)OutApp;
+                                svg.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Mod_HS_FilterIn:
+                                svs = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(4) as AutoStateVarsSwitch;
+                                if (Get)
+                                    return string.Format("{0}", svs.DataFromAudio);
+                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Mod_LS_FilterFreq:
+                                svf = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(5) as AutoStateVarsFreq;
+                                if (Get)
+                                    return string.Format("{0}", svf.DataFromAudio);
+                                svf.DataToAudio = (float)OutApp;
+                                svf.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Mod_LS_FilterGain:
+                                svg = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(6) as AutoStateVarsGain;
+                                if (Get)
+                                    return string.Format("{0}", svg.DataFromAudio);
+                                svg.DataToAudio = (float)OutApp;
+                                svg.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Mod_LS_FilterIn:
+                                svs = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(7) as AutoStateVarsSwitch;
+                                if (Get)
+                                    return string.Format("{0}", svs.DataFromAudio);
+                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.NotifySubscriber(true, RespID);
+                                break;
+                        }
+
+                        break;
+                    }
+
+                case Globals.opIDs._FxDelayPresetNumber:
+                case Globals.opIDs._TempoFactor:
+                case Globals.opIDs._TempoBpm:
+                case Globals.opIDs._MainDelayTime:
+                case Globals.opIDs._FeedBackPercentage:
+                case Globals.opIDs._GlobalDelay:
+                case Globals.opIDs._Del_HS_FilterFreq:
+                case Globals.opIDs._Del_HS_FilterGain:
+                case Globals.opIDs._Del_HS_FilterIn:
+                case Globals.opIDs._Del_LS_FilterFreq:
+                case Globals.opIDs._Del_LS_FilterGain:
+                case Globals.opIDs._Del_LS_FilterIn:
+                {
+                        // Delay objects follow the same naming rule with the delay base name.
+                        var apppath = BaseObject.FxDelayName + string.Format("{0:D2}", ChannelNo + 1);
+                        DM.ObjectNameMap.TryGetValue(apppath, out Auto);
+
+                        // Filter indices 2 to 7 follow the reverb layout, but the delay preset is
+                        // at 8 rather than 9, and tempo, time, feedback and global delay use 10 to
+                        // 13 and 18.
+                        switch (Op)
+                        {
+                        
+                            case Globals.opIDs._FxDelayPresetNumber:
+                                svs = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(8) as AutoStateVarsSwitch;
+                                if (Get)
+                                    return string.Format("{0}", svs.DataFromAudio);
+                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._TempoFactor:
+                                svr = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(11) as AutoStateVarsRatio;
+                                if (Get)
+                                    return string.Format("{0}", svr.DataFromAudio);
+                                svr.DataToAudio = (float)OutApp;
+                                svr.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._TempoBpm:
+                                // BPM is held in a time state variable and written as a float, the
+                                // same as delay times.
+                                svt = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(10) as AutoStateVarsTime;
+                                if (Get)
+                                    return string.Format("{0}", svt.DataFromAudio);
+                                svt.DataToAudio = (float)OutApp;
+                                svt.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._FeedBackPercentage:
+                                svp = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(13) as AutoStateVarsPercentage;
+                                if (Get)
+                                    return string.Format("{0}", svp.DataFromAudio);
+                                svp.DataToAudio = (float)OutApp;
+                                svp.NotifySubscriber(true, RespID); 
+                                break;
+                            case Globals.opIDs._GlobalDelay:
+                                // Global delay is a switch and is written through the rounded byte
+                                // conversion.
+                                svs = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(18) as AutoStateVarsSwitch;
+                                if (Get)
+                                    return string.Format("{0}", svs.DataFromAudio);
+                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._MainDelayTime:
+                                svt = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(12) as AutoStateVarsTime;
+                                if (Get)
+                                    return string.Format("{0}", svt.DataFromAudio);
+                                svt.DataToAudio = (float)OutApp;
+                                svt.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Del_HS_FilterFreq:
+                                svf = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(2) as AutoStateVarsFreq;
+                                if (Get)
+                                    return string.Format("{0}", svf.DataFromAudio);
+                                svf.DataToAudio = (float)OutApp;
+                                svf.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Del_HS_FilterGain:
+                                svg = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(3) as AutoStateVarsGain;
+                                if (Get)
+                                    return string.Format("{0}", svg.DataFromAudio);
+                                svg.DataToAudio = (float)OutApp;
+                                svg.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Del_HS_FilterIn:
+                                svs = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(4) as AutoStateVarsSwitch;
+                                if (Get)
+                                    return string.Format("{0}", svs.DataFromAudio);
+                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Del_LS_FilterFreq:
+                                svf = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(5) as AutoStateVarsFreq;
+                                if (Get)
+                                    return string.Format("{0}", svf.DataFromAudio);
+                                svf.DataToAudio = (float)OutApp;
+                                svf.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Del_LS_FilterGain:
+                                svg = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(6) as AutoStateVarsGain;
+                                if (Get)
+                                    return string.Format("{0}", svg.DataFromAudio);
+                                svg.DataToAudio = (float)OutApp;
+                                svg.NotifySubscriber(true, RespID);
+                                break;
+                            case Globals.opIDs._Del_LS_FilterIn:
+                                svs = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(7) as AutoStateVarsSwitch;
+                                if (Get)
+                                    return string.Format("{0}", svs.DataFromAudio);
+                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.NotifySubscriber(true, RespID);
+                                break;
+                        }
+
+                        break;
+                    }
+            }
+
+            return null;
+        }
+        /// <summary>
+        /// Returns the mute group switch state as a string, or an empty string when the control
+        /// object or its state variable is missing; the null-conditional operators stop a missing
+        /// object from throwing.
+        /// </summary>
+        private string MuteGrp(int MuteGNo)
+        {
+            string result = string.Empty;
+
+            int _Gain = MuteGNo;
+            DM.ObjectNameMap.TryGetValue(Galritra.Objects.BaseObject.AutoMuteGroupCtl, out Galritra.Objects.BaseObject o);
+            // Group n is read from state variable 2 + n, so group 0 is index 2 and group 3 is
+            // index 5. A cast to ushort wraps negative group numbers instead of rejecting them.
+            svs = ((AutoMuteGroupCtlRplyObj)o)?.getAutoSV((ushort)(2 + _Gain)) as Galritra.Objects.AutoStateVarsSwitch;
+            // Only a successful lookup replaces the empty-string result.
+            if (svs != null)
+                result = svs?.DataFromAudio.ToString();
+            return result;
+        }
+    }
+}

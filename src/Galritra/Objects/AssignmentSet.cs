@@ -50,25 +50,15 @@ namespace Galritra.Objects
                         if (TmpObj.GetType() == typeof(Assignment))
                         {
                             Assignment tempAssignment = (Assignment)TmpObj;
-                            // Connect entries pass the SV IDs and event mode. Any other control
-                            // code is sent with just the two names and the code.
-                            if (tempAssignment.ConnectMsgType == Galritra.Messages.Message.eConnectionControlCodes.Connect)
-                            {
-                                DeviceManager.AssignControlToAudio(
-                                    tempAssignment.SurfaceCtrlName,
-                                    tempAssignment.AudioChannelName,
-                                    tempAssignment.AudioSubscriberSvID,
-                                    tempAssignment.SurfaceEventSvID,
-                                    tempAssignment.SurfaceStatusSvID,
-                                    tempAssignment.EventMode);
-                            }
-                            else
-                            {
-                                DeviceManager.AssignControlToAudio(
-                                    tempAssignment.SurfaceCtrlName,
-                                    tempAssignment.AudioChannelName,
-                                    tempAssignment.ConnectMsgType);
-                            }
+                            // Every entry is linked by its SV IDs and event mode, whatever its
+                            // control code.
+                            DeviceManager.AssignControlToAudio(
+                                tempAssignment.SurfaceCtrlName,
+                                tempAssignment.AudioChannelName,
+                                tempAssignment.AudioSubscriberSvID,
+                                tempAssignment.SurfaceEventSvID,
+                                tempAssignment.SurfaceStatusSvID,
+                                tempAssignment.EventMode);
                         }
                     }
                     // Set only after the whole list is processed. If an assign call throws,
@@ -126,20 +116,11 @@ namespace Galritra.Objects
                         // Removal happens before the unassign call, so if that call throws, the
                         // entry is already gone from the set.
                         myList.Remove(TmpObj);
-                        if (tempAssignment.ConnectMsgType == Galritra.Messages.Message.eConnectionControlCodes.Connect)
-                        {
-                            DeviceManager.UnAssignControlToAudio(tempAssignment.SurfaceCtrlName,
-                                tempAssignment.AudioChannelName,
-                                tempAssignment.AudioSubscriberSvID,
-                                tempAssignment.SurfaceEventSvID,
-                                tempAssignment.SurfaceStatusSvID);
-                        }
-                        else
-                        {
-                            DeviceManager.UnAssignControlToAudio(tempAssignment.SurfaceCtrlName,
-                                tempAssignment.AudioChannelName,
-                                tempAssignment.ConnectMsgType);
-                        }
+                        DeviceManager.UnAssignControlToAudio(tempAssignment.SurfaceCtrlName,
+                            tempAssignment.AudioChannelName,
+                            tempAssignment.AudioSubscriberSvID,
+                            tempAssignment.SurfaceEventSvID,
+                            tempAssignment.SurfaceStatusSvID);
                         // Returning at once is required: the ArrayList was modified, so continuing
                         // the foreach would throw InvalidOperationException.
                         return;
@@ -162,20 +143,11 @@ namespace Galritra.Objects
                     if (tempAssignment.SurfaceCtrlName == SurfaceCtrlName)
                     {
                         myList.Remove(TmpObj);
-                        if (tempAssignment.ConnectMsgType == Galritra.Messages.Message.eConnectionControlCodes.Connect)
-                        {
-                            DeviceManager.UnAssignControlToAudio(tempAssignment.SurfaceCtrlName,
-                                tempAssignment.AudioChannelName,
-                                tempAssignment.AudioSubscriberSvID,
-                                tempAssignment.SurfaceEventSvID,
-                                tempAssignment.SurfaceStatusSvID);
-                        }
-                        else
-                        {
-                            DeviceManager.UnAssignControlToAudio(tempAssignment.SurfaceCtrlName,
-                                tempAssignment.AudioChannelName,
-                                tempAssignment.ConnectMsgType);
-                        }
+                        DeviceManager.UnAssignControlToAudio(tempAssignment.SurfaceCtrlName,
+                            tempAssignment.AudioChannelName,
+                            tempAssignment.AudioSubscriberSvID,
+                            tempAssignment.SurfaceEventSvID,
+                            tempAssignment.SurfaceStatusSvID);
                         return 1;
                     }
                 }
@@ -198,20 +170,11 @@ namespace Galritra.Objects
                         if (tempAssignment.SurfaceEventSvID == SurfaceEventSvID)
                         {
                             myList.Remove(TmpObj);
-                            if (tempAssignment.ConnectMsgType == Galritra.Messages.Message.eConnectionControlCodes.Connect)
-                            {
-                                DeviceManager.UnAssignControlToAudio(tempAssignment.SurfaceCtrlName,
-                                    tempAssignment.AudioChannelName,
-                                    tempAssignment.AudioSubscriberSvID,
-                                    tempAssignment.SurfaceEventSvID,
-                                    tempAssignment.SurfaceStatusSvID);
-                            }
-                            else
-                            {
-                                DeviceManager.UnAssignControlToAudio(tempAssignment.SurfaceCtrlName,
-                                    tempAssignment.AudioChannelName,
-                                    tempAssignment.ConnectMsgType);
-                            }
+                            DeviceManager.UnAssignControlToAudio(tempAssignment.SurfaceCtrlName,
+                                tempAssignment.AudioChannelName,
+                                tempAssignment.AudioSubscriberSvID,
+                                tempAssignment.SurfaceEventSvID,
+                                tempAssignment.SurfaceStatusSvID);
                             return 1;
                         }
                     }
@@ -255,20 +218,11 @@ namespace Galritra.Objects
                             if (TmpObj.GetType() == typeof(Assignment))
                             {
                                 Assignment tempAssignment = (Assignment)TmpObj;
-                                if (tempAssignment.ConnectMsgType == Galritra.Messages.Message.eConnectionControlCodes.Connect)
-                                {
-                                    DeviceManager.UnAssignControlToAudio(tempAssignment.SurfaceCtrlName,
-                                        tempAssignment.AudioChannelName,
-                                        tempAssignment.AudioSubscriberSvID,
-                                        tempAssignment.SurfaceEventSvID,
-                                        tempAssignment.SurfaceStatusSvID);
-                                }
-                                else
-                                {
-                                    DeviceManager.UnAssignControlToAudio(tempAssignment.SurfaceCtrlName,
-                                        tempAssignment.AudioChannelName,
-                                        tempAssignment.ConnectMsgType);
-                                }
+                                DeviceManager.UnAssignControlToAudio(tempAssignment.SurfaceCtrlName,
+                                    tempAssignment.AudioChannelName,
+                                    tempAssignment.AudioSubscriberSvID,
+                                    tempAssignment.SurfaceEventSvID,
+                                    tempAssignment.SurfaceStatusSvID);
                             }
                         }
                     // Reached only when every unassign call succeeded. An exception leaves Active

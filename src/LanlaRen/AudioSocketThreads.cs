@@ -10,6 +10,7 @@ using System.Net.NetworkInformation;
 using System.Threading;
 using System.Windows.Threading;
 using Galritra.Objects;
+using StateVariablesIds = Galritra.Objects.StateVariablesIds;
 using CDC_Globals;
 using SharedResources;
 using System.Xml;

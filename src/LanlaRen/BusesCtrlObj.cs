@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Galritra.Objects;
-using Galritra.Types;
 using Galritra.Messages;
 using Galritra;
 using BaseObject = Galritra.Objects.BaseObject;

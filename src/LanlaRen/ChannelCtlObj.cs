@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Galritra;
-using Galritra.Log;
 using Galritra.Messages;
 using Galritra.Objects;
 using GalritraClassLib.Properties;
-using GalritraDLL;
-using GalritraDLL.Events;
-using BaseAssignment = Galritra.BaseAssignment;
 using System.Windows;
 
 namespace LanlaRen
@@ -214,7 +210,7 @@ namespace LanlaRen
         }
         public AssignmentSet CreateAssignementSetForChannelsSetup(string objname)
         {
-            AssChannelIpChannels = new AssignmentSet(objname, MyDeviceManager);
+            AssChannelIpChannels = new AssignmentSet(objname, (SurfaceDevice)MyDeviceManager);
 
             for (ushort i = 0; i < MaxInputChannels; i++)
             {

@@ -4,10 +4,7 @@ using System.Linq;
 
 //Includes
 using Galritra;
-using Galritra.Properties;
 using Galritra.Objects;
-using Galritra.Objects.Text;
-using Galritra.Objects.AttributeXxxTypes;
 using System.Net;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 

@@ -4,7 +4,6 @@ using System.Net.Sockets;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Galritra;
 using Galritra.Data;
-using Galritra.Base;
 using Galritra.Objects;
 using System.Collections.Generic;
 using System.Windows;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
-using Galritra.Properties;
 using Galritra;
 using Galritra.Data;
 using Galritra.Objects;
@@ -21,7 +20,7 @@ namespace LanlaRen
         /// through SafeIndicationParser as if it had arrived as a UDP packet. Any failure,
         /// including a missing file or bad Base64, is logged and the remaining entries are skipped.
         /// </summary>
-        private void LoadSafeRecallData(int channelNo, Galritra.Objects.Modules moduleType)
+        private void LoadSafeRecallData(int channelNo, Modules moduleType)
         {
             try
             {

@@ -5,7 +5,6 @@ namespace LanlaRen
     using System.Linq;
     using Galritra;
     using Galritra.Data;
-    using Galritra.Data.Logging;
     using Galritra.Objects;
     using Syvotro_CentreSurface;
 

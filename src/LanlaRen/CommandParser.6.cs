@@ -3,7 +3,6 @@ using System.Net;
 using Galritra;
 using Galritra.Data;
 using Galritra.Objects;
-using Galritra.Data.Linkages;
 using Syvotro_CentreSurface;
 using LanlaRen.AutomationObjects;
 
@@ -16,7 +15,7 @@ namespace LanlaRen
         /// returns an empty string. The value, ChannelNo and Get arguments do not change the
         /// result, so get and set requests return the same list.
         /// </summary>
-        public string OutMatrix(string value, int ChannelNo, Galritra.Globals.opIDs Op, bool Get)
+        public string OutMatrix(string value, int ChannelNo, opIDs Op, bool Get)
         {
             // An empty value leaves OutApp at 0 rather than being parsed, so an empty argument is
             // treated as zero.
@@ -27,7 +26,7 @@ namespace LanlaRen
             // Formatted with one decimal place using the current culture, e.g. 3.14 becomes "3.1".
             string OutTemp = string.Format("{0:0.0}", OutApp);
 
-            if (Op == Globals.opIDs._MATRICES)
+            if (Op == opIDs._MATRICES)
             {
                 // If the audio device name is not in the map, o stays null and the cast below
                 // throws a NullReferenceException.
@@ -94,7 +93,7 @@ namespace LanlaRen
         /// otherwise the value is written to DataToAudio, subscribers are notified, and null is
         /// returned. Unknown ops also return null.
         /// </summary>
-        public string FXFunction(string value, int ChannelNo, Galritra.Globals.opIDs Op, bool Get)
+        public string FXFunction(string value, int ChannelNo, opIDs Op, bool Get)
         {
             BaseObject Auto;
             double OutApp = 0;
@@ -112,14 +111,14 @@ namespace LanlaRen
 
             switch (Op)
             {
-                case Globals.opIDs._FX_UnitName:                          
-                case Globals.opIDs._FxUnitConfiguration:
-                case Globals.opIDs._FxReverbMixLevel:  
-                case Globals.opIDs._FxDelayMixLevel:  
-                case Globals.opIDs._FxModulationMixLevel:  
-                case Globals.opIDs._FxPercentageWet:   
-                case Globals.opIDs._FxOutputPan:    
-                case Globals.opIDs._FxOutputLevel:
+                case opIDs._FX_UnitName:                          
+                case opIDs._FxUnitConfiguration:
+                case opIDs._FxReverbMixLevel:  
+                case opIDs._FxDelayMixLevel:  
+                case opIDs._FxModulationMixLevel:  
+                case opIDs._FxPercentageWet:   
+                case opIDs._FxOutputPan:    
+                case opIDs._FxOutputLevel:
                     {
                         // Objects are looked up by base name plus the channel number as a
                         // two-digit, one-based suffix: ChannelNo 0 gives "01" and ChannelNo 11
@@ -132,7 +131,7 @@ namespace LanlaRen
                         switch (Op)
                         {
                           
-                            case Globals.opIDs._FX_UnitName:
+                            case opIDs._FX_UnitName:
                                 svstr = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(0) as AutoStateVarsString;
                                 if (Get)
                                     return string.Format("{0}", svstr.DataFromAudio);
@@ -141,7 +140,7 @@ namespace LanlaRen
                                 svstr.DataToAudio = OutTemp;
                                 svstr.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._FxUnitConfiguration:
+                            case opIDs._FxUnitConfiguration:
                                 svs = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(1) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
@@ -151,7 +150,7 @@ namespace LanlaRen
                                 svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._FxReverbMixLevel:
+                            case opIDs._FxReverbMixLevel:
                                 svg = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(15) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
@@ -160,21 +159,21 @@ namespace LanlaRen
                                 svg.DataToAudio = (float)OutApp;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._FxDelayMixLevel:
+                            case opIDs._FxDelayMixLevel:
                                 svg = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(16) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)OutApp;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._FxModulationMixLevel:
+                            case opIDs._FxModulationMixLevel:
                                 svg = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(17) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)OutApp;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._FxPercentageWet:
+                            case opIDs._FxPercentageWet:
 
                                 // The wet percentage and output pan are degree values and are
                                 // truncated to int: 45.9 becomes 45 and -45.9 becomes -45.
@@ -185,14 +184,14 @@ namespace LanlaRen
                                 svd.NotifySubscriber(true, RespID);
 
                                 break;
-                            case Globals.opIDs._FxOutputPan:
+                            case opIDs._FxOutputPan:
                                 svd = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(10) as AutoStateVarsDegree;
                                 if (Get)
                                     return string.Format("{0}", svd.DataFromAudio);
                                 svd.DataToAudio = (int)OutApp;
                                 svd.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._FxOutputLevel:
+                            case opIDs._FxOutputLevel:
                                 svg = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(12) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
@@ -204,16 +203,16 @@ namespace LanlaRen
                         break;
                     }
 
-                case Globals.opIDs._FxReverbPresetNumber:
-                case Globals.opIDs._ReverbTime:                
-                case Globals.opIDs._ReverbName:
-                case Globals.opIDs._ReverbPreDelay:              
-                case Globals.opIDs._Rev_HS_FilterFreq:               
-                case Globals.opIDs._Rev_HS_FilterGain:                 
-                case Globals.opIDs._Rev_HS_FilterIn:
-                case Globals.opIDs._Rev_LS_FilterFreq:
-                case Globals.opIDs._Rev_LS_FilterGain:       
-                case Globals.opIDs._Rev_LS_FilterIn:
+                case opIDs._FxReverbPresetNumber:
+                case opIDs._ReverbTime:                
+                case opIDs._ReverbName:
+                case opIDs._ReverbPreDelay:              
+                case opIDs._Rev_HS_FilterFreq:               
+                case opIDs._Rev_HS_FilterGain:                 
+                case opIDs._Rev_HS_FilterIn:
+                case opIDs._Rev_LS_FilterFreq:
+                case opIDs._Rev_LS_FilterGain:       
+                case opIDs._Rev_LS_FilterIn:
                     {
                         // Reverb objects use the same two-digit, one-based naming as FX units,
                         // with the reverb base name.
@@ -225,7 +224,7 @@ namespace LanlaRen
                         switch (Op)
                         {
                            
-                            case Globals.opIDs._FxReverbPresetNumber:
+                            case opIDs._FxReverbPresetNumber:
                                 svs = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(9) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
@@ -234,63 +233,63 @@ namespace LanlaRen
                                 svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._ReverbTime:
+                            case opIDs._ReverbTime:
                                 svt = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(11) as AutoStateVarsTime;
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
                                 svt.DataToAudio = (float)OutApp;
                                 svt.NotifySubscriber(true, RespID);
                                 break;                            
-                            case Globals.opIDs._ReverbName:
+                            case opIDs._ReverbName:
                                 svstr = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(1) as AutoStateVarsString;
                                 if (Get)
                                     return string.Format("{0}", svstr.DataFromAudio);
                                 svstr.DataToAudio = OutTemp;
                                 svstr.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._ReverbPreDelay:
+                            case opIDs._ReverbPreDelay:
                                 svt = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(8) as AutoStateVarsTime;
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
                                 svt.DataToAudio = (float)OutApp;
                                 svt.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Rev_HS_FilterFreq:
+                            case opIDs._Rev_HS_FilterFreq:
                                 svf = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(2) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = (float)OutApp;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Rev_HS_FilterGain:
+                            case opIDs._Rev_HS_FilterGain:
                                 svg = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(3) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)OutApp;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Rev_HS_FilterIn:
+                            case opIDs._Rev_HS_FilterIn:
                                 svs = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(4) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Rev_LS_FilterFreq:
+                            case opIDs._Rev_LS_FilterFreq:
                                 svf = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(5) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = (float)OutApp;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Rev_LS_FilterGain:
+                            case opIDs._Rev_LS_FilterGain:
                                 svg = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(6) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)OutApp;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Rev_LS_FilterIn:
+                            case opIDs._Rev_LS_FilterIn:
                                 svs = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(7) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
@@ -302,17 +301,17 @@ namespace LanlaRen
                         break;
                     }
 
-                case Globals.opIDs._FxModulationPresetNumber:
-                case Globals.opIDs._ModulationName:
-                case Globals.opIDs._Speed:
-                case Globals.opIDs._Intensity:
-                case Globals.opIDs._ModulationPreDelay:
-                case Globals.opIDs._Mod_HS_FilterFreq:
-                case Globals.opIDs._Mod_HS_FilterGain:
-                case Globals.opIDs._Mod_HS_FilterIn:
-                case Globals.opIDs._Mod_LS_FilterFreq:
-                case Globals.opIDs._Mod_LS_FilterGain:
-                case Globals.opIDs._Mod_LS_FilterIn:
+                case opIDs._FxModulationPresetNumber:
+                case opIDs._ModulationName:
+                case opIDs._Speed:
+                case opIDs._Intensity:
+                case opIDs._ModulationPreDelay:
+                case opIDs._Mod_HS_FilterFreq:
+                case opIDs._Mod_HS_FilterGain:
+                case opIDs._Mod_HS_FilterIn:
+                case opIDs._Mod_LS_FilterFreq:
+                case opIDs._Mod_LS_FilterGain:
+                case opIDs._Mod_LS_FilterIn:
                     {
                         // Modulation objects use the same channel suffix rule as the reverb, with
                         // the modulation base name.
@@ -324,77 +323,77 @@ namespace LanlaRen
                         switch (Op)
                         {
                           
-                            case Globals.opIDs._FxModulationPresetNumber:
+                            case opIDs._FxModulationPresetNumber:
                                 svs = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(9) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Speed:
+                            case opIDs._Speed:
                                 svr = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(11) as AutoStateVarsRatio;
                                 if (Get)
                                     return string.Format("{0}", svr.DataFromAudio);
                                 svr.DataToAudio = (float)OutApp;
                                 svr.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Intensity:
+                            case opIDs._Intensity:
                                 svr = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(12) as AutoStateVarsRatio;
                                 if (Get)
                                     return string.Format("{0}", svr.DataFromAudio);
                                 svr.DataToAudio = (float)OutApp;
                                 svr.NotifySubscriber(true, RespID);
                                 break;                           
-                            case Globals.opIDs._ModulationName:
+                            case opIDs._ModulationName:
                                 svstr = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(1) as AutoStateVarsString;
                                 if (Get)
                                     return string.Format("{0}", svstr.DataFromAudio);
                                 svstr.DataToAudio = OutTemp;
                                 svstr.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._ModulationPreDelay:
+                            case opIDs._ModulationPreDelay:
                                 svt = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(8) as AutoStateVarsTime;
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
                                 svt.DataToAudio = (float)OutApp;
                                 svt.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Mod_HS_FilterFreq:
+                            case opIDs._Mod_HS_FilterFreq:
                                 svf = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(2) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = (float)OutApp;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Mod_HS_FilterGain:
+                            case opIDs._Mod_HS_FilterGain:
                                 svg = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(3) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)OutApp;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Mod_HS_FilterIn:
+                            case opIDs._Mod_HS_FilterIn:
                                 svs = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(4) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Mod_LS_FilterFreq:
+                            case opIDs._Mod_LS_FilterFreq:
                                 svf = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(5) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = (float)OutApp;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Mod_LS_FilterGain:
+                            case opIDs._Mod_LS_FilterGain:
                                 svg = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(6) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)OutApp;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Mod_LS_FilterIn:
+                            case opIDs._Mod_LS_FilterIn:
                                 svs = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(7) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
@@ -406,18 +405,18 @@ namespace LanlaRen
                         break;
                     }
 
-                case Globals.opIDs._FxDelayPresetNumber:
-                case Globals.opIDs._TempoFactor:
-                case Globals.opIDs._TempoBpm:
-                case Globals.opIDs._MainDelayTime:
-                case Globals.opIDs._FeedBackPercentage:
-                case Globals.opIDs._GlobalDelay:
-                case Globals.opIDs._Del_HS_FilterFreq:
-                case Globals.opIDs._Del_HS_FilterGain:
-                case Globals.opIDs._Del_HS_FilterIn:
-                case Globals.opIDs._Del_LS_FilterFreq:
-                case Globals.opIDs._Del_LS_FilterGain:
-                case Globals.opIDs._Del_LS_FilterIn:
+                case opIDs._FxDelayPresetNumber:
+                case opIDs._TempoFactor:
+                case opIDs._TempoBpm:
+                case opIDs._MainDelayTime:
+                case opIDs._FeedBackPercentage:
+                case opIDs._GlobalDelay:
+                case opIDs._Del_HS_FilterFreq:
+                case opIDs._Del_HS_FilterGain:
+                case opIDs._Del_HS_FilterIn:
+                case opIDs._Del_LS_FilterFreq:
+                case opIDs._Del_LS_FilterGain:
+                case opIDs._Del_LS_FilterIn:
                 {
                         // Delay objects follow the same naming rule with the delay base name.
                         var apppath = BaseObject.FxDelayName + string.Format("{0:D2}", ChannelNo + 1);
@@ -429,21 +428,21 @@ namespace LanlaRen
                         switch (Op)
                         {
                         
-                            case Globals.opIDs._FxDelayPresetNumber:
+                            case opIDs._FxDelayPresetNumber:
                                 svs = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(8) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._TempoFactor:
+                            case opIDs._TempoFactor:
                                 svr = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(11) as AutoStateVarsRatio;
                                 if (Get)
                                     return string.Format("{0}", svr.DataFromAudio);
                                 svr.DataToAudio = (float)OutApp;
                                 svr.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._TempoBpm:
+                            case opIDs._TempoBpm:
                                 // BPM is held in a time state variable and written as a float, the
                                 // same as delay times.
                                 svt = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(10) as AutoStateVarsTime;
@@ -452,14 +451,14 @@ namespace LanlaRen
                                 svt.DataToAudio = (float)OutApp;
                                 svt.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._FeedBackPercentage:
+                            case opIDs._FeedBackPercentage:
                                 svp = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(13) as AutoStateVarsPercentage;
                                 if (Get)
                                     return string.Format("{0}", svp.DataFromAudio);
                                 svp.DataToAudio = (float)OutApp;
                                 svp.NotifySubscriber(true, RespID); 
                                 break;
-                            case Globals.opIDs._GlobalDelay:
+                            case opIDs._GlobalDelay:
                                 // Global delay is a switch and is written through the rounded byte
                                 // conversion.
                                 svs = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(18) as AutoStateVarsSwitch;
@@ -468,49 +467,49 @@ namespace LanlaRen
                                 svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._MainDelayTime:
+                            case opIDs._MainDelayTime:
                                 svt = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(12) as AutoStateVarsTime;
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
                                 svt.DataToAudio = (float)OutApp;
                                 svt.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Del_HS_FilterFreq:
+                            case opIDs._Del_HS_FilterFreq:
                                 svf = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(2) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = (float)OutApp;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Del_HS_FilterGain:
+                            case opIDs._Del_HS_FilterGain:
                                 svg = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(3) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)OutApp;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Del_HS_FilterIn:
+                            case opIDs._Del_HS_FilterIn:
                                 svs = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(4) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Del_LS_FilterFreq:
+                            case opIDs._Del_LS_FilterFreq:
                                 svf = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(5) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = (float)OutApp;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Del_LS_FilterGain:
+                            case opIDs._Del_LS_FilterGain:
                                 svg = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(6) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)OutApp;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
-                            case Globals.opIDs._Del_LS_FilterIn:
+                            case opIDs._Del_LS_FilterIn:
                                 svs = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(7) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);

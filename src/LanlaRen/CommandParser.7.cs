@@ -9,7 +9,6 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Galritra;
 using Galritra.Data;
 using Galritra.Objects;
-using GalritraCtrlService;
 using Ca = Galritra;
 using Co = Galritra.Objects;
 using StateVariableIDs = Galritra.Objects.StateVariablesIds.StateVariableIDs;

@@ -4,10 +4,6 @@ using System.Net.Sockets;
 using System.Net.NetworkInformation;
 using Galritra;
 using Galritra.Objects;
-using Galritra.EnvironmentVars;
-using Galritra.Network;
-using Galritra.XmlTransform;
-using Galritra.Events;
 
 namespace LanlaRen
 {

@@ -9,12 +9,7 @@ using System.Windows.Threading;
 using System.Net.Sockets;
 
 using Galritra.Objects;
-using Galritra.Properties;
 
-using SamSurfaceDm;
-using SamSurfaceDm.ViewModels;
-using GalritraVCA_Lib;
-using GalritraAM_Lib;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using System.Linq;
 using GalritraDataLib;
@@ -61,10 +56,9 @@ namespace LanlaRen
             }
         }
 
-        public SamSurfaceDm.DM DM
+        public SamSurfaceDm DM
         {
-            get;
-            set;
+            get { return SamSurfaceDm.DM; }
         }
         #region Command Parser
         private double ControlRange(string param, double value)
@@ -174,7 +168,7 @@ namespace LanlaRen
                     if (value > 3)
                         return 3;
                     return value;
-                case nameof(Params.Partner):
+                case nameof(Params.PARTNER):
                     if (value < 0)
                         return 0;
                     if (value > BaseObject.MaxInputChannels - 1)

@@ -1,5 +1,4 @@
 using System;
-using Galritra.Base;
 using Galritra.Data;
 using Galritra.Objects;
 using System.Windows.Media;

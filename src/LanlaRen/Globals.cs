@@ -74,7 +74,13 @@ namespace LanlaRen
         CHAN = 0,
         BUS = 1,
         MIX = 2,
-        AM_CTRL = 3
+        AM_CTRL = 3,
+        FX = 4,
+        VCA_CTRL = 5,
+        MUTE_GROUP = 6,
+        CUE = 7,
+        OSC = 8,
+        MATRIX = 9
     }
 
     public enum Params : ushort
@@ -112,7 +118,48 @@ namespace LanlaRen
         RATIO = 30,
         RECALL = 31,
         SAVE = 32,
-        DELETE = 33
+        DELETE = 33,
+        DEPTH = 34
+    }
+
+    /// <summary>
+    /// The protocol's command, element and attribute tokens: only the member names are used (with
+    /// nameof), as the XML's text.
+    /// </summary>
+    public enum CommonParamValues
+    {
+        SETPAR,
+        GETPAR,
+        GETLEVEL,
+        LEVELDATA,
+        GETPARCHANGE,
+        GETPARREPEAT,
+        PARDATA,
+        SETLAYER
+    }
+
+    public enum GMTokens
+    {
+        MODULE,
+        SECTION,
+        UNIT,
+        DESC,
+        DATA
+    }
+
+    public enum LevelType
+    {
+        METER
+    }
+
+    public enum DescribeType
+    {
+        LAYER
+    }
+
+    public enum Elements
+    {
+        NONE
     }
 
     public enum Sections : ushort

@@ -780,10 +780,6 @@ namespace LanlaRen
 
         public AutomationCtrlObj AutomationController { get; set; }
 
-        private SharedUserControls.LongOperationVM LongOperationVM { get; set; }
-
-        private SharedUserControls.LongOperation LongOperationWindow { get; set; }
-
         private SamSurfaceDm MyDeviceManager { get; set; }
 
         public SvMapCentre SvMap

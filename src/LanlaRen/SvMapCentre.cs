@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Galritra.Objects.StateVariablesIds.StateVariableIDs;
+using static Galritra.Objects.StateVariablesIds.StateVariableIDs;
 using Galritra.Objects;
 using System.Diagnostics;
 using System.Runtime.Serialization;

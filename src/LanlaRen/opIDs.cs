@@ -8,18 +8,8 @@ using System.IO.Compression;
 using System.ComponentModel.Design;
 
 // Program specific namespace information
-using Ini_File;
-using Simple_Logger;
-using Netlink;
 using CDC_Globals;
-using Client_Protocol;
-using Server_Protocol;
-using Galritra_Protocol;
-using Galritra_Engine;
-using Galritra_DataBase;
-using Galritra_SC_Surface;
 using GalritraClassLib;
-using Galritra_SC_Bus;
 using System.Windows;
 using System.Windows.Threading;
 

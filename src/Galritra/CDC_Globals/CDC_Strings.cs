@@ -1,0 +1,11 @@
+namespace CDC_Globals
+{
+    public static class CDC_Strings
+    {
+        /// <summary>
+        /// The current user's registry key that holds the bridge's settings, such as the network
+        /// adapter it serves on (BaseObject.STR_CDC_BridgeAddress).
+        /// </summary>
+        public const string STR_CDC_InfoKey = @"Software\LanlaRen\CDC";
+    }
+}

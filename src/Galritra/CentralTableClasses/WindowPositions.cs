@@ -1,0 +1,18 @@
+using System.Runtime.InteropServices;
+
+namespace CentralTableClasses
+{
+    public static class WindowPositions
+    {
+        private const int SM_CMONITORS = 80;
+
+        [DllImport("user32.dll")]
+        private static extern int GetSystemMetrics(int nIndex);
+
+        /// <summary>The number of screens on the desktop (Windows).</summary>
+        public static int NumberofMonitors
+        {
+            get { return GetSystemMetrics(SM_CMONITORS); }
+        }
+    }
+}

@@ -1288,7 +1288,7 @@ namespace LanlaRen
                         DestServerID = DeviceServerID,
                         AudioSubscriberSvID = AudioSubscriberSvID,
                         SurfaceSubscriberSvID = SurfaceEventSvID,
-                        SurfaceSubscriberHandle = GetAudioHandle(AudioChannelName)
+                        AudioSubscriberHandle = GetAudioHandle(AudioChannelName)
                     };
                     DmSendMessage(unsubscribeRequest);
                 }

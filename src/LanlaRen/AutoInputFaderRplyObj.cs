@@ -1,7 +1,6 @@
 using System;
 using Galritra.Objects;
 using Galritra.Messages;
-using Galritra.Types;
 using Galritra;
 using GalritraClassLib.Properties;
 using Microsoft.Practices.EnterpriseLibrary.Logging;

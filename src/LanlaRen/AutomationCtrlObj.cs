@@ -809,8 +809,10 @@ namespace LanlaRen
 
                     #region AutoMuteGroup Recall
 
-                    for (int i = 0; i < BaseObject.MaxMuteGrps; i++)
+                    for (int i = 0; i < 8; i++)
                         AutoMuteGroupManager[i].RecallCue(cueLocation, replayScopeMask);
+
+                    AutoMuteGrpRplyCtl.RecallCue(cueLocation, replayScopeMask);
 
                     #endregion
 
@@ -918,9 +920,8 @@ namespace LanlaRen
             {
                 DateTime startTime = DateTime.Now;
 
-                // The thread-local cue is always fetched as CurrentCue. saveType is passed only to
-                // each object's StoreCue.
-                CueMaster cueForThread = GetThreadLocalCueMaster(StaticCueData.CueSaveType.CurrentCue);
+                // The thread-local cue of saveType, the one each object's StoreCue adds to.
+                CueMaster cueForThread = GetThreadLocalCueMaster(saveType);
 
                 cueForThread.SyvoTro.CurrentCueLocation = EcoProp.CurrentCueLocation;
                 cueForThread.SyvoTro.SyvotroSaveCueEntryFlag = EcoProp.SaveCueEntry;

@@ -6,7 +6,7 @@ using Galritra;
 using Galritra.Data;
 using Galritra.Messages;
 using Galritra.Objects;
-using Galritra.Objects.StateVariableAuto;
+using static Galritra.Objects.StateVariableAuto;
 using SharedResources;
 using LanlaRen;
 
@@ -234,6 +234,7 @@ namespace Syvotro_CentreSurface
                 for (int i = 0; i < Dim0; i++)
                 {
                     ActivateBulkAssignment.addedAudioChannelIn(new SingleAudioLink(ChannelLinkData[i, 0], this.Handle, ChannelLinkData[i, 1]));
+                    SvMap[(StateVariableAutoIDs.AutoInpFaderIDs)ChannelLinkData[i, 1]].SubscribeTo(ChannelLinkData[i, 0], ActivateBulkAssignment.DestHandle, Message.eServerIDs.BASE_SERVER_ID);
                 }
                 samDM.DmSendMessage(ActivateBulkAssignment);//Do assignment.
             }
@@ -320,11 +321,16 @@ namespace Syvotro_CentreSurface
         {
             // Difference reporting is turned off for the recall and back on after it, so every
             // stored value is sent even if it matches the current one. The flag is static, so this
-            // affects every surface object while the recall runs, and an exception from the recall
-            // would leave it off.
+            // affects every surface object while the recall runs.
             AutomationSurfaceObject.reportOnDiff = false;
-            RecallCue(SvMap, cueLocation, replayScopeMask);
-            AutomationSurfaceObject.reportOnDiff = true;
+            try
+            {
+                RecallCue(SvMap, cueLocation, replayScopeMask);
+            }
+            finally
+            {
+                AutomationSurfaceObject.reportOnDiff = true;
+            }
         }
 
         /// <summary>Gets the xml tag name of an SV</summary>
@@ -371,6 +377,8 @@ namespace Syvotro_CentreSurface
             // and the cached fader and mute entries shared across calls.
             lock (CueLock)
             {
+                Gotfader = false;
+                GotMute = false;
                 // OptParams[0] is the cue path and OptParams[1] is the replay scope. Fewer than
                 // two parameters throws here, before the try block inside the loop.
                 UInt64 FastReplay = Convert.ToUInt64(OptParams[1]);
@@ -401,6 +409,7 @@ namespace Syvotro_CentreSurface
                                     FaderGainSv = (AutoStateVarsGain)sv;
                                     var x = (AutomationSurfaceObject)sv.Parent;
                                     String channelID = x.XmlAutoObjTag;
+                                    strVal = null;
                                     CueMaster.ReadCueValue(OptParams[0].ToString(), null, sv.ChannelName, channelID, FaderGainSv.XmlTag, ref strVal);
                                     if (!String.IsNullOrEmpty(strVal))
                                     {
@@ -455,6 +464,7 @@ namespace Syvotro_CentreSurface
                                     faderMuteSv = (AutoStateVarsSwitch)sv;
                                     var x = (AutomationSurfaceObject)sv.Parent;
                                     String channelID = x.XmlAutoObjTag;
+                                    strVal = null;
                                     CueMaster.ReadCueValue(OptParams[0].ToString(), null, sv.ChannelName, channelID, faderMuteSv.XmlTag, ref strVal);
                                     if (!String.IsNullOrEmpty(strVal))
                                     {

@@ -2,7 +2,7 @@ namespace LanlaRen.AutomationObjects
 {
     using System;
     using Galritra.Objects;
-    using Galritra.Objects.StateVariableAuto;
+    using static Galritra.Objects.StateVariableAuto;
 
     /// <summary>
     /// Reply handler for input bus automation. Each decoded short-value or data message is written

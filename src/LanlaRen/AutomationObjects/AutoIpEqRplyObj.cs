@@ -2,7 +2,7 @@ namespace LanlaRen.AutomationObjects
 {
     using System;
     using Galritra.Objects;
-    using Galritra.Objects.StateVariableAuto;
+    using static Galritra.Objects.StateVariableAuto;
 
     /// <summary>
     /// Reply handler for input equaliser automation; decoded messages are logged to the main

@@ -3,7 +3,6 @@
 using System;
 using Galritra.Messages;
 using Galritra.Objects;
-using Galritra.Objects.StateVarDynamicGUI;
 
 #endregion
 

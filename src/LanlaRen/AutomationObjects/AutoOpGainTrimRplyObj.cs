@@ -2,7 +2,7 @@ namespace LanlaRen.AutomationObjects
 {
     using System;
     using Galritra.Objects;
-    using Galritra.Objects.StateVariableAuto;
+    using static Galritra.Objects.StateVariableAuto;
 
     /// <summary>
     /// Reply handler for output gain trim automation; decoded messages are logged to the main
@@ -32,9 +32,8 @@ namespace LanlaRen.AutomationObjects
 							SvParamID = message.SvParamID;
 
                             Galritra.Objects.AutoStateVars Msg;
-                            // Ids are cast to AutoOpPanIDs for this lookup; SvMap decides what
-                            // each id maps to. Unmapped ids leave Msg null.
-                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpPanIDs)SvParamID, out Msg);
+                            // Unmapped ids leave Msg null.
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpGainTrimIDs)SvParamID, out Msg);
                             DecodeMessage(message, Msg);
 
 							my_DM.MyMainWindows.LogMsg(Msg);
@@ -48,7 +47,7 @@ namespace LanlaRen.AutomationObjects
 							SvParamID = newMessage.SvParamID;
 
                             Galritra.Objects.AutoStateVars Msg;
-                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpPanIDs)SvParamID, out Msg);
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpGainTrimIDs)SvParamID, out Msg);
                             DecodeMessage(newMessage, Msg);
 
 							my_DM.MyMainWindows.LogMsg(Msg);

@@ -20,8 +20,8 @@ namespace Syvotro_CentreSurface
             Sv(Ids.LPF_Bypass, AutoSwitch), Sv(Ids.LPF_Freq, AutoFreq), Sv(Ids.EQ_FreqRange, AutoSwitch),
         };
 
-        /// <summary>Engine lines 0 to 23 of the channel.</summary>
-        public static ushort[,] ChannelLinkData = Links(SvIdInitTable, 0);
+        /// <summary>Engine lines 100 to 123 of the channel.</summary>
+        public static ushort[,] ChannelLinkData = Links(SvIdInitTable, 100);
 
         public AutoIpEqObj(DeviceManager dm, int channelIndex)
             : base(dm, "IpEq", SystemInputChannelNames[channelIndex], SvIdInitTable, ChannelLinkData, StaticCueData.ChannelType.Input)

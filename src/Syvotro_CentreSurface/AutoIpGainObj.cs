@@ -22,7 +22,7 @@ namespace Syvotro_CentreSurface
             Sv(Ids.InputReturn_AudioPatch, AutoSwitch16), Sv(Ids.InsertSendOutput_AudioPatch, AutoSwitch16),
         };
 
-        /// <summary>Engine lines 0 to 31 of the channel.</summary>
+        /// <summary>Engine lines 1 to 31 of the channel.</summary>
         public static ushort[,] ChannelLinkData = Links(SvIdInitTable, 0);
 
         public AutoIpGainObj(DeviceManager dm, int channelIndex)

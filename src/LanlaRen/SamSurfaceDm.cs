@@ -853,6 +853,9 @@ namespace LanlaRen
                 // and established connections to the core
                 BusesSetup.CreateAssignementSetForBusesSetup(MyDeviceManager.BusesSetup.Name);
                 ChannelsSetup.CreateAssignementSetForChannelsSetup(MyDeviceManager.ChannelsSetup.Name);
+                // The cue remote calls and the bridge's client data need the device manager set above.
+                CreateAssignmentSetForRemoteCalls();
+                CreateAssignmentSetForBridgeClientData();
             }
             catch (Exception ex)
             {

@@ -69,13 +69,16 @@ namespace Galritra.Objects
         public static string AutoMuteGroupCtl = "AutoMuteGroupCtl";
         public static string MuteGroupCtrlDevice = "MuteGroupCtrlDevice";
         public static string VcaGroupCtrlDevice = "VcaGroupCtrlDevice";
-        public static string FxReverbName = "FxReverb";
-        public static string FxModulationName = "FxModulation";
-        public static string FxDelayName = "FxDelay";
-        public static string FxUnitName = "FxUnit";
+        // The parser reads a unit's, group's or channel's number from the end of its name
+        // (CommandParser.GetChannelNumberFromSV): FX units and VCAs end "_nn", mute groups "_n",
+        // channels in three digits; outputs are named Output, mixes Mix.
+        public static string FxReverbName = "FxReverb_";
+        public static string FxModulationName = "FxModulation_";
+        public static string FxDelayName = "FxDelay_";
+        public static string FxUnitName = "FxUnit_";
 
-        public static string[] AutoMuteGroup = Names("AutoMuteGroup", ConsoleMuteGroups);
-        public static string[] AutoVcaGroup = Names("AutoVcaGroup", ConsoleVcas);
+        public static string[] AutoMuteGroup = Enumerable.Range(1, ConsoleMuteGroups).Select(i => "MuteGrp_" + i).ToArray();
+        public static string[] AutoVcaGroup = Enumerable.Range(1, ConsoleVcas).Select(i => "VcaGrp_" + i.ToString("D2")).ToArray();
         /// <summary>Indexed by the SurfaceIds constants.</summary>
         public static string[] AutomationControlNames =
         {
@@ -115,8 +118,8 @@ namespace Galritra.Objects
         public static string getSystemOutputChannelNames(ushort index)
         {
             return index < ConsoleMixChannels
-                ? "MixChannel" + (index + 1).ToString("D3")
-                : "BusChannel" + (index - ConsoleMixChannels + 1).ToString("D3");
+                ? "Mix" + (index + 1).ToString("D3")
+                : "Output" + (index - ConsoleMixChannels + 1).ToString("D3");
         }
 
         private static string[] Names(string prefix, int count)

@@ -1030,8 +1030,7 @@ namespace LanlaRen
                         myGMDEF._ModuleType = "BUS";
                         // The bus letters sit from the fourth character up to the next underscore.
                         // One letter maps to an even bus index from A, e.g. "C" gives (67-65)*2 =
-                        // 4. For two letters only the first is used, e.g. "AA" gives (65-38)*2 =
-                        // 54.
+                        // 4. Two letters follow Z from 52, e.g. "AA" gives (65-64)*2+50 = 52.
                         string strbusstring = SV.XmlTag.Substring(3).Remove(SV.XmlTag.Substring(3).IndexOf("_")).ToUpper();
                         if (strbusstring.Length == 1)
                         {
@@ -1039,7 +1038,7 @@ namespace LanlaRen
                         }
                         else if (strbusstring.Length == 2)
                         {
-                            myGMDEF._ModuleValue = ((System.Convert.ToInt32(strbusstring.ElementAt(0)) - 38)*2).ToString();
+                            myGMDEF._ModuleValue = ((System.Convert.ToInt32(strbusstring.ElementAt(1)) - 64) * 2 + 50).ToString();
                         }
                         myGMDEF._DataType = "HEADAMP";
                         myGMDEF._subType = "MIC";
@@ -1058,7 +1057,7 @@ namespace LanlaRen
                         }
                         else if (strbusstring.Length == 2)
                         {
-                            myGMDEF._ModuleValue = ((System.Convert.ToInt32(strbusstring.ElementAt(0)) - 38) * 2).ToString();
+                            myGMDEF._ModuleValue = ((System.Convert.ToInt32(strbusstring.ElementAt(1)) - 64) * 2 + 50).ToString();
                         }
                         if (SV.XmlTag.IndexOf("Right") != -1)
                         {

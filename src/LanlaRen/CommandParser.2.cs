@@ -58,6 +58,7 @@ namespace LanlaRen
                                     {
                                         _GMDef.SendReply = false;
                                         _GMDef = null;
+                                        return;
                                     }
                                 }
                             }
@@ -91,40 +92,13 @@ namespace LanlaRen
                                 {
                                     _GMDef.SendReply = false;
                                     _GMDef = null;
+                                    return;
                                 }
                             }
                         }
                     }
                 }
 
-
-                foreach (XmlNode CDataNode in childNode)
-                {
-                    if (CDataNode != null)
-                    {
-                        string DataValue = CDataNode.InnerText;
-                        string DEscType = CDataNode.Attributes.GetNamedItem("type").Value;
-
-                        DESC desc = new DESC(DEscType, "-1", "0");
-
-                        if (DataValue != null)
-                        {
-                            opIDs ops = ConvertMsgType(_GMDef._ModuleType, _GMDef._DataType, int.Parse(_GMDef._DataIndex), "NONE", 0, DEscType);
-                            string sendValue = CueFunction(DataValue, int.Parse(_GMDef._DataIndex), ops, true);
-                            if (sendValue != null)
-                            {
-                                desc.DescValue = sendValue;
-                                _GMDef._Desc.Add(desc);
-                                _GMDef.SendReply = true;
-                            }
-                            else
-                            {
-                                _GMDef.SendReply = false;
-                                _GMDef = null;
-                            }
-                        }
-                    }
-                }
 
 
             }

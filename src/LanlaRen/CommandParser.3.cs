@@ -856,9 +856,7 @@ namespace LanlaRen
                             AutoStateVarsQ svq = (AutoStateVarsQ)((AutoIpDynObj)obj).getAutoSV((UInt16)2);
                             if (Get)
                                 return string.Format("{0}", svq.DataFromAudio);
-                            // Q is cut down to a whole number before it is written, so "2.7" is
-                            // sent as 2.
-                            svq.DataToAudio = (float)(Byte)Convert.ToSingle(lvlstring);
+                            svq.DataToAudio = (float)lvl;
                             svq.NotifySubscriber(true, tagIn);
                             break;
                         }

@@ -105,9 +105,9 @@ namespace LanlaRen
                 return String.Format("{0}", svs16.DataFromAudio);
             else
             {
-                // The routing byte is the block base plus a one-based offset, so "IO" with offset
+                // The routing value is the block base plus a one-based offset, so "IO" with offset
                 // 3 gives 129 + 3 - 1 = 131.
-                svs16.DataToAudio = (byte)(send + offset - 1);
+                svs16.DataToAudio = (ushort)(send + offset - 1);
                 svs16.NotifySubscriber(true, 0, true);
                 return "";
             }
@@ -137,7 +137,7 @@ namespace LanlaRen
                 return String.Format("{0}", svs16.DataFromAudio);
             else
             {
-                svs16.DataToAudio = (byte)(send + offset - 1);
+                svs16.DataToAudio = (ushort)(send + offset - 1);
                 svs16.NotifySubscriber(true, 0, true);
                 return "";
             }
@@ -146,7 +146,7 @@ namespace LanlaRen
         }
 
         /// <summary>
-        /// An unmatched AssignType leaves send at 0. The cast to byte wraps, so offset 0 gives 255.
+        /// An unmatched AssignType leaves send at 0. The cast to ushort wraps, so offset 0 gives 65535.
         /// </summary>
         public String AssignInput(int ChannelNo, int offset, string AssignType, bool Get)
         {
@@ -166,7 +166,7 @@ namespace LanlaRen
                 return String.Format("{0}", svs16.DataFromAudio);
             else
             {
-                svs16.DataToAudio = (byte)(send + offset - 1);
+                svs16.DataToAudio = (ushort)(send + offset - 1);
                 svs16.NotifySubscriber(true, 0, true);
                 return "";
             }

@@ -168,7 +168,7 @@ namespace LanlaRen
                 case opIDs._Control_Status:
                     // No value is read or written here; the method returns an empty string after
                     // this.
-                    LoadSafeRecallData(ChannelNo, Modules.BUS);
+                    LoadSafeRecallData(ChannelNo, ModuleType == "MIX" ? Modules.MIX : Modules.BUS);
                     break;
                 case opIDs._HF_Freq:
                 case opIDs._HMF_Freq:

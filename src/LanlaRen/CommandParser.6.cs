@@ -97,13 +97,11 @@ namespace LanlaRen
         {
             BaseObject Auto;
             double OutApp = 0;
-            // An empty value leaves OutApp at 0, so a set with no value writes zero, or "0.0" for
-            // text parameters.
+            // An empty value leaves OutApp at 0, so a set with no value writes zero.
             if(value != "")
                 OutApp = MultiCultureNumberConvert(value);
 
-            // Text and switch parameters take this one-decimal string, so a name set from "Hall"
-            // goes through the number converter rather than being stored as text.
+            // Switch parameters take this one-decimal string; names take the value text.
             string OutTemp = string.Format("{0:0.0}", OutApp);
             
             // Every notification in this method carries response ID 0.
@@ -135,9 +133,7 @@ namespace LanlaRen
                                 svstr = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(0) as AutoStateVarsString;
                                 if (Get)
                                     return string.Format("{0}", svstr.DataFromAudio);
-                                // Names are written as the formatted number string, not as the raw
-                                // value text.
-                                svstr.DataToAudio = OutTemp;
+                                svstr.DataToAudio = value;
                                 svstr.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._FxUnitConfiguration:
@@ -244,7 +240,7 @@ namespace LanlaRen
                                 svstr = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(1) as AutoStateVarsString;
                                 if (Get)
                                     return string.Format("{0}", svstr.DataFromAudio);
-                                svstr.DataToAudio = OutTemp;
+                                svstr.DataToAudio = value;
                                 svstr.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._ReverbPreDelay:
@@ -348,7 +344,7 @@ namespace LanlaRen
                                 svstr = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(1) as AutoStateVarsString;
                                 if (Get)
                                     return string.Format("{0}", svstr.DataFromAudio);
-                                svstr.DataToAudio = OutTemp;
+                                svstr.DataToAudio = value;
                                 svstr.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._ModulationPreDelay:

@@ -72,14 +72,14 @@ namespace LanlaRen
                     }
                     index++;
                 }
-                Co.BaseObject sss_Obj;
-                DM.ObjectNameMap.TryGetValue(BaseObject.AutoMuteGroup[MuteGNo], out sss_Obj);
                 if (Op == opIDs._UNKNOWN_)
                 {
                     return (null);
                 }
                 if (MuteGNo == -1)
                     return (null);
+                Co.BaseObject sss_Obj;
+                DM.ObjectNameMap.TryGetValue(BaseObject.AutoMuteGroup[MuteGNo], out sss_Obj);
 
                 // Block state variable 0 of the mute group reply object holds the member channel
                 // list. The whole array is sent in one write.

@@ -714,6 +714,7 @@ namespace LanlaRen
                                 {
                                     _GMDef.SendReply = false;
                                     _GMDef = null;
+                                    return;
                                 }
                             }
                         }
@@ -765,6 +766,7 @@ namespace LanlaRen
                                 {
                                     _GMDef.SendReply = false;
                                     _GMDef = null;
+                                    return;
                                 }
                             }
                         }
@@ -809,6 +811,7 @@ namespace LanlaRen
                                 {
                                     _GMDef.SendReply = false;
                                     _GMDef = null;
+                                    return;
                                 }
                             }
                         }
@@ -853,6 +856,7 @@ namespace LanlaRen
                                 {
                                     _GMDef.SendReply = false;
                                     _GMDef = null;
+                                    return;
                                 }
                             }
                         }

@@ -1792,9 +1792,9 @@ namespace LanlaRen
             try
             {
 
-                // Nothing is sent until the core has supplied a meter block longer than EndPoint *
-                // 5 bytes. This check uses the requested index, not the mapped one.
-                if (DM.Meterdata.Data != null && DM.Meterdata.Data.Length > (EndPoint * 5))
+                // Nothing is sent until the core has supplied a whole meter block: the 16-byte
+                // header and 5 bytes for every mapped meter.
+                if (DM.Meterdata.Data != null && DM.Meterdata.Data.Length >= 16 + 5 * Globals.meterMappingdataGetLenght())
                 {
                     string Levels = "";
                     int LevelsOffset = 0;
@@ -2086,16 +2086,15 @@ namespace LanlaRen
                             }
                             break;
                         #endregion
-                        // In MON-OUT requests, positions 0..2 of the range come from the monitor
-                        // map. Positions from 3 onward continue into the mix map at position minus
-                        // 3. Worked example: start 0, end 4 reads monitors 0, 1 and 2, then mixes
-                        // 0 and 1.
+                        // In MON-OUT requests, indices 0..2 come from the monitor map. Indices from
+                        // 3 onward continue into the mix map at index minus 3. Worked example:
+                        // start 0, end 4 reads monitors 0, 1 and 2, then mixes 0 and 1.
                         case "MON-OUT":
                             #region MON-OUT Metering
                             int j = 0;
                             while (j <= EndPoint - i)
                             {
-                                if (j < 3)
+                                if (Startpoint + j < 3)
                                 {
                                     switch (Type)
                                     {

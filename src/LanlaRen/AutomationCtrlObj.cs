@@ -620,13 +620,13 @@ namespace LanlaRen
 
             #endregion
 
-            // The mute group control sends its bulk message first. The parameterless
-            // ActivateAssignments call below then runs as a separate step.
+            // The mute group control sends its bulk message first. The mute group manager then
+            // activates itself as a separate step.
             var activateAssignments2 = new BulkAudioSubscriptionMsg();
             activateAssignments2 = AutoMuteGrpRplyCtl.ActivateAssignments(activateAssignments2);
             DM.DmSendMessage(activateAssignments2);
 
-            AutoMuteGrpRplyCtl.ActivateAssignments();
+            AutoMuteManager.ActivateAssignments();
 
             #region AutoVcaGroup Activation
 

@@ -149,8 +149,8 @@ namespace LanlaRen
         }
 
         /// <summary>
-        /// Sends the current cue index, or adds cue names to the list that goes to the clients once
-        /// every name has come. The names may come one at a time or joined with U+241F.
+        /// Sends the current cue index, or adds a cue name to the list that goes to the clients
+        /// once every name has come.
         /// </summary>
         public void SendCueToCommandParser(string index, string cueName)
         {
@@ -160,13 +160,10 @@ namespace LanlaRen
             }
             if (cueName != null)
             {
-                foreach (string name in cueName.Split('\u241f'))
+                CommandMSG cueList = Parser.BuildCueList(cueName);
+                if (cueList != null)
                 {
-                    CommandMSG cueList = Parser.BuildCueList(name);
-                    if (cueList != null)
-                    {
-                        SendDataToSocketThreads(cueList);
-                    }
+                    SendDataToSocketThreads(cueList);
                 }
             }
         }

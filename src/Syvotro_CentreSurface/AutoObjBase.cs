@@ -128,12 +128,6 @@ namespace Syvotro_CentreSurface
             return links;
         }
 
-        /// <summary>The letters of a stereo pair of buses in tags: A to Z, then AA, AB.</summary>
-        protected static string PairLetters(int pair)
-        {
-            return pair < 26 ? ((char)('A' + pair)).ToString() : "A" + (char)('A' + pair - 26);
-        }
-
         /// <summary>The side of bus n in tags: Left for the even bus of its pair, Right for the odd.</summary>
         protected static string Side(int bus)
         {

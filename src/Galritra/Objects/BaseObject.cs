@@ -86,7 +86,7 @@ namespace Galritra.Objects
         };
         /// <summary>Bus names as shown: left and right of each stereo group A..Z, AA, AB.</summary>
         public static string[] DisplayedOutputBusNames = Enumerable.Range(0, ConsoleOutputChannels)
-            .Select(i => string.Format("Bus {0} {1}", BusGroupLetters(i / 2), i % 2 == 0 ? "L" : "R")).ToArray();
+            .Select(i => string.Format("Bus {0} {1}", PairLetters(i / 2), i % 2 == 0 ? "L" : "R")).ToArray();
         public static string[] DisplayedInputChannelMainNames = Enumerable.Range(1, ConsoleInputChannels)
             .Select(i => "Ch " + i).ToArray();
         /// <summary>The audio engine's input channel objects.</summary>
@@ -127,7 +127,8 @@ namespace Galritra.Objects
             return Enumerable.Range(1, count).Select(i => prefix + i.ToString("D3")).ToArray();
         }
 
-        private static string BusGroupLetters(int group)
+        /// <summary>The letters of a stereo pair of buses: A to Z, then AA, AB.</summary>
+        protected static string PairLetters(int group)
         {
             return group < 26 ? ((char)('A' + group)).ToString() : "A" + (char)('A' + group - 26);
         }

@@ -820,6 +820,8 @@ namespace LanlaRen
                                                                         Message.eConnectionControlCodes.NoMetering);    // Left end Power Control Status
                 setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 595, 0, 0,
                                                                         Message.eConnectionControlCodes.NoMetering);    // Remote Ethernet Shutdown
+                setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 700, 65535, 94,
+                                                                        Message.eConnectionControlCodes.Connect);    // Meter block, engine to device only
 
                 SetStringValue(0, Utils.GetFriendlyVersion(Assembly.GetExecutingAssembly()));
 

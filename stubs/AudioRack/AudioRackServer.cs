@@ -2,7 +2,8 @@
 // lets the surface program run against something: it accepts the framework's client link on
 // 127.0.0.1, tells the program its objects' names and handles, keeps the state variables that the
 // program sends or that it starts with, answers a subscription with the value it holds and then
-// with every change, and reports the rack as ready. It processes no audio.
+// with every change, and reports the rack as ready. It processes no audio: its meter block holds
+// every level at the idle value until a client writes a new block.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +23,8 @@ namespace AudioRack
         /// <summary>"AudioRack" state variables set at start: the rack status and the left surface running.</summary>
         public const ushort RackStatusSv = 392;
         public const ushort LeftSurfaceRunningSv = 605;
+        /// <summary>"AudioRack" state variable of the meter block, which the program links to its own 94.</summary>
+        public const ushort MeterBlockSv = 700;
 
         private readonly TcpListener listener;
         private readonly Dictionary<string, ushort> objects = new Dictionary<string, ushort>();
@@ -66,6 +69,10 @@ namespace AudioRack
             ushort rack = objects[Globals.STR_AudioRackName];
             values[(rack, RackStatusSv)] = new[] { (byte)Globals.AudioDeviceStatus.ReadyNow };
             values[(rack, LeftSurfaceRunningSv)] = new byte[] { 1 };
+            // The meter block: a 16-byte header, then 5 levels for each meter, all at the idle value 129 (-127 dB).
+            var meters = new byte[16 + 5 * Globals.meterMappingdataGetLenght()];
+            Array.Fill(meters, (byte)129, 16, meters.Length - 16);
+            values[(rack, MeterBlockSv)] = meters;
         }
 
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;

@@ -165,11 +165,13 @@ namespace LanlaRen
                         Logger.Write("Warning - ScreenIndex value too high! Setting to last screen", EcoProp.ProcessName);
                         ScreenIndex = WindowPositions.NumberofMonitors - 1; // assume last screen is right-most screen;
                     }
-                    // This throws when /Name was not given but other arguments were, because the
-                    // lookup returns null. With no arguments at all this whole block is skipped
-                    // and the saved process name stays as it was.
-                    EcoProp.ProcessName = commandLineArgs["/Name"].ToString();
-                    EcoProp.Save();
+                    // The process name is set and saved only when /Name was given; otherwise, as
+                    // with no arguments at all, the saved process name stays as it was.
+                    if (commandLineArgs["/Name"] != null)
+                    {
+                        EcoProp.ProcessName = commandLineArgs["/Name"].ToString();
+                        EcoProp.Save();
+                    }
                 }
             }
         }

@@ -28,6 +28,13 @@ namespace LanlaRen
         {
             InitializeComponent();
 
+            // Opens at the top left of the working area of the monitor that /ScreenNumber chose.
+            System.Drawing.Rectangle workingArea = System.Windows.Forms.Screen.AllScreens[App.ScreenIndex].WorkingArea;
+            App.CentralLeft = workingArea.Left;
+            App.CentralTop = workingArea.Top;
+            Left = App.CentralLeft;
+            Top = App.CentralTop;
+
             SamSurfaceDm dm = SamSurfaceDm.DM;
             dm.MyMainWindows = this;
             Parser = new CommandParser();

@@ -121,10 +121,12 @@ namespace LanlaRen
                 mirroringDialogue.ShowDialog();
                 bool disconnect = mirroringDialogue.ReturnDisconnect;
                 // Disconnect and a lost link only hide the dialogue; closed, it no longer keeps
-                // the program running once the main window closes.
+                // the program running once the main window closes. Mirroring ends here, so the
+                // bridge serves its own clients again when it restarts.
                 if (disconnect)
                 {
                     mirroringDialogue.Close();
+                    SocketClientThread.MirrorConnection(false);
                 }
                 mirroringDialogue = null;
                 return disconnect;

@@ -581,8 +581,11 @@ namespace LanlaRen
         {
             if (clients.Count == 0)
                 return;
+            // Each client starts from the message as it came; the CUE/NAMES form is one client's.
+            string metaData = cmd.MetaData;
             foreach (TCPServerClientManager csm in clients)
             {
+                cmd.MetaData = metaData;
                 if (!iPadIPs.Contains(csm.IP) && cmd.MetaData.Contains("AM-CTRL") && cmd.MetaData.Contains("NAME"))
                 {
                     XmlDocument xmlDoc = new XmlDocument();

@@ -52,7 +52,7 @@ namespace LanlaRen
                 // through to the final switch and ends with null.
                 LoadSafeRecallData(ChannelNo, Modules.CHAN);
             }
-            else if (Op == opIDs._FADERPOS || Op == opIDs._FADERMUTE || Op == opIDs._FADERHARDMUTE)
+            else if (Op == opIDs._FADERPOS || Op == opIDs._FADERMUTE || Op == opIDs._FADERHARDMUTE || Op == opIDs._FADERON)
             {
                 // If the name is not in the map, obj is left null and the cast below throws
                 // NullReferenceException.

@@ -12,6 +12,7 @@ namespace LanlaRen
         /// </summary>
         public void GetCueParam(XmlNode newNode)
         {
+            _GMDef._ModuleValue = newNode.Attributes.GetNamedItem("index").Value;
             foreach (XmlNode childNode in newNode)
             {	
                 // The type and index are kept on the shared _GMDef and are overwritten for each

@@ -1,4 +1,3 @@
-using System;
 using Galritra;
 using Galritra.Messages;
 using Galritra.Objects;
@@ -55,7 +54,7 @@ namespace LanlaRen.Tests
             };
 
             dm.DmSendMessage(Value(9, 0));
-            Assert.Throws<ArgumentNullException>(() => dm.DmSendMessage(Value(1, 8)));
+            dm.DmSendMessage(Value(1, 8));
 
             Assert.Equal(0, strip.Switch(0));
             Assert.Equal(0, strip.Switch(1));

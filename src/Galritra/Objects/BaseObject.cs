@@ -199,12 +199,15 @@ namespace Galritra.Objects
 
         /// <summary>
         /// Fills the state variable with the message's value without notifying its subscribers, so
-        /// that a value from a linked state variable is not sent back to it.
+        /// that a value from a linked state variable is not sent back to it. With no state
+        /// variable (an id that is not mapped) nothing is decoded.
         /// </summary>
         protected void DecodeMessage(Message message, StateVars sv)
         {
-            ArgumentNullException.ThrowIfNull(sv, nameof(sv));
-            sv.Decode(((DataMsg)message).DataBlock);
+            if (sv != null)
+            {
+                sv.Decode(((DataMsg)message).DataBlock);
+            }
         }
 
         public int SendMessage(Message message)

@@ -14,7 +14,6 @@ namespace Galritra
         /// <summary>The rack status state variable's values; it starts at 0.</summary>
         public enum AudioDeviceStatus : byte
         {
-            Offline = 0,
             ReadyNow = 1,
         }
 

@@ -809,7 +809,7 @@ namespace LanlaRen
 
                     #region AutoMuteGroup Recall
 
-                    for (int i = 0; i < 8; i++)
+                    for (int i = 0; i < BaseObject.MaxMuteGrps; i++)
                         AutoMuteGroupManager[i].RecallCue(cueLocation, replayScopeMask);
 
                     AutoMuteGrpRplyCtl.RecallCue(cueLocation, replayScopeMask);

@@ -95,11 +95,6 @@ namespace Syvotro_CentreSurface
             StoreCueItem(saveType, SvMap, channelType);
         }
 
-        public override void StoreRippleData(List<CueRippleParam> SourceParameterList, string fileLocation, CueMaster myCueMaster)
-        {
-            StoreRippleData<TId>(SvMap, SourceParameterList, fileLocation, myCueMaster);
-        }
-
         /// <summary>
         /// A row of SvIdInitTable, saved in cues and replayed by a plain recall (REPLAY_GAIN) unless
         /// given otherwise.

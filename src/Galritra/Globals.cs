@@ -4,6 +4,7 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 
 namespace Galritra
 {
+    /// <summary>The audio engine's fixed names and values, and the framework's error report.</summary>
     public static class Globals
     {
         /// <summary>The audio engine's object that holds the rack-wide state variables.</summary>

@@ -21,7 +21,10 @@ namespace Syvotro_CentreSurface
         }
 
         /// <summary>Every state variable: each is recalled from cues and takes the engine's updates.</summary>
-        public Dictionary<Ids, AutoStateVars> RecallSvMap => SvMap;
+        public Dictionary<Ids, AutoStateVars> RecallSvMap
+        {
+            get { return SvMap; }
+        }
 
         private static cSvDataTable[] Buses()
         {

@@ -31,6 +31,9 @@ namespace Syvotro_CentreSurface
         }
 
         /// <summary>Every state variable: each is recalled from cues and takes the engine's updates.</summary>
-        public Dictionary<Ids, AutoStateVars> RecallSvMap => SvMap;
+        public Dictionary<Ids, AutoStateVars> RecallSvMap
+        {
+            get { return SvMap; }
+        }
     }
 }

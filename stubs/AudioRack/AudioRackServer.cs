@@ -18,6 +18,7 @@ using Galritra.Objects;
 
 namespace AudioRack
 {
+    /// <summary>The stand-in engine's server: its objects, the values it holds and who subscribes to them.</summary>
     public class AudioRackServer
     {
         /// <summary>"AudioRack" state variables set at start: the rack status and the left surface running.</summary>
@@ -32,6 +33,7 @@ namespace AudioRack
         private readonly Dictionary<(ushort, ushort), byte[]> values = new Dictionary<(ushort, ushort), byte[]>();
         private readonly Dictionary<(ushort, ushort), List<Subscriber>> subscribers = new Dictionary<(ushort, ushort), List<Subscriber>>();
 
+        /// <summary>Where a value goes: a client's state variable, on its link.</summary>
         private class Subscriber
         {
             public Connection Connection;
@@ -40,6 +42,7 @@ namespace AudioRack
             public ushort SvId;
         }
 
+        /// <summary>A client's link, written to by one thread at a time.</summary>
         private class Connection
         {
             public StreamWriter Writer;
@@ -75,9 +78,15 @@ namespace AudioRack
             values[(rack, MeterBlockSv)] = meters;
         }
 
-        public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
+        public int Port
+        {
+            get { return ((IPEndPoint)listener.LocalEndpoint).Port; }
+        }
 
-        public IReadOnlyDictionary<string, ushort> Objects => objects;
+        public IReadOnlyDictionary<string, ushort> Objects
+        {
+            get { return objects; }
+        }
 
         /// <summary>The value the engine holds for a state variable of a named object, or null.</summary>
         public byte[] GetValue(string objectName, ushort svId)

@@ -6,6 +6,7 @@ using GalritraClassLib.Properties;
 
 namespace AudioRack
 {
+    /// <summary>Starts the stand-in engine and keeps it running.</summary>
     public static class Program
     {
         public static void Main(string[] args)

@@ -8,6 +8,7 @@ using System.IO;
 
 namespace Microsoft.Practices.EnterpriseLibrary.Logging
 {
+    /// <summary>Writes the program's log entries.</summary>
     public static class Logger
     {
         private const string DefaultCategory = "General";

@@ -7,12 +7,16 @@ using Xunit;
 
 namespace LanlaRen.Tests
 {
+    /// <summary>A bridge client's connection over 127.0.0.1.</summary>
     public class ClientManagerTests
     {
         private const string SetPar = "<CMD value=\"SETPAR\"><MODULE type=\"CHAN\" index=\"3\"><SECTION type=\"CONTROL\" index=\"0\">"
             + "<UNIT type=\"NAME\" index=\"0\"><PARAM type=\"NAME\">Vox Ü</PARAM></UNIT></SECTION></MODULE></CMD>";
 
-        private static void WaitFor(System.Func<bool> condition) => Assert.True(SpinWait.SpinUntil(condition, 5000));
+        private static void WaitFor(System.Func<bool> condition)
+        {
+            Assert.True(SpinWait.SpinUntil(condition, 5000));
+        }
 
         /// <summary>
         /// A client connected to the bridge over 127.0.0.1, the manager made for it, and the

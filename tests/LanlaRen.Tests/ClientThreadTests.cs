@@ -7,9 +7,13 @@ using Xunit;
 
 namespace LanlaRen.Tests
 {
+    /// <summary>The link to the stand-in engine.</summary>
     public class ClientThreadTests
     {
-        private static void WaitFor(System.Func<bool> condition) => Assert.True(SpinWait.SpinUntil(condition, 5000));
+        private static void WaitFor(System.Func<bool> condition)
+        {
+            Assert.True(SpinWait.SpinUntil(condition, 5000));
+        }
 
         [Fact]
         public void TheLinkStartsTheSurfaceOnceAndCarriesSubscriptionsAndValuesBothWays()

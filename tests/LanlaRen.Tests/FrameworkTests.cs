@@ -5,6 +5,7 @@ using Xunit;
 
 namespace LanlaRen.Tests
 {
+    /// <summary>The framework's routing, links and assignment sets.</summary>
     public class FrameworkTests
     {
         private static void Link(DeviceManager dm, ushort handle, ushort sv, ushort targetHandle, ushort targetSv, bool unlink = false)

@@ -23,11 +23,19 @@ namespace LanlaRen.Tests
         }
 
         public static TestObject WithSwitches(DeviceManager dm, ushort handle, int count)
-            => new TestObject(dm, handle, Enumerable.Range(0, count).Select(_ => (StateVars)new StateVarsSwitch(0)).ToArray());
+        {
+            return new TestObject(dm, handle, Enumerable.Range(0, count).Select(_ => (StateVars)new StateVarsSwitch(0)).ToArray());
+        }
 
-        public byte Switch(int sv) => ((StateVarsSwitch)Svs[sv]).Data;
+        public byte Switch(int sv)
+        {
+            return ((StateVarsSwitch)Svs[sv]).Data;
+        }
 
-        public override StateVars getSV(ushort svNumber) => svNumber < Svs.Length ? Svs[svNumber] : null;
+        public override StateVars getSV(ushort svNumber)
+        {
+            return svNumber < Svs.Length ? Svs[svNumber] : null;
+        }
     }
 
     /// <summary>A surface whose links are recorded, not made.</summary>
@@ -41,15 +49,22 @@ namespace LanlaRen.Tests
             ObjectHandleMap.Add(Handle, this);
         }
 
-        public override void AudioRackRunnin() => Starts++;
+        public override void AudioRackRunnin()
+        {
+            Starts++;
+        }
 
         public override void AssignControlToAudio(string surfaceCtrlName, string audioChannelName, ushort audioSubscriberSvID,
             ushort surfaceEventSvID, ushort surfaceStatusSvID, Message.eEventMode eventMode)
-            => Calls.Add($"link {surfaceCtrlName} {audioChannelName} {audioSubscriberSvID} {surfaceEventSvID} {surfaceStatusSvID} {eventMode}");
+        {
+            Calls.Add($"link {surfaceCtrlName} {audioChannelName} {audioSubscriberSvID} {surfaceEventSvID} {surfaceStatusSvID} {eventMode}");
+        }
 
         public override void UnAssignControlToAudio(string surfaceCtrlName, string audioChannelName, ushort audioSubscriberSvID,
             ushort surfaceEventSvID, ushort surfaceStatusSvID)
-            => Calls.Add($"unlink {surfaceCtrlName} {audioChannelName} {audioSubscriberSvID} {surfaceEventSvID} {surfaceStatusSvID}");
+        {
+            Calls.Add($"unlink {surfaceCtrlName} {audioChannelName} {audioSubscriberSvID} {surfaceEventSvID} {surfaceStatusSvID}");
+        }
 
         public override void HardwareEventFunction(string tagName, byte[] dataBlock, HardwareEventIds hardwareID) { }
         public override void HardwareEventFunction(byte[] dataBlock, HardwareEventIds hardwareID) { }

@@ -1,5 +1,6 @@
 namespace CDC_Globals
 {
+    /// <summary>Names the bridge shares with the other consoles' programs.</summary>
     public static class CDC_Strings
     {
         /// <summary>

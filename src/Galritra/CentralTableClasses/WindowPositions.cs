@@ -2,6 +2,7 @@ using System.Runtime.InteropServices;
 
 namespace CentralTableClasses
 {
+    /// <summary>What the desktop offers for placing the program's windows.</summary>
     public static class WindowPositions
     {
         private const int SM_CMONITORS = 80;

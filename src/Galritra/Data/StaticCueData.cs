@@ -1,5 +1,6 @@
 namespace Galritra.Data
 {
+    /// <summary>The kinds that name a cue and its sections.</summary>
     public static class StaticCueData
     {
         /// <summary>The cue a store writes into.</summary>

@@ -2,6 +2,7 @@ using System.Reflection;
 
 namespace GalritraClassLib
 {
+    /// <summary>Helpers the programs share.</summary>
     public static class Utils
     {
         /// <summary>

@@ -85,29 +85,72 @@ namespace Galritra.Objects
             return block;
         }
 
-        protected internal override void Decode(byte[] block) => DataFromAudio = BinaryPrimitives.ReadSingleLittleEndian(block);
-        internal override string CueValue() => DataFromAudio.ToString(CultureInfo.InvariantCulture);
-        internal override void SetFromCue(string text) => DataToAudio = float.Parse(text, CultureInfo.InvariantCulture);
+        protected internal override void Decode(byte[] block)
+        {
+            DataFromAudio = BinaryPrimitives.ReadSingleLittleEndian(block);
+        }
+
+        internal override string CueValue()
+        {
+            return DataFromAudio.ToString(CultureInfo.InvariantCulture);
+        }
+
+        internal override void SetFromCue(string text)
+        {
+            DataToAudio = float.Parse(text, CultureInfo.InvariantCulture);
+        }
     }
 
     /// <summary>An on/off or small-choice value, one byte on the wire.</summary>
     public class AutoStateVarsSwitch : AutoStateVars<byte>
     {
         public AutoStateVarsSwitch(string xmlTag, ref string channelName) : base(xmlTag, ref channelName) { }
-        protected internal override byte[] Encode() => new[] { DataToAudio };
-        protected internal override void Decode(byte[] block) => DataFromAudio = block[0];
-        internal override string CueValue() => DataFromAudio.ToString(CultureInfo.InvariantCulture);
-        internal override void SetFromCue(string text) => DataToAudio = byte.Parse(text, CultureInfo.InvariantCulture);
+
+        protected internal override byte[] Encode()
+        {
+            return new[] { DataToAudio };
+        }
+
+        protected internal override void Decode(byte[] block)
+        {
+            DataFromAudio = block[0];
+        }
+
+        internal override string CueValue()
+        {
+            return DataFromAudio.ToString(CultureInfo.InvariantCulture);
+        }
+
+        internal override void SetFromCue(string text)
+        {
+            DataToAudio = byte.Parse(text, CultureInfo.InvariantCulture);
+        }
     }
 
     /// <summary>A byte value, one byte on the wire.</summary>
     public class AutoStateVarsByte : AutoStateVars<byte>
     {
         public AutoStateVarsByte(string xmlTag, ref string channelName) : base(xmlTag, ref channelName) { }
-        protected internal override byte[] Encode() => new[] { DataToAudio };
-        protected internal override void Decode(byte[] block) => DataFromAudio = block[0];
-        internal override string CueValue() => DataFromAudio.ToString(CultureInfo.InvariantCulture);
-        internal override void SetFromCue(string text) => DataToAudio = byte.Parse(text, CultureInfo.InvariantCulture);
+
+        protected internal override byte[] Encode()
+        {
+            return new[] { DataToAudio };
+        }
+
+        protected internal override void Decode(byte[] block)
+        {
+            DataFromAudio = block[0];
+        }
+
+        internal override string CueValue()
+        {
+            return DataFromAudio.ToString(CultureInfo.InvariantCulture);
+        }
+
+        internal override void SetFromCue(string text)
+        {
+            DataToAudio = byte.Parse(text, CultureInfo.InvariantCulture);
+        }
     }
 
     /// <summary>A patch or other choice beyond 255, two bytes little-endian on the wire.</summary>
@@ -122,29 +165,72 @@ namespace Galritra.Objects
             return block;
         }
 
-        protected internal override void Decode(byte[] block) => DataFromAudio = BinaryPrimitives.ReadUInt16LittleEndian(block);
-        internal override string CueValue() => DataFromAudio.ToString(CultureInfo.InvariantCulture);
-        internal override void SetFromCue(string text) => DataToAudio = ushort.Parse(text, CultureInfo.InvariantCulture);
+        protected internal override void Decode(byte[] block)
+        {
+            DataFromAudio = BinaryPrimitives.ReadUInt16LittleEndian(block);
+        }
+
+        internal override string CueValue()
+        {
+            return DataFromAudio.ToString(CultureInfo.InvariantCulture);
+        }
+
+        internal override void SetFromCue(string text)
+        {
+            DataToAudio = ushort.Parse(text, CultureInfo.InvariantCulture);
+        }
     }
 
     /// <summary>Text, UTF-8 on the wire.</summary>
     public class AutoStateVarsString : AutoStateVars<string>
     {
         public AutoStateVarsString(string xmlTag, ref string channelName) : base(xmlTag, ref channelName) { }
-        protected internal override byte[] Encode() => Encoding.UTF8.GetBytes(DataToAudio ?? string.Empty);
-        protected internal override void Decode(byte[] block) => DataFromAudio = Encoding.UTF8.GetString(block);
-        internal override string CueValue() => DataFromAudio ?? string.Empty;
-        internal override void SetFromCue(string text) => DataToAudio = text;
+
+        protected internal override byte[] Encode()
+        {
+            return Encoding.UTF8.GetBytes(DataToAudio ?? string.Empty);
+        }
+
+        protected internal override void Decode(byte[] block)
+        {
+            DataFromAudio = Encoding.UTF8.GetString(block);
+        }
+
+        internal override string CueValue()
+        {
+            return DataFromAudio ?? string.Empty;
+        }
+
+        internal override void SetFromCue(string text)
+        {
+            DataToAudio = text;
+        }
     }
 
     /// <summary>A block of bytes, sent as it is; hexadecimal in a cue file.</summary>
     public class AutoStateVarsBlock : AutoStateVars<byte[]>
     {
         public AutoStateVarsBlock(string xmlTag, ref string channelName) : base(xmlTag, ref channelName) { }
-        protected internal override byte[] Encode() => (byte[])(DataToAudio ?? Array.Empty<byte>()).Clone();
-        protected internal override void Decode(byte[] block) => DataFromAudio = (byte[])block.Clone();
-        internal override string CueValue() => Convert.ToHexString(DataFromAudio ?? Array.Empty<byte>());
-        internal override void SetFromCue(string text) => DataToAudio = Convert.FromHexString(text);
+
+        protected internal override byte[] Encode()
+        {
+            return (byte[])(DataToAudio ?? Array.Empty<byte>()).Clone();
+        }
+
+        protected internal override void Decode(byte[] block)
+        {
+            DataFromAudio = (byte[])block.Clone();
+        }
+
+        internal override string CueValue()
+        {
+            return Convert.ToHexString(DataFromAudio ?? Array.Empty<byte>());
+        }
+
+        internal override void SetFromCue(string text)
+        {
+            DataToAudio = Convert.FromHexString(text);
+        }
     }
 
     /// <summary>A level in dB. A fader's range is MinGain to MaxGain.</summary>
@@ -156,6 +242,7 @@ namespace Galritra.Objects
         public float MinGain { get; set; }
     }
 
+    /// <summary>A percentage.</summary>
     public class AutoStateVarsPercentage : AutoStateVarsFloat
     {
         public AutoStateVarsPercentage(string xmlTag, ref string channelName) : base(xmlTag, ref channelName) { }

@@ -96,7 +96,10 @@ namespace Galritra.Objects
         /// <summary>The cue master of this thread that stores cues of saveType.</summary>
         public static CueMaster GetThreadLocalCueMaster(StaticCueData.CueSaveType saveType)
         {
-            threadCueMasters ??= new Dictionary<StaticCueData.CueSaveType, CueMaster>();
+            if (threadCueMasters == null)
+            {
+                threadCueMasters = new Dictionary<StaticCueData.CueSaveType, CueMaster>();
+            }
             if (!threadCueMasters.TryGetValue(saveType, out CueMaster cueMaster))
             {
                 threadCueMasters[saveType] = cueMaster = new CueMaster();

@@ -155,7 +155,10 @@ namespace Galritra.Objects
         /// The device manager that routes this object's messages; a device manager made without one
         /// routes its own.
         /// </summary>
-        internal DeviceManager OwnerDevice => device ?? (DeviceManager)this;
+        internal DeviceManager OwnerDevice
+        {
+            get { return device ?? (DeviceManager)this; }
+        }
 
         public static void dumpStack()
         {

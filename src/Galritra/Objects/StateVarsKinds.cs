@@ -11,8 +11,16 @@ namespace Galritra.Objects
     {
         public StateVarsSwitch(byte data) : base(data) { }
         public StateVarsSwitch(byte data, bool flag1, bool flag2) : base(data) { }
-        protected internal override byte[] Encode() => new[] { Data };
-        protected internal override void Decode(byte[] block) => Data = block[0];
+
+        protected internal override byte[] Encode()
+        {
+            return new[] { Data };
+        }
+
+        protected internal override void Decode(byte[] block)
+        {
+            Data = block[0];
+        }
     }
 
     /// <summary>A byte value, one byte on the wire.</summary>
@@ -20,8 +28,16 @@ namespace Galritra.Objects
     {
         public StateVarsByte(byte data) : base(data) { }
         public StateVarsByte(byte data, bool flag1, bool flag2) : base(data) { }
-        protected internal override byte[] Encode() => new[] { Data };
-        protected internal override void Decode(byte[] block) => Data = block[0];
+
+        protected internal override byte[] Encode()
+        {
+            return new[] { Data };
+        }
+
+        protected internal override void Decode(byte[] block)
+        {
+            Data = block[0];
+        }
     }
 
     /// <summary>Text, UTF-8 on the wire.</summary>
@@ -29,16 +45,32 @@ namespace Galritra.Objects
     {
         public StateVarsString(string data) : base(data) { }
         public StateVarsString(string data, bool flag1, bool flag2) : base(data) { }
-        protected internal override byte[] Encode() => Encoding.UTF8.GetBytes(Data ?? string.Empty);
-        protected internal override void Decode(byte[] block) => Data = Encoding.UTF8.GetString(block);
+
+        protected internal override byte[] Encode()
+        {
+            return Encoding.UTF8.GetBytes(Data ?? string.Empty);
+        }
+
+        protected internal override void Decode(byte[] block)
+        {
+            Data = Encoding.UTF8.GetString(block);
+        }
     }
 
     /// <summary>A block of bytes, sent as it is.</summary>
     public class StateVarsBlock : StateVars<byte[]>
     {
         public StateVarsBlock(byte[] data) : base(data) { }
-        protected internal override byte[] Encode() => (byte[])Data.Clone();
-        protected internal override void Decode(byte[] block) => Data = (byte[])block.Clone();
+
+        protected internal override byte[] Encode()
+        {
+            return (byte[])Data.Clone();
+        }
+
+        protected internal override void Decode(byte[] block)
+        {
+            Data = (byte[])block.Clone();
+        }
     }
 
     /// <summary>A real value, four bytes of IEEE 754, little-endian, on the wire.</summary>
@@ -53,7 +85,10 @@ namespace Galritra.Objects
             return block;
         }
 
-        protected internal override void Decode(byte[] block) => Data = BinaryPrimitives.ReadSingleLittleEndian(block);
+        protected internal override void Decode(byte[] block)
+        {
+            Data = BinaryPrimitives.ReadSingleLittleEndian(block);
+        }
     }
 
     /// <summary>A level in dB.</summary>
@@ -63,6 +98,7 @@ namespace Galritra.Objects
         public StateVarsGain(float data, bool flag1, bool flag2) : base(data) { }
     }
 
+    /// <summary>A percentage.</summary>
     public class StateVarsPercentage : StateVarsFloat
     {
         public StateVarsPercentage(float data) : base(data) { }

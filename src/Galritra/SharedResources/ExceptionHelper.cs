@@ -3,6 +3,7 @@ using System.Diagnostics;
 
 namespace SharedResources
 {
+    /// <summary>Reads where an exception came from, for the log.</summary>
     public static class ExceptionHelper
     {
         /// <summary>

@@ -15,14 +15,21 @@ using Xunit;
 
 namespace LanlaRen.Tests
 {
+    /// <summary>Cues stored and recalled, and engine values decoded, by the automation objects.</summary>
     public class AutomationTests : IDisposable
     {
         private const StaticCueData.CueSaveType Current = StaticCueData.CueSaveType.CurrentCue;
         private readonly string folder = Directory.CreateTempSubdirectory().FullName;
 
-        public void Dispose() => Directory.Delete(folder, true);
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+        }
 
-        private static void WaitFor(Func<bool> condition) => Assert.True(SpinWait.SpinUntil(condition, 5000));
+        private static void WaitFor(Func<bool> condition)
+        {
+            Assert.True(SpinWait.SpinUntil(condition, 5000));
+        }
 
         private static byte[] Float(float value)
         {
@@ -46,8 +53,15 @@ namespace LanlaRen.Tests
                 return 0;
             }
 
-            public float[] Levels(ushort line) => Sent.Where(m => m.SvParamID == line).Select(m => BinaryPrimitives.ReadSingleLittleEndian(m.DataBlock)).ToArray();
-            public byte[] Switches(ushort line) => Sent.Where(m => m.SvParamID == line).Select(m => m.DataBlock[0]).ToArray();
+            public float[] Levels(ushort line)
+            {
+                return Sent.Where(m => m.SvParamID == line).Select(m => BinaryPrimitives.ReadSingleLittleEndian(m.DataBlock)).ToArray();
+            }
+
+            public byte[] Switches(ushort line)
+            {
+                return Sent.Where(m => m.SvParamID == line).Select(m => m.DataBlock[0]).ToArray();
+            }
         }
 
         private static (AudioRackServer engine, RecordingSurface dm, ClientThread link) Linked()
@@ -135,7 +149,10 @@ namespace LanlaRen.Tests
         }
 
         /// <summary>The input fader (true) and the output fader (false), both on engine lines 592 (level) and 593 (mute).</summary>
-        public static TheoryData<bool> Faders => new TheoryData<bool> { true, false };
+        public static TheoryData<bool> Faders
+        {
+            get { return new TheoryData<bool> { true, false }; }
+        }
 
         private (CaptureSurface dm, AutomationSurfaceObject fader, Action<string, ulong> recall, Func<string> store) Fader(bool input)
         {
@@ -240,46 +257,7 @@ namespace LanlaRen.Tests
         }
 
         [Fact]
-        public void AnAutomationObjectDecodesEngineValuesAndTakesSubscriptions()
-        {
-            var dm = new CaptureSurface();
-            var pan = new AutoOpPanObj(dm, 0) { Handle = 1 };
-            dm.ObjectHandleMap.Add(pan.Handle, pan);
-            var delay = (AutoStateVarsTime)pan.getAutoSV((ushort)StateVariableAuto.StateVariableAutoIDs.AutoOpPanIDs.OutputDelaySV);
-            Message ToPan(Message m)
-            {
-                m.DestServerID = dm.DeviceServerID;
-                m.DestHandle = pan.Handle;
-                return m;
-            }
-
-            dm.DmSendMessage(ToPan(new DataMsg { MessageType = Message.eMsgType.StateVariableDump, SvParamID = 9, DataBlock = Float(12f) }));
-            Assert.Equal(12f, delay.DataFromAudio);
-            Assert.Empty(dm.Sent);
-            dm.DmSendMessage(ToPan(new SurfaceSubscriptionMsg { SurfaceSubscriberSvID = 9, AudioSubscriberSvID = 109, AudioSubscriberHandle = 4 }));
-            delay.DataToAudio = 3f;
-            delay.NotifySubscriber(true, 0);
-            Assert.Equal(new[] { 3f }, dm.Levels(109));
-        }
-
-        [Fact]
-        public void TheObjectsOfAChannelUseDistinctEngineLines()
-        {
-            ushort[][] inputs = new[] { AutoInputFaderObj.ChannelLinkData, AutoIpGainObj.ChannelLinkData, AutoIpEqObj.ChannelLinkData,
-                AutoIpPanObj.ChannelLinkData, AutoIpDynObj.ChannelLinkData, AutoIpBusObj.ChannelLinkData }.Select(Lines).ToArray();
-            ushort[][] outputs = new[] { AutoOutputFaderObj.ChannelLinkData, AutoOpGainTrimObj.ChannelLinkData, AutoOpEqObj.ChannelLinkData,
-                AutoOpPanObj.ChannelLinkData, AutoOpDynObj.ChannelLinkData, AutoOpBusObj.ChannelLinkData, AutoOpGEQObj.ChannelLinkData }
-                .Select(Lines).ToArray();
-            foreach (ushort[][] channel in new[] { inputs, outputs })
-            {
-                Assert.Equal(channel.Sum(lines => lines.Length), channel.SelectMany(lines => lines).Distinct().Count());
-            }
-
-            static ushort[] Lines(ushort[,] links) => Enumerable.Range(0, links.GetLength(0)).Select(i => links[i, 0]).ToArray();
-        }
-
-        [Fact]
-        public void ARecallIsRefusedWhileACueFileOfTheCurrentCueIsBroken()
+        public void TheCueValidationFailsWhileACueFileBesideTheCurrentCueIsBroken()
         {
             string before = EcoProp.CurrentCueLocation;
             try

@@ -101,10 +101,10 @@ namespace Galritra.Objects
         }
     }
 
-    /// <summary>An on/off or small-choice value, one byte on the wire.</summary>
-    public class AutoStateVarsSwitch : AutoStateVars<byte>
+    /// <summary>A value of one byte on the wire.</summary>
+    public abstract class AutoStateVarsOneByte : AutoStateVars<byte>
     {
-        public AutoStateVarsSwitch(string xmlTag, ref string channelName) : base(xmlTag, ref channelName) { }
+        protected AutoStateVarsOneByte(string xmlTag, ref string channelName) : base(xmlTag, ref channelName) { }
 
         protected internal override byte[] Encode()
         {
@@ -127,30 +127,16 @@ namespace Galritra.Objects
         }
     }
 
-    /// <summary>A byte value, one byte on the wire.</summary>
-    public class AutoStateVarsByte : AutoStateVars<byte>
+    /// <summary>An on/off or small-choice value.</summary>
+    public class AutoStateVarsSwitch : AutoStateVarsOneByte
+    {
+        public AutoStateVarsSwitch(string xmlTag, ref string channelName) : base(xmlTag, ref channelName) { }
+    }
+
+    /// <summary>A byte value.</summary>
+    public class AutoStateVarsByte : AutoStateVarsOneByte
     {
         public AutoStateVarsByte(string xmlTag, ref string channelName) : base(xmlTag, ref channelName) { }
-
-        protected internal override byte[] Encode()
-        {
-            return new[] { DataToAudio };
-        }
-
-        protected internal override void Decode(byte[] block)
-        {
-            DataFromAudio = block[0];
-        }
-
-        internal override string CueValue()
-        {
-            return DataFromAudio.ToString(CultureInfo.InvariantCulture);
-        }
-
-        internal override void SetFromCue(string text)
-        {
-            DataToAudio = byte.Parse(text, CultureInfo.InvariantCulture);
-        }
     }
 
     /// <summary>A patch or other choice beyond 255, two bytes little-endian on the wire.</summary>

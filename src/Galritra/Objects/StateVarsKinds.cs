@@ -6,11 +6,10 @@ namespace Galritra.Objects
     // The kinds of state variable. Every caller of the three-argument constructors passes
     // false, false: the two flags select nothing.
 
-    /// <summary>An on/off or small-choice value, one byte on the wire.</summary>
-    public class StateVarsSwitch : StateVars<byte>
+    /// <summary>A value of one byte on the wire.</summary>
+    public abstract class StateVarsOneByte : StateVars<byte>
     {
-        public StateVarsSwitch(byte data) : base(data) { }
-        public StateVarsSwitch(byte data, bool flag1, bool flag2) : base(data) { }
+        protected StateVarsOneByte(byte data) : base(data) { }
 
         protected internal override byte[] Encode()
         {
@@ -23,21 +22,18 @@ namespace Galritra.Objects
         }
     }
 
-    /// <summary>A byte value, one byte on the wire.</summary>
-    public class StateVarsByte : StateVars<byte>
+    /// <summary>An on/off or small-choice value.</summary>
+    public class StateVarsSwitch : StateVarsOneByte
+    {
+        public StateVarsSwitch(byte data) : base(data) { }
+        public StateVarsSwitch(byte data, bool flag1, bool flag2) : base(data) { }
+    }
+
+    /// <summary>A byte value.</summary>
+    public class StateVarsByte : StateVarsOneByte
     {
         public StateVarsByte(byte data) : base(data) { }
         public StateVarsByte(byte data, bool flag1, bool flag2) : base(data) { }
-
-        protected internal override byte[] Encode()
-        {
-            return new[] { Data };
-        }
-
-        protected internal override void Decode(byte[] block)
-        {
-            Data = block[0];
-        }
     }
 
     /// <summary>Text, UTF-8 on the wire.</summary>

@@ -118,7 +118,7 @@ namespace LanlaRen
         }
 
         /// <summary>
-        /// Returns null when the CMD, MODULE, SECTION or PARAM element is missing. A missing
+        /// Returns null when the CMD, MODULE, SECTION, UNIT or PARAM element is missing. A missing
         /// attribute throws NullReferenceException at .Value.
         /// </summary>
         public GMDef MakeGMDefFromXML(string xml)
@@ -146,13 +146,13 @@ namespace LanlaRen
             gmdef._DataType = dataNode.Attributes.GetNamedItem("type").Value;
             gmdef._DataIndex = dataNode.Attributes.GetNamedItem("index").Value;
 
-            XmlNode subdataNode = moduleNode.SelectSingleNode("UNIT");
-            if (dataNode == null) return null;
-            gmdef._subType = dataNode.Attributes.GetNamedItem("type").Value;
-            gmdef._subDIndex = dataNode.Attributes.GetNamedItem("index").Value;
+            XmlNode subdataNode = dataNode.SelectSingleNode("UNIT");
+            if (subdataNode == null) return null;
+            gmdef._subType = subdataNode.Attributes.GetNamedItem("type").Value;
+            gmdef._subDIndex = subdataNode.Attributes.GetNamedItem("index").Value;
 
             // Only the first PARAM is read, so a message with several parameters yields one DESC.
-            XmlNode descNode = dataNode.SelectSingleNode("PARAM");
+            XmlNode descNode = subdataNode.SelectSingleNode("PARAM");
             if (descNode == null) return null;
             DESC desc;
             desc.DESCType = descNode.Attributes.GetNamedItem("type").Value;

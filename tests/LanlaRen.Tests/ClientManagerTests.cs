@@ -73,6 +73,16 @@ namespace LanlaRen.Tests
         }
 
         [Fact]
+        public void ACommandIsReadBackFromItsModuleSectionUnitAndParam()
+        {
+            GMDef read = new CommandMSG("SETPAR", IPAddress.Loopback).MakeGMDefFromXML("<GM>" + SetPar + "</GM>");
+
+            Assert.Equal(new[] { "SETPAR", "CHAN", "3", "CONTROL", "0", "NAME", "0", "NAME", "Vox Ü" }, new[] { read._cmdType,
+                read._ModuleType, read._ModuleValue, read._DataType, read._DataIndex, read._subType, read._subDIndex,
+                read._Desc[0].DESCType, read._Desc[0].DescValue });
+        }
+
+        [Fact]
         public void CommandsAreCutAtTheirEndTagHoweverTheReadsSplitThem()
         {
             const string GetPar = "<CMD value=\"GETPAR\"><MODULE type=\"CUE\" index=\"0\"><DATA type=\"SCENE\" index=\"0\"><DESC type=\"INDEX\"></DESC></DATA></MODULE></CMD>";

@@ -33,7 +33,7 @@ namespace Syvotro_CentreSurface
             // Control A
             {/*SrcChl*/ 592,/*SvID*/ 0 }, // 1    
             {/*SrcChl*/ 593,/*SvID*/ 1 }, // 2    
-            {/*SrcChl*/ 597,/*SvID*/ 2 }, // 3    
+            {/*SrcChl*/ 594,/*SvID*/ 2 }, // 3    
             {/*SrcChl*/ 595,/*SvID*/ 3 }, // 4    
         };
         #endregion

@@ -182,6 +182,16 @@ namespace LanlaRen.Tests
             return (dm, fader, recall, () => Store(store, section));
         }
 
+        [Fact]
+        public void AFaderLinksItsFourStateVariablesToFourConsecutiveEngineLines()
+        {
+            var (engine, dm, link) = Linked();
+            var links = new AutoOutputFaderObj(dm, 0).ActivateAssignments(0, new BulkAudioSubscriptionMsg()).Links;
+
+            Assert.Equal(new[] { "592>0", "593>1", "594>2", "595>3" }, links.Select(l => l.AudioSvId + ">" + l.SurfaceSvId));
+            link.Close();
+        }
+
         [Theory]
         [MemberData(nameof(Faders))]
         public void AFaderRecallsLevelAndMuteTogetherWithinTheScopeAndItsSafes(bool input)

@@ -23,8 +23,8 @@ namespace LanlaRen
         }
     }
     /// <summary>
-    /// Field values are copied into XML attributes and text as they are, so they must already be
-    /// XML-safe.
+    /// Descriptor values are escaped into XML text; the other fields are copied into attributes
+    /// as they are, so they must already be XML-safe.
     /// </summary>
     public class GMDef
     {
@@ -105,9 +105,9 @@ namespace LanlaRen
             for (int i = 0; i < gmdef._Desc.Count; i++)
             {
                 if (cue)
-                    xml += "<DESC type=\"" + gmdef._Desc[i].DESCType + "\">" + gmdef._Desc[i].DescValue + "</DESC>";
+                    xml += "<DESC type=\"" + gmdef._Desc[i].DESCType + "\">" + System.Security.SecurityElement.Escape(gmdef._Desc[i].DescValue) + "</DESC>";
                 else
-                    xml += "<PARAM type=\"" + gmdef._Desc[i].DESCType + "\">" + gmdef._Desc[i].DescValue + "</PARAM>";
+                    xml += "<PARAM type=\"" + gmdef._Desc[i].DESCType + "\">" + System.Security.SecurityElement.Escape(gmdef._Desc[i].DescValue) + "</PARAM>";
             }
             // Closing tags must mirror the opening branch above, or the result is not well-formed.
             if (cue) xml += "</DATA></MODULE></CMD>";

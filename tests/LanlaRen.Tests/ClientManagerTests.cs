@@ -73,11 +73,15 @@ namespace LanlaRen.Tests
         }
 
         [Fact]
-        public void ACommandIsReadBackFromItsModuleSectionUnitAndParam()
+        public void ACommandIsReadBackAsItsBuilderWroteItMarkupInItsValueIncluded()
         {
-            GMDef read = new CommandMSG("SETPAR", IPAddress.Loopback).MakeGMDefFromXML("<GM>" + SetPar + "</GM>");
+            var command = new CommandMSG("SETPAR", IPAddress.Loopback);
+            var sent = new GMDef { _cmdType = "SETPAR", _ModuleType = "CHAN", _ModuleValue = "3", _DataType = "CONTROL", _DataIndex = "0",
+                _subType = "NAME", _subDIndex = "1" };
+            sent._Desc.Add(new DESC("NAME", "Vox & <Gtr>", "0"));
+            GMDef read = command.MakeGMDefFromXML("<GM>" + command.MakeXMLFromGMDef(sent, false) + "</GM>");
 
-            Assert.Equal(new[] { "SETPAR", "CHAN", "3", "CONTROL", "0", "NAME", "0", "NAME", "Vox Ü" }, new[] { read._cmdType,
+            Assert.Equal(new[] { "SETPAR", "CHAN", "3", "CONTROL", "0", "NAME", "1", "NAME", "Vox & <Gtr>" }, new[] { read._cmdType,
                 read._ModuleType, read._ModuleValue, read._DataType, read._DataIndex, read._subType, read._subDIndex,
                 read._Desc[0].DESCType, read._Desc[0].DescValue });
         }

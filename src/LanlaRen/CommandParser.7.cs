@@ -113,7 +113,7 @@ namespace LanlaRen
 
                 // A zero in s_iValue selects removal of the channel in value from the group. Any
                 // other number selects adding it.
-                IsDelete = int.Parse(s_iValue) == 0;
+                IsDelete = iValue == 0;
             }
             // s_Value is formatted with one decimal place, e.g. 3 becomes "3.0".
             string s_Value = String.Format("{0:0.0}", Value);

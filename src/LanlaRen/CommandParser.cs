@@ -67,7 +67,7 @@ namespace LanlaRen
             {
                 case nameof(Params.POSITION):
                     if (value < -80)
-                        return 0;
+                        return -80;
                     if (value > 10)
                         return 10;
                     return value;

@@ -219,7 +219,7 @@ namespace LanlaRen
 
             // Record exception info to the log.
             Logger.Write(string.Format("Unhandled Exception: {0}", e.Message));
-            Logger.Write("Exception Type is: {0}", e.GetType().ToString());
+            Logger.Write(string.Format("Exception Type is: {0}", e.GetType().ToString()));
             Logger.Write(string.Format("Stack: {0}", e.InnerException));
             //Log the full stack trace
             StringBuilder sb = new StringBuilder();

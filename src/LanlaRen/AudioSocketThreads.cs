@@ -111,20 +111,23 @@ namespace LanlaRen
         {
             if (mirrorconnection == false)
             {
-                foreach (string i in cdc8s.ToList())
+                lock (cdc8s)
                 {
-                    if (!activecdc8s.Contains(i))
+                    foreach (string i in cdc8s.ToList())
                     {
-                        cdc8s.Remove(i);
+                        if (!activecdc8s.Contains(i))
+                        {
+                            cdc8s.Remove(i);
 
-                        StateVars CDC8TList;
+                            StateVars CDC8TList;
 
-                        SamSurfaceDm.DM.SvMap.TryGetValue(StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.cdc8s, out CDC8TList);
-                        ((StateVarsString)CDC8TList).Data = "MAC" + '\u241f' + ClientDisplayName + '\u241f' + ClientType + '\u241f' + "DISCONNECT-CDC8" + '\u241f' + i;
-                        CDC8TList.NotifySubscriber();
+                            SamSurfaceDm.DM.SvMap.TryGetValue(StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.cdc8s, out CDC8TList);
+                            ((StateVarsString)CDC8TList).Data = "MAC" + '\u241f' + ClientDisplayName + '\u241f' + ClientType + '\u241f' + "DISCONNECT-CDC8" + '\u241f' + i;
+                            CDC8TList.NotifySubscriber();
+                        }
                     }
+                    activecdc8s.Clear();
                 }
-                activecdc8s.Clear();
 
                 CommandMSG discMsg = new CommandMSG("DISCOVERY", GetSubnetAddress());
                 discMsg.UDP = true;
@@ -172,11 +175,18 @@ namespace LanlaRen
                         Logger.Write(MainWindow.FormatXml(message) ?? "");
                         if (message.IndexOf("/CMD") == -1)
                             continue;
-                        message = message.Substring(0, message.IndexOf("/CMD") + 5);
+                        message = message.Substring(0, Math.Min(message.Length, message.IndexOf("/CMD") + 5));
                         message.Trim();
                         XmlDocument xmlDoc = new XmlDocument();
                         xmlDoc.XmlResolver = null;
-                        xmlDoc.LoadXml(message);
+                        try
+                        {
+                            xmlDoc.LoadXml(message);
+                        }
+                        catch (XmlException)
+                        {
+                            continue;
+                        }
                         XmlNode node = xmlDoc.SelectSingleNode("CMD");
                         if (node != null)
                         {
@@ -184,6 +194,8 @@ namespace LanlaRen
                             if (moduleNode != null)
                             {
                                 XmlNode dataNode = node.FirstChild.SelectSingleNode("DATA");
+                                if (dataNode == null)
+                                    continue;
                                 String clientIP = "";
                                 String clientUUID = "";
                                 String channels = "";
@@ -195,7 +207,7 @@ namespace LanlaRen
                                 {
                                     foreach (XmlNode descNode in dataNode.SelectNodes("DESC"))
                                     {
-                                        switch (descNode.Attributes.GetNamedItem("type").Value)
+                                        switch (descNode.Attributes.GetNamedItem("type")?.Value)
                                         {
                                             case "IP":
                                                 clientIP = descNode.InnerText;
@@ -210,11 +222,11 @@ namespace LanlaRen
                                                 break;
 
                                             case "CHANNELS":
-                                                channels = descNode.Attributes.GetNamedItem("index").Value;
+                                                channels = descNode.Attributes.GetNamedItem("index")?.Value;
                                                 break;
 
                                             case "BUSSES":
-                                                busses = descNode.Attributes.GetNamedItem("index").Value;
+                                                busses = descNode.Attributes.GetNamedItem("index")?.Value;
                                                 break;
 
                                             case "VERSION":
@@ -235,14 +247,15 @@ namespace LanlaRen
                                 }
 
                                 if (clientIP != serverIPStr &&  
-                                    ((moduleNode.Attributes.GetNamedItem("type").Value == "IPAD") || (moduleNode.Attributes.GetNamedItem("type").Value == "SAM") || (moduleNode.Attributes.GetNamedItem("type").Value == "CDC8-MIRROR") || (moduleNode.Attributes.GetNamedItem("type").Value == "CDC8")))
+                                    ((moduleNode.Attributes.GetNamedItem("type")?.Value == "IPAD") || (moduleNode.Attributes.GetNamedItem("type")?.Value == "SAM") || (moduleNode.Attributes.GetNamedItem("type")?.Value == "CDC8-MIRROR") || (moduleNode.Attributes.GetNamedItem("type")?.Value == "CDC8")))
                                 {
                                     ClientType = moduleNode.Attributes.GetNamedItem("type").Value;
                                     if (ClientType == "IPAD")
                                     {
-                                        if (!iPadIPs.Contains(IPAddress.Parse(clientIP)))
+                                        IPAddress iPadIP;
+                                        if (IPAddress.TryParse(clientIP, out iPadIP) && !iPadIPs.Contains(iPadIP))
                                         {
-                                            iPadIPs.Add(IPAddress.Parse(clientIP));
+                                            iPadIPs.Add(iPadIP);
                                         }
                                     }
                                     else if (ClientType == "CDC8")
@@ -275,7 +288,7 @@ namespace LanlaRen
                                                 }
                                                 catch
                                                 {
-                                                    while (listenerSocket.Connected)
+                                                    if (!listenerSocket.Connected)
                                                     {
                                                         bwListener.CancelAsync();
                                                         bwListener.Dispose();
@@ -283,7 +296,20 @@ namespace LanlaRen
                                                         GC.Collect();
                                                     }
                                                     listenerSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                                                    listenerSocket.Connect(RemoteIpEndPoint.Address, 8000);
+                                                    try
+                                                    {
+                                                        listenerSocket.Connect(RemoteIpEndPoint.Address, 8000);
+                                                    }
+                                                    catch (SocketException ex)
+                                                    {
+                                                        Logger.Write(string.Format("Unexpected exception in method: '{0}', Line: {1}, message: '{2}'.", MethodBase.GetCurrentMethod().Name, ExceptionHelper.GetExceptionLine(ex), ex.ToString()));
+                                                        listenerSocket.Close();
+                                                        ((StateVarsString)CDC8TList).Data = clientUUID + '\u241f' + ClientDisplayName + '\u241f' + ClientType + '\u241f' + "DISCONNECT-CDC8" + '\u241f' + clientIP;
+                                                        CDC8TList.NotifySubscriber();
+                                                        mirrorconnection = false;
+                                                        TCPListen();
+                                                        continue;
+                                                    }
                                                 }
                                                 CreateNewClientManager(listenerSocket);
                                                 while (listenerSocket.Available != 0)
@@ -302,7 +328,7 @@ namespace LanlaRen
                                                             ((StateVarsString)CDC8TList).Data = clientUUID + '\u241f' + ClientDisplayName + '\u241f' + ClientType + '\u241f' + "DISCONNECT-CDC8" + '\u241f' + clientIP;
                                                             CDC8TList.NotifySubscriber();
                                                             DisconnectServer();
-                                                            Go();
+                                                            TCPListen();
                                                         }
                                                     }
                                                 }
@@ -313,24 +339,27 @@ namespace LanlaRen
                                                 CDC8TList.NotifySubscriber();
                                             }
                                         }
-                                        if (!cdc8s.Contains(clientIP))//Add new cdc8 to list, notify subscriber
+                                        lock (cdc8s)
                                         {
-                                            cdc8s.Add(clientIP);//Just the IP, we're gonna be querying on IP, not name
-                                            if (!cdc8Names.Contains(clientIP + '\u241f' + ClientDisplayName))
+                                            if (!cdc8s.Contains(clientIP))//Add new cdc8 to list, notify subscriber
                                             {
-                                                cdc8Names.Add(clientIP + '\u241f' + ClientDisplayName);
+                                                cdc8s.Add(clientIP);//Just the IP, we're gonna be querying on IP, not name
+                                                if (!cdc8Names.Contains(clientIP + '\u241f' + ClientDisplayName))
+                                                {
+                                                    cdc8Names.Add(clientIP + '\u241f' + ClientDisplayName);
+                                                }
+                                                StateVars CDC8TList;
+                                                SamSurfaceDm.DM.SvMap.TryGetValue(StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.cdc8s, out CDC8TList);
+                                                ((StateVarsString)CDC8TList).Data = "MAC" + '\u241f' + ClientDisplayName + '\u241f' + ClientType + '\u241f' + "Pending" + '\u241f' + clientIP;
+                                                CDC8TList.NotifySubscriber();
                                             }
-                                            StateVars CDC8TList;
-                                            SamSurfaceDm.DM.SvMap.TryGetValue(StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.cdc8s, out CDC8TList);
-                                            ((StateVarsString)CDC8TList).Data = "MAC" + '\u241f' + ClientDisplayName + '\u241f' + ClientType + '\u241f' + "Pending" + '\u241f' + clientIP;
-                                            CDC8TList.NotifySubscriber();
-                                        }
-                                        if (!activecdc8s.Contains(clientIP))//tracking cdc8s to see if they're still on network
-                                        {
-                                            activecdc8s.Add(clientIP);
+                                            if (!activecdc8s.Contains(clientIP))//tracking cdc8s to see if they're still on network
+                                            {
+                                                activecdc8s.Add(clientIP);
+                                            }
                                         }
                                     }
-                                    else if (ClientType == "CDC8-MIRROR" && dataNode.Attributes.GetNamedItem("type").Value == "REQUEST")
+                                    else if (ClientType == "CDC8-MIRROR" && dataNode.Attributes.GetNamedItem("type")?.Value == "REQUEST")
                                     {
                                         StateVars CDC8TList;
                                         SamSurfaceDm.DM.SvMap.TryGetValue(StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.cdc8s, out CDC8TList);
@@ -341,11 +370,12 @@ namespace LanlaRen
                                     if (clientUUID.Length == 0 && !ClientType.Contains("CDC8"))//CDC8 cannot respond directly
                                     {
                                         String returnIP = clientIP.ToString();
+                                        IPAddress returnAddress;
 
-                                        if (returnIP != null && returnIP.Length > 0)
+                                        if (IPAddress.TryParse(returnIP, out returnAddress))
                                         {
                                             responseCmd.cmdType = "DISCOVERY";
-                                            responseCmd.Target = IPAddress.Parse(returnIP);
+                                            responseCmd.Target = returnAddress;
                                             responseCmd.UDP = true;
                                             responseCmd.SenderIP = serverIP;
                                             responseCmd.Port = SamSurfaceDm.UDPportNo;
@@ -410,8 +440,9 @@ namespace LanlaRen
                                         if (postInfo.Address.AddressFamily == AddressFamily.InterNetwork)
                                         {
                                             byte[] ipoctets = postInfo.Address.GetAddressBytes();
-                                            ipoctets[ipoctets.Length - 1] = 255;
-                                            ipoctets[ipoctets.Length - 2] = 255;
+                                            byte[] maskoctets = postInfo.IPv4Mask.GetAddressBytes();
+                                            for (int i = 0; i < ipoctets.Length; i++)
+                                                ipoctets[i] = (byte)(ipoctets[i] | ~maskoctets[i]);
                                             subnetAddress = new IPAddress(ipoctets);
                                             break;
                                         }
@@ -501,7 +532,10 @@ namespace LanlaRen
                 csm.Disconnected += new DisconnectedEventHandler(ClientDisconnected);
                 CheckForAbnormalDC(csm);
 
-                clients.Add(csm);
+                lock (this)
+                {
+                    clients.Add(csm);
+                }
                 UpdateConsole("Connected.", csm.IP, csm.Port);
                 Logger.Write("CLIENT CONNECTED: IP Address " + csm.IP.ToString() + ", Port: " + csm.Port.ToString());
             }
@@ -583,40 +617,46 @@ namespace LanlaRen
                 return;
             // Each client starts from the message as it came; the CUE/NAMES form is one client's.
             string metaData = cmd.MetaData;
-            foreach (TCPServerClientManager csm in clients)
+            lock (this)
             {
-                cmd.MetaData = metaData;
-                if (!iPadIPs.Contains(csm.IP) && cmd.MetaData.Contains("AM-CTRL") && cmd.MetaData.Contains("NAME"))
+                foreach (TCPServerClientManager csm in clients)
                 {
-                    XmlDocument xmlDoc = new XmlDocument();
-                    xmlDoc.XmlResolver = null;
-                    xmlDoc.LoadXml(cmd.MetaData);
-                    XmlNodeList nodes = xmlDoc.SelectSingleNode("CMD").SelectSingleNode("MODULE").SelectSingleNode("DATA").SelectNodes("DESC");
-                    String cueNames = "";
-                    String newXML;
-                    foreach (XmlNode node in nodes)
+                    cmd.MetaData = metaData;
+                    if (!iPadIPs.Contains(csm.IP) && cmd.MetaData.Contains("AM-CTRL") && cmd.MetaData.Contains("NAME"))
                     {
-                        cueNames = cueNames + '\u241f' + node.InnerText;
+                        XmlDocument xmlDoc = new XmlDocument();
+                        xmlDoc.XmlResolver = null;
+                        xmlDoc.LoadXml(cmd.MetaData);
+                        XmlNodeList nodes = xmlDoc.SelectSingleNode("CMD").SelectSingleNode("MODULE").SelectSingleNode("DATA").SelectNodes("DESC");
+                        String cueNames = "";
+                        String newXML;
+                        foreach (XmlNode node in nodes)
+                        {
+                            cueNames = cueNames + '\u241f' + node.InnerText;
+                        }
+                        if (cueNames.Length > 0)
+                        {
+                            cueNames = cueNames.Remove(0, 1);
+                        }
+                        newXML = @"<CMD value=""SETPAR""><MODULE type=""CUE"" index=""0""><DATA type=""NONE"" index=""0""><DESC type=""NAMES"">" + System.Security.SecurityElement.Escape(cueNames) + @"</DESC></DATA></MODULE></CMD>";
+                        cmd.MetaData = newXML;
                     }
-                    if (cueNames.Length > 0)
-                    {
-                        cueNames = cueNames.Remove(0, 1);
-                    }
-                    newXML = @"<CMD value=""SETPAR""><MODULE type=""CUE"" index=""0""><DATA type=""NONE"" index=""0""><DESC type=""NAMES"">" + cueNames + @"</DESC></DATA></MODULE></CMD>";
-                    cmd.MetaData = newXML;
+                    if (!csm.IP.Equals(cmd.SenderIP))
+                        csm.SendCommand(cmd);
                 }
-                if (!csm.IP.Equals(cmd.SenderIP))
-                    csm.SendCommand(cmd);
             }
         }
         private void SendCommandToTarget(Command cmd)
         {
-            foreach (TCPServerClientManager csm in clients)
-                if (csm.IP.Equals(cmd.Target))
-                {
-                    csm.SendCommand(cmd);
-                    return;
-                }
+            lock (this)
+            {
+                foreach (TCPServerClientManager csm in clients)
+                    if (csm.IP.Equals(cmd.Target))
+                    {
+                        csm.SendCommand(cmd);
+                        return;
+                    }
+            }
         }
         private void UpdateConsole(string status, IPAddress IP, int port)
         {
@@ -629,10 +669,13 @@ namespace LanlaRen
         {
             if (clients != null)
             {
-                foreach (TCPServerClientManager csm in clients)
-                    while (!csm.Disconnect())
-                    {
-                    };
+                lock (this)
+                {
+                    foreach (TCPServerClientManager csm in clients)
+                        while (!csm.Disconnect())
+                        {
+                        };
+                }
                 
                 bwListener.CancelAsync();
                 bwListener.Dispose();
@@ -677,11 +720,14 @@ namespace LanlaRen
 
                     if (permission == "REJECTED")
                     {
-                        int idx = IndexOfClient(IPAddress.Parse(returnIP));
-                        if (clients.Count > idx && idx != -1)
+                        lock (this)
                         {
-                            clients[idx].Disconnect();
-                            Logger.Write("CLIENT DISCONNECTED: IP Address " + returnIP);
+                            int idx = IndexOfClient(IPAddress.Parse(returnIP));
+                            if (clients.Count > idx && idx != -1)
+                            {
+                                clients[idx].Disconnect();
+                                Logger.Write("CLIENT DISCONNECTED: IP Address " + returnIP);
+                            }
                         }
                     }
                 }

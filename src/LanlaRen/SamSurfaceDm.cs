@@ -1686,9 +1686,12 @@ namespace LanlaRen
                 int InOut = 1;
                 SendMeters(MetersIndex, Type, Start, Endpoint, InOut, IP);
             }
-            // After this assignment, BanksToSend and TempBanksToSend are the same list object. The
-            // next MeterFunction call therefore clears and refills the list that the timer reads.
-            DM.BanksToSend = DM.TempBanksToSend;
+            // The timer sends from its own copy of the banks, so MeterFunction never clears or
+            // refills the list that a tick reads.
+            lock (DM.TempBanksToSend)
+            {
+                DM.BanksToSend = DM.TempBanksToSend.ToList();
+            }
 
         }
         /// <summary>
@@ -1766,18 +1769,21 @@ namespace LanlaRen
 
             // The flat list is rebuilt from scratch on every change, with duplicate banks shared
             // across clients sent once per tick.
-            TempBanksToSend.Clear();
-            for (int j = 0; j < RequestedMeters.Count; j++)
+            lock (TempBanksToSend)
             {
-
-                foreach (string tempmeterbank in RequestedMeters[j].MeterBanks)
+                TempBanksToSend.Clear();
+                for (int j = 0; j < RequestedMeters.Count; j++)
                 {
-                    if (!TempBanksToSend.Contains(tempmeterbank))
-                    {
-                        TempBanksToSend.Add(tempmeterbank);
-                    }
-                }
 
+                    foreach (string tempmeterbank in RequestedMeters[j].MeterBanks)
+                    {
+                        if (!TempBanksToSend.Contains(tempmeterbank))
+                        {
+                            TempBanksToSend.Add(tempmeterbank);
+                        }
+                    }
+
+                }
             }
             DM.MeterTimer.Start();
         }

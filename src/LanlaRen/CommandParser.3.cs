@@ -105,8 +105,8 @@ namespace LanlaRen
                 DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpBusCltrNames[ChannelNo], out obj);
                 // Each bus owns a block of slots whose base is SubDataIndex * 5. Both branches
                 // give the same base, because (n - 1) * 5 + 5 equals n * 5. For example, bus 3
-                // gives base 15, so pan is slot 15, on is 16, source is 17, VCA is 18, gain is 19
-                // and PTG is 20.
+                // gives base 15, so on is 16, source is 17, VCA is 18 and gain is 19. PTG belongs
+                // to the pair and follows the left bus's gain: bus 2 or 3 gives slot 15.
                 if (Math.IEEERemainder(SubDataIndex, 2) == 0 || Op == opIDs._Bus_Pan)
                 {
                     SubDataIndex = SubDataIndex * 5;
@@ -150,7 +150,7 @@ namespace LanlaRen
                         }
                     case opIDs._Bus_PTG:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpBusObj)obj).getAutoSV((UInt16)(5 + SubDataIndex));
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpBusObj)obj).getAutoSV((UInt16)(5 + SubDataIndex - SubDataIndex % 10));
                             if (Get)
                             {
                                     return string.Format("{0}", svs.DataFromAudio);
@@ -933,9 +933,9 @@ namespace LanlaRen
             {
                 case opIDs._MONO:
                     {
-                        // The channel mode is taken from the rounded string and truncated, so
-                        // "1.96" becomes "2.0", which gives mode 2.
-                        return SetChannelMode(ChannelNo, (int)float.Parse(lvlstring), Get);
+                        // The channel mode is the value rounded to one decimal, as lvlstring is, and
+                        // truncated, so 1.96 becomes 2.0, which gives mode 2.
+                        return SetChannelMode(ChannelNo, (int)Math.Round(lvl, 1, MidpointRounding.AwayFromZero), Get);
                     }
                 case opIDs._NAME:
                     // The name is passed through as raw value text, without any numeric

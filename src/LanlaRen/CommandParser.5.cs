@@ -572,6 +572,13 @@ namespace LanlaRen
                                     svr.DataToAudio = (float)data;
                                     svr.NotifySubscriber(true, ID, false);
                                     break;
+                                case opIDs._Compressor_Knee:
+                                    svs = (AutoStateVarsSwitch)((AutoOpDynObj)bo).getAutoSV((ushort)11);
+                                    if (Get)
+                                        return string.Format("{0}", svs.DataFromAudio);
+                                    svs.DataToAudio = (byte)Convert.ToSingle(dStr);
+                                    svs.NotifySubscriber(true, ID, false);
+                                    break;
                                 case opIDs._Compressor_Vintage:
                                     svs = (AutoStateVarsSwitch)((AutoOpDynObj)bo).getAutoSV((ushort)15);
                                     if (Get)

@@ -13,7 +13,8 @@ namespace Syvotro_CentreSurface
             Sv(Ids.Chain_Freq, AutoFreq), Sv(Ids.Chain_CutBoost, AutoGain), Sv(Ids.Chain_Q, AutoQSection),
             Sv(Ids.Chain_InOut, AutoSwitch), Sv(Ids.Chain_Shelf, AutoSwitch), Sv(Ids.Chain_HIGH_Shelf, AutoSwitch),
             Sv(Ids.Compressor_InOut, AutoSwitch), Sv(Ids.Compressor_ThresholdLevel, AutoGain), Sv(Ids.Compressor_AttackTime, AutoTime),
-            Sv(Ids.Compressor_Ratio, AutoRatio), Sv(Ids.Compressor_CompHoldTime, AutoTime), Sv(Ids.Compressor_ReleaseTime, AutoTime),
+            Sv(Ids.Compressor_Ratio, AutoRatio), Sv(Ids.Compressor_Knee, AutoSwitch), Sv(Ids.Compressor_CompHoldTime, AutoTime),
+            Sv(Ids.Compressor_ReleaseTime, AutoTime),
             Sv(Ids.Compressor_MakeUpGain, AutoGain), Sv(Ids.Compressor_Vintage, AutoSwitch),
         };
 

@@ -68,7 +68,7 @@ namespace Galritra.Objects
             {
                 Chain_Freq, Chain_CutBoost, Chain_Q, Chain_InOut, Chain_Shelf, Chain_HIGH_Shelf,
                 Compressor_InOut = 7, Compressor_ThresholdLevel, Compressor_AttackTime, Compressor_Ratio,
-                Compressor_CompHoldTime = 12, Compressor_ReleaseTime, Compressor_MakeUpGain, Compressor_Vintage,
+                Compressor_Knee, Compressor_CompHoldTime, Compressor_ReleaseTime, Compressor_MakeUpGain, Compressor_Vintage,
             }
 
             /// <summary>An input channel's pan.</summary>

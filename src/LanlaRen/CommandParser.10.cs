@@ -1204,16 +1204,16 @@ namespace LanlaRen
                                 myDesc = new DESC("LEVEL", string.Format("{0}", sCurrentSVValue), "10");
                             }
                         }
-                        // A leading underscore marks a bus-level control rather than a send. The
-                        // parameter name is taken from the fourth character on, and any "Right"
-                        // tag selects sub-index 1.
-                        if (sSampleString[0] == '_')
+                        // A leading underscore on the tag marks a bus-level control rather than a
+                        // send. The parameter name is taken from the tag's fourth character on, and
+                        // any "Right" tag selects sub-index 1.
+                        if (SV.XmlTag[0] == '_')
                         {
-                            if (sSampleString.IndexOf("Right") != -1)
+                            if (SV.XmlTag.IndexOf("Right") != -1)
                             {
                                 myGMDEF._subDIndex = "1";
                             }
-                            switch (sSampleString.Substring(3))
+                            switch (SV.XmlTag.Substring(3))
                             {
                                 case "_LeftOn":
                                     myDesc = new DESC("INOUT", string.Format("{0}", sCurrentSVValue), "10");

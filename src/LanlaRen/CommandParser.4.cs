@@ -83,8 +83,13 @@ namespace LanlaRen
                 return channelname;
         }
 
+        /// <summary>
+        /// When ChannelsSetup is not yet available, nothing is read or written and null is returned.
+        /// </summary>
         public String SetChannelMode(int channelindex, int mode, bool Get)
         {
+            if (DM.ChannelsSetup == null)
+                return null;
             return DM.ChannelsSetup.SetChannelMode(channelindex, mode, Get);
         }
 

@@ -1665,9 +1665,9 @@ namespace LanlaRen
 
         private static void SendMetersOnTimer(object source, ElapsedEventArgs e)
         {
-            // ToList takes a snapshot, so MeterFunction can rebuild the bank list while a tick is
-            // still sending.
-            foreach (string thing in DM.BanksToSend.ToList())
+            // BanksToSend is the copy the last tick took, which nothing changes, so MeterFunction
+            // can rebuild the bank list while a tick is still sending.
+            foreach (string thing in DM.BanksToSend)
             {
                 string IP = thing.Remove(thing.IndexOf(","));
                 string Meterdata = thing.Substring(thing.IndexOf(",") + 1);

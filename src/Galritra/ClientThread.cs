@@ -127,7 +127,7 @@ namespace Galritra
                     if (!started)
                     {
                         started = true;
-                        SurfaceDM.AudioRackRunnin();
+                        SurfaceDM.AudioRackRunning();
                     }
                 }
                 else

@@ -16,7 +16,7 @@ namespace Galritra
         /// <summary>
         /// Called once by the client link when the audio engine is reachable.
         /// </summary>
-        public abstract void AudioRackRunnin();
+        public abstract void AudioRackRunning();
 
         /// <summary>
         /// Links state variable audioSubscriberSvID of the audio object to surfaceStatusSvID of the

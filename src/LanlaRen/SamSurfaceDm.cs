@@ -702,7 +702,7 @@ namespace LanlaRen
         /// Startup runs on a separate thread because GoStartupThread blocks, polling once per
         /// second until the audio rack reports ReadyNow.
         /// </summary>
-        public override void AudioRackRunnin()
+        public override void AudioRackRunning()
         {
             try
             {

@@ -49,7 +49,7 @@ namespace LanlaRen.Tests
             ObjectHandleMap.Add(Handle, this);
         }
 
-        public override void AudioRackRunnin()
+        public override void AudioRackRunning()
         {
             Starts++;
         }

@@ -19,7 +19,7 @@ namespace Galritra
         }
 
         /// <summary>Meter slots in the engine's meter block: 16 blocks of 12.</summary>
-        public static int meterMappingdataGetLenght()
+        public static int meterMappingdataGetLength()
         {
             return 192;
         }

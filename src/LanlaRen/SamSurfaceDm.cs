@@ -1623,7 +1623,7 @@ namespace LanlaRen
             // channels 0..7 map to 0..7, buses 0..3 map to 32..35, mixes 0..2 map to 8..10, and
             // monitors 0..2 map to 11, 20 and 21. Block 1 (i = 12) maps channels 8..15 to 12..19
             // and buses 4..7 to 44..47.
-            for (int i = 0; i < Globals.meterMappingdataGetLenght(); i = i + 12)
+            for (int i = 0; i < Globals.meterMappingdataGetLength(); i = i + 12)
             {
                 for (int iCount = 0; iCount < 8; iCount++)
                 {
@@ -1802,7 +1802,7 @@ namespace LanlaRen
 
                 // Nothing is sent until the core has supplied a whole meter block: the 16-byte
                 // header and 5 bytes for every mapped meter.
-                if (DM.Meterdata.Data != null && DM.Meterdata.Data.Length >= 16 + 5 * Globals.meterMappingdataGetLenght())
+                if (DM.Meterdata.Data != null && DM.Meterdata.Data.Length >= 16 + 5 * Globals.meterMappingdataGetLength())
                 {
                     string Levels = "";
                     int LevelsOffset = 0;

@@ -73,7 +73,7 @@ namespace AudioRack
             values[(rack, RackStatusSv)] = new[] { (byte)Globals.AudioDeviceStatus.ReadyNow };
             values[(rack, LeftSurfaceRunningSv)] = new byte[] { 1 };
             // The meter block: a 16-byte header, then 5 levels for each meter, all at the idle value 129 (-127 dB).
-            var meters = new byte[16 + 5 * Globals.meterMappingdataGetLenght()];
+            var meters = new byte[16 + 5 * Globals.meterMappingdataGetLength()];
             Array.Fill(meters, (byte)129, 16, meters.Length - 16);
             values[(rack, MeterBlockSv)] = meters;
         }

@@ -265,7 +265,7 @@ namespace Galritra.Objects
             }
         }
 
-        public string getFistAudioName()
+        public string getFirstAudioName()
         {
             // Throws ArgumentOutOfRangeException on an empty set, and InvalidCastException if the
             // first item is not an Assignment.

@@ -144,7 +144,7 @@ namespace LanlaRen
             {
                 IpGainAutoArray[i] = new AutoIpGainRplyObj(DM, i);
                 IpGainAutoArray[i].Handle = DM.CurrentHandle++;
-                IpGainAutoArray[i].Name = InputChannelIpGainCltrNames[i];
+                IpGainAutoArray[i].Name = InputChannelIpGainCtrlNames[i];
                 DM.ObjectHandleMap.Add(IpGainAutoArray[i].Handle, IpGainAutoArray[i]);
                 DM.ObjectNameMap.Add(IpGainAutoArray[i].Name, IpGainAutoArray[i]);
             }
@@ -154,7 +154,7 @@ namespace LanlaRen
             {
                 IpEqAutoArray[i] = new AutoIpEqRplyObj(DM, i);
                 IpEqAutoArray[i].Handle = DM.CurrentHandle++;
-                IpEqAutoArray[i].Name = InputChannelIpEqCltrNames[i];
+                IpEqAutoArray[i].Name = InputChannelIpEqCtrlNames[i];
                 DM.ObjectHandleMap.Add(IpEqAutoArray[i].Handle, IpEqAutoArray[i]);
                 DM.ObjectNameMap.Add(IpEqAutoArray[i].Name, IpEqAutoArray[i]);
             }
@@ -164,7 +164,7 @@ namespace LanlaRen
             {
                 IpDynAutoArray[i] = new AutoIpDynRlpyObj(DM, i);
                 IpDynAutoArray[i].Handle = DM.CurrentHandle++;
-                IpDynAutoArray[i].Name = InputChannelIpDynCltrNames[i];
+                IpDynAutoArray[i].Name = InputChannelIpDynCtrlNames[i];
                 DM.ObjectHandleMap.Add(IpDynAutoArray[i].Handle, IpDynAutoArray[i]);
                 DM.ObjectNameMap.Add(IpDynAutoArray[i].Name, IpDynAutoArray[i]);
             }
@@ -174,7 +174,7 @@ namespace LanlaRen
             {
                 IpPanAutoArray[i] = new AutoIpPanRplyObj(DM, i);
                 IpPanAutoArray[i].Handle = DM.CurrentHandle++;
-                IpPanAutoArray[i].Name = InputChannelIpPanCltrNames[i];
+                IpPanAutoArray[i].Name = InputChannelIpPanCtrlNames[i];
                 DM.ObjectHandleMap.Add(IpPanAutoArray[i].Handle, IpPanAutoArray[i]);
                 DM.ObjectNameMap.Add(IpPanAutoArray[i].Name, IpPanAutoArray[i]);
             }
@@ -184,7 +184,7 @@ namespace LanlaRen
             {
                 IPFaderArray[i] = new AutoInputFaderRplyObj(DM, i);
                 IPFaderArray[i].Handle = DM.CurrentHandle++;
-                IPFaderArray[i].Name = InputChannelIpFaderCltrNames[i];
+                IPFaderArray[i].Name = InputChannelIpFaderCtrlNames[i];
                 DM.ObjectHandleMap.Add(IPFaderArray[i].Handle, IPFaderArray[i]);
                 DM.ObjectNameMap.Add(IPFaderArray[i].Name, IPFaderArray[i]);
             }
@@ -194,7 +194,7 @@ namespace LanlaRen
             {
                 IpBusAutoArray[i] = new AutoIpBusRplyObj(DM, i);
                 IpBusAutoArray[i].Handle = DM.CurrentHandle++;
-                IpBusAutoArray[i].Name = InputChannelIpBusCltrNames[i];
+                IpBusAutoArray[i].Name = InputChannelIpBusCtrlNames[i];
                 DM.ObjectHandleMap.Add(IpBusAutoArray[i].Handle, IpBusAutoArray[i]);
                 DM.ObjectNameMap.Add(IpBusAutoArray[i].Name, IpBusAutoArray[i]);
             }
@@ -208,7 +208,7 @@ namespace LanlaRen
             {
                 OpEqAutoArray[i] = new AutoOpEqRplyObj(DM, i);
                 OpEqAutoArray[i].Handle = DM.CurrentHandle++;
-                OpEqAutoArray[i].Name = getOutputChannelOpEqCltrNames((ushort)i);
+                OpEqAutoArray[i].Name = getOutputChannelOpEqCtrlNames((ushort)i);
                 DM.ObjectHandleMap.Add(OpEqAutoArray[i].Handle, OpEqAutoArray[i]);
                 DM.ObjectNameMap.Add(OpEqAutoArray[i].Name, OpEqAutoArray[i]);
             }
@@ -218,7 +218,7 @@ namespace LanlaRen
             {
                 OpBusAutoArray[i] = new AutoOpBusRplyObj(DM, i);
                 OpBusAutoArray[i].Handle = DM.CurrentHandle++;
-                OpBusAutoArray[i].Name = OutputChannelOpBusCltrNames[i];
+                OpBusAutoArray[i].Name = OutputChannelOpBusCtrlNames[i];
                 DM.ObjectHandleMap.Add(OpBusAutoArray[i].Handle, OpBusAutoArray[i]);
                 DM.ObjectNameMap.Add(OpBusAutoArray[i].Name, OpBusAutoArray[i]);
             }
@@ -228,7 +228,7 @@ namespace LanlaRen
             {
                 OpFaderAutoArray[i] = new AutoOutputFaderRplyObj(DM, i);
                 OpFaderAutoArray[i].Handle = DM.CurrentHandle++;
-                OpFaderAutoArray[i].Name = OutputChannelOpFaderCltrNames[i];
+                OpFaderAutoArray[i].Name = OutputChannelOpFaderCtrlNames[i];
                 DM.ObjectHandleMap.Add(OpFaderAutoArray[i].Handle, OpFaderAutoArray[i]);
                 DM.ObjectNameMap.Add(OpFaderAutoArray[i].Name, OpFaderAutoArray[i]);
             }
@@ -238,7 +238,7 @@ namespace LanlaRen
             {
                 OpPanAutoArray[i] = new AutoOpPanRplyObj(DM, i);
                 OpPanAutoArray[i].Handle = DM.CurrentHandle++;
-                OpPanAutoArray[i].Name = OutputChannelOpPanCltrNames[i];
+                OpPanAutoArray[i].Name = OutputChannelOpPanCtrlNames[i];
                 DM.ObjectHandleMap.Add(OpPanAutoArray[i].Handle, OpPanAutoArray[i]);
                 DM.ObjectNameMap.Add(OpPanAutoArray[i].Name, OpPanAutoArray[i]);
             }
@@ -248,7 +248,7 @@ namespace LanlaRen
             {
                 OpGainTrimAutoArray[i] = new AutoOpGainTrimRplyObj(DM, i);
                 OpGainTrimAutoArray[i].Handle = DM.CurrentHandle++;
-                OpGainTrimAutoArray[i].Name = OutputChannelOpGainTrimCltrNames[i];
+                OpGainTrimAutoArray[i].Name = OutputChannelOpGainTrimCtrlNames[i];
                 DM.ObjectHandleMap.Add(OpGainTrimAutoArray[i].Handle, OpGainTrimAutoArray[i]);
                 DM.ObjectNameMap.Add(OpGainTrimAutoArray[i].Name, OpGainTrimAutoArray[i]);
 
@@ -259,7 +259,7 @@ namespace LanlaRen
             {
                 OpDynAutoArray[i] = new AutoOpDynRplyObj(DM, i);
                 OpDynAutoArray[i].Handle = DM.CurrentHandle++;
-                OpDynAutoArray[i].Name = OutputChannelOpDynCltrNames[i];
+                OpDynAutoArray[i].Name = OutputChannelOpDynCtrlNames[i];
                 DM.ObjectHandleMap.Add(OpDynAutoArray[i].Handle, OpDynAutoArray[i]);
                 DM.ObjectNameMap.Add(OpDynAutoArray[i].Name, OpDynAutoArray[i]);
             }
@@ -408,9 +408,9 @@ namespace LanlaRen
             {
                 OpGEQAutoArray[i] = new AutoOpGEQRplyObj(DM, i);
                 OpGEQAutoArray[i].Handle = DM.CurrentHandle++;
-                // The GEQ objects take their names from getOutputChannelCltrNames, not from the EQ
+                // The GEQ objects take their names from getOutputChannelCtrlNames, not from the EQ
                 // name helper. These names must not collide with other entries in ObjectNameMap.
-                OpGEQAutoArray[i].Name = getOutputChannelCltrNames((ushort)i);
+                OpGEQAutoArray[i].Name = getOutputChannelCtrlNames((ushort)i);
 
                 DM.ObjectHandleMap.Add(OpGEQAutoArray[i].Handle, OpGEQAutoArray[i]);
                 DM.ObjectNameMap.Add(OpGEQAutoArray[i].Name, OpGEQAutoArray[i]);

@@ -56,7 +56,7 @@ namespace LanlaRen
             {
                 // If the name is not in the map, obj is left null and the cast below throws
                 // NullReferenceException.
-                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpFaderCltrNames[ChannelNo], out obj);
+                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpFaderCtrlNames[ChannelNo], out obj);
 
                 if (Op == opIDs._FADERPOS)
                 {
@@ -102,7 +102,7 @@ namespace LanlaRen
             }
             else if (Op == opIDs._Bus_Pan || Op == opIDs._Bus_On || Op == opIDs._Bus_Source || Op == opIDs._Bus_VcaCtrl || Op == opIDs._Bus_Gain || Op == opIDs._Bus_PTG)
             {
-                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpBusCltrNames[ChannelNo], out obj);
+                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpBusCtrlNames[ChannelNo], out obj);
                 // Each bus owns a block of slots whose base is SubDataIndex * 5. Both branches
                 // give the same base, because (n - 1) * 5 + 5 equals n * 5. For example, bus 3
                 // gives base 15, so on is 16, source is 17, VCA is 18 and gain is 19. PTG belongs
@@ -188,7 +188,7 @@ namespace LanlaRen
             }
             else if (Op == opIDs._HF_Freq || Op == opIDs._HMF_Freq || Op == opIDs._LMF_Freq || Op == opIDs._LF_Freq || Op == opIDs._LPF_Freq || Op == opIDs._HPF_Freq)
             {
-                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpEqCltrNames[ChannelNo], out obj);
+                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpEqCtrlNames[ChannelNo], out obj);
 
                 switch (Op)
                 {
@@ -251,7 +251,7 @@ namespace LanlaRen
             }
             else if (Op == opIDs._HF_Gain || Op == opIDs._HMF_Gain || Op == opIDs._LMF_Gain || Op == opIDs._LF_Gain)
             {
-                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpEqCltrNames[ChannelNo], out obj);
+                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpEqCtrlNames[ChannelNo], out obj);
 
                 switch (Op)
                 {
@@ -296,7 +296,7 @@ namespace LanlaRen
             }
             else if (Op == opIDs._HF_Q || Op == opIDs._HMF_Q || Op == opIDs._LMF_Q || Op == opIDs._LF_Q)
             {
-                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpEqCltrNames[ChannelNo], out obj);
+                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpEqCtrlNames[ChannelNo], out obj);
 
                 switch (Op)
                 {
@@ -341,7 +341,7 @@ namespace LanlaRen
             }
             else if (Op == opIDs._HF_Bypass || Op == opIDs._EQ_Bypass || Op == opIDs._HMF_Bypass || Op == opIDs._LF_Bypass || Op == opIDs._LMF_Bypass || Op == opIDs._LPF_Bypass || Op == opIDs._HPF_Bypass)
             {
-                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpEqCltrNames[ChannelNo], out obj);
+                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpEqCtrlNames[ChannelNo], out obj);
 
                 switch (Op)
                 {
@@ -413,7 +413,7 @@ namespace LanlaRen
             }
             else if (Op == opIDs._EQ_FreqRange || Op == opIDs._LF_Shelf || Op == opIDs._HF_Shelf)
             {
-                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpEqCltrNames[ChannelNo], out obj);
+                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpEqCtrlNames[ChannelNo], out obj);
 
                 switch (Op)
                 {
@@ -449,7 +449,7 @@ namespace LanlaRen
             else if (Op == opIDs._MicGain || Op == opIDs._Trim || Op == opIDs._DirectOut || Op == opIDs._ReturnTrim || Op == opIDs._InputAB_Mode || Op == opIDs._DelaySw || Op == opIDs._DelayVal || Op == opIDs._Pad || Op == opIDs._PhaseSW || Op == opIDs._PhantomSw || Op == opIDs._INSERT ||
             Op == opIDs._MicGain || Op == opIDs._Trim || Op == opIDs._DelaySw || Op == opIDs._DelayVal || Op == opIDs._Pad || Op == opIDs._PhaseSW || Op == opIDs._PhantomSw || Op == opIDs.MainOutputPatch || Op == opIDs.MainOutputPatchB || Op == opIDs.SendOutputPatch || Op == opIDs.ReturnOutputPatch)
             {
-                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpGainCltrNames[ChannelNo], out obj);
+                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpGainCtrlNames[ChannelNo], out obj);
 
                 switch (Op)
                 {
@@ -674,7 +674,7 @@ namespace LanlaRen
             else if (Op == opIDs._Chain_Shelf || Op == opIDs._Chain_HIGH_Shelf || Op == opIDs._Gate_Depth || Op == opIDs._Gate_Threshold || Op == opIDs._Gate_ReleaseTime || Op == opIDs._Gate_HoldTime || Op == opIDs._Gate_AttackTime || Op == opIDs._Gate_InOut || Op == opIDs._Chain_InOut || Op == opIDs._Compressor_InOut || Op == opIDs._Compressor_MakeUpGain ||
                 Op == opIDs._Compressor_ThresholdLevel || Op == opIDs._Chain_Freq || Op == opIDs._Chain_Q || Op == opIDs._Chain_CutBoost || Op == opIDs._Compressor_AttackTime || Op == opIDs._Compressor_CompHoldTime || Op == opIDs._Compressor_Ratio || Op == opIDs._Compressor_Knee || Op == opIDs._Compressor_ReleaseTime || Op == opIDs._Compressor_Vintage)
             {
-                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpDynCltrNames[ChannelNo], out obj);
+                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpDynCtrlNames[ChannelNo], out obj);
 
                 switch (Op)
                 {
@@ -873,7 +873,7 @@ namespace LanlaRen
             }
             else if (Op == opIDs._Pan_Width || Op == opIDs._Pan_LeftRightValue || Op == opIDs._Pan_State)
             {
-                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpPanCltrNames[ChannelNo], out obj);
+                DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpPanCtrlNames[ChannelNo], out obj);
 
                 switch (Op)
                 {

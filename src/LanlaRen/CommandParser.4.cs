@@ -103,7 +103,7 @@ namespace LanlaRen
             if (AssignType == "IO") { send = 129; }
             if (AssignType == "FX") { send = 203; }
             BaseObject x;
-            DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpGainCltrNames[ChannelNo], out x);
+            DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpGainCtrlNames[ChannelNo], out x);
 
             svs16 = ((AutoIpGainObj)x).getAutoSV((ushort)30) as AutoStateVarsSwitch16;
             if (Get)
@@ -135,7 +135,7 @@ namespace LanlaRen
             }
 
             BaseObject x;
-            DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpGainCltrNames[ChannelNo], out x);
+            DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpGainCtrlNames[ChannelNo], out x);
 
             svs16 = ((AutoIpGainObj)x).getAutoSV((ushort)31) as AutoStateVarsSwitch16;
             if (Get)
@@ -164,7 +164,7 @@ namespace LanlaRen
                 case "FX": send = 203; break;
             }
             BaseObject x;
-            DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpGainCltrNames[ChannelNo], out x);
+            DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpGainCtrlNames[ChannelNo], out x);
 
             svs16 = ((AutoIpGainObj)x).getAutoSV((ushort)28) as AutoStateVarsSwitch16;
             if (Get)

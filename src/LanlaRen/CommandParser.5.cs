@@ -120,7 +120,7 @@ namespace LanlaRen
                         BaseObject bo;
                         // The indexer throws for a channel past the end of the table, so ChannelNo
                         // plus any offset must stay within the table size.
-                        DM.ObjectNameMap.TryGetValue(BaseObject.OutputChannelOpFaderCltrNames[ChannelNo], out bo);
+                        DM.ObjectNameMap.TryGetValue(BaseObject.OutputChannelOpFaderCtrlNames[ChannelNo], out bo);
 
                         if (Op == opIDs._FADERPOS)
                         {
@@ -185,7 +185,7 @@ namespace LanlaRen
 
                     {
                         BaseObject bo;
-                        DM.ObjectNameMap.TryGetValue(BaseObject.getOutputChannelOpEqCltrNames((ushort)ChannelNo), out bo);
+                        DM.ObjectNameMap.TryGetValue(BaseObject.getOutputChannelOpEqCtrlNames((ushort)ChannelNo), out bo);
 
                         // These variable IDs are fixed positions inside the EQ object. Each band
                         // has its own ID for bypass, frequency, gain and Q, and they must match
@@ -251,7 +251,7 @@ namespace LanlaRen
                     {
                         BaseObject bo;
 
-                        DM.ObjectNameMap.TryGetValue(BaseObject.getOutputChannelOpEqCltrNames((ushort)ChannelNo), out bo);
+                        DM.ObjectNameMap.TryGetValue(BaseObject.getOutputChannelOpEqCtrlNames((ushort)ChannelNo), out bo);
 
                         switch (Op)
                         {
@@ -299,7 +299,7 @@ namespace LanlaRen
                         }
 
                         BaseObject bo;
-                        DM.ObjectNameMap.TryGetValue(BaseObject.getOutputChannelOpEqCltrNames((ushort)ChannelNo), out bo);
+                        DM.ObjectNameMap.TryGetValue(BaseObject.getOutputChannelOpEqCtrlNames((ushort)ChannelNo), out bo);
 
                         switch (Op)
                         {
@@ -349,7 +349,7 @@ namespace LanlaRen
 
                         BaseObject bo;
 
-                        DM.ObjectNameMap.TryGetValue(BaseObject.getOutputChannelOpEqCltrNames((ushort)ChannelNo), out bo);
+                        DM.ObjectNameMap.TryGetValue(BaseObject.getOutputChannelOpEqCtrlNames((ushort)ChannelNo), out bo);
 
                         switch (Op)
                         {
@@ -419,7 +419,7 @@ namespace LanlaRen
                     {
                         BaseObject bo;
 
-                        DM.ObjectNameMap.TryGetValue(BaseObject.getOutputChannelOpEqCltrNames((ushort)ChannelNo), out bo);
+                        DM.ObjectNameMap.TryGetValue(BaseObject.getOutputChannelOpEqCtrlNames((ushort)ChannelNo), out bo);
 
                         switch (Op)
                         {
@@ -476,7 +476,7 @@ namespace LanlaRen
                         // The dynamics object holds the chain filter settings (IDs 0 to 5) and the
                         // compressor settings (IDs 7 to 15). Each ID must match the type of the
                         // cast, e.g. attack is a time value and ratio is a ratio value.
-                        DM.ObjectNameMap.TryGetValue(BaseObject.OutputChannelOpDynCltrNames[ChannelNo], out bo);
+                        DM.ObjectNameMap.TryGetValue(BaseObject.OutputChannelOpDynCtrlNames[ChannelNo], out bo);
 
                         {
                             switch (Op)
@@ -602,7 +602,7 @@ namespace LanlaRen
 
                         BaseObject bo;
 
-                        DM.ObjectNameMap.TryGetValue(BaseObject.OutputChannelOpGainTrimCltrNames[ChannelNo], out bo);
+                        DM.ObjectNameMap.TryGetValue(BaseObject.OutputChannelOpGainTrimCtrlNames[ChannelNo], out bo);
 
                         switch (Op)
                         {
@@ -652,7 +652,7 @@ namespace LanlaRen
 
                         // Patching uses the same gain-trim object as trim, with output, send and
                         // return patch at IDs 5, 6 and 7.
-                        DM.ObjectNameMap.TryGetValue(BaseObject.OutputChannelOpGainTrimCltrNames[ChannelNo], out bo);
+                        DM.ObjectNameMap.TryGetValue(BaseObject.OutputChannelOpGainTrimCtrlNames[ChannelNo], out bo);
 
                         String tempStr;
                         int tempInt;
@@ -731,7 +731,7 @@ namespace LanlaRen
 
                         BaseObject bo;
 
-                        DM.ObjectNameMap.TryGetValue(BaseObject.OutputChannelOpPanCltrNames[ChannelNo], out bo);
+                        DM.ObjectNameMap.TryGetValue(BaseObject.OutputChannelOpPanCtrlNames[ChannelNo], out bo);
 
                         switch (Op)
                         {
@@ -791,7 +791,7 @@ namespace LanlaRen
 
                         BaseObject bo;
 
-                        DM.ObjectNameMap.TryGetValue(BaseObject.OutputChannelOpBusCltrNames[ChannelNo], out bo);
+                        DM.ObjectNameMap.TryGetValue(BaseObject.OutputChannelOpBusCtrlNames[ChannelNo], out bo);
 
                         switch (Op)
                         {
@@ -827,7 +827,7 @@ namespace LanlaRen
 
                         // This differs from the EQ name getter. The GEQ object holds 31 band gains
                         // at IDs 0 to 30 and its on/off switch at ID 31.
-                        DM.ObjectNameMap.TryGetValue(BaseObject.getOutputChannelCltrNames((ushort)ChannelNo), out bo);
+                        DM.ObjectNameMap.TryGetValue(BaseObject.getOutputChannelCtrlNames((ushort)ChannelNo), out bo);
 
                         if (Op == opIDs._GEQ_ON)
                         {

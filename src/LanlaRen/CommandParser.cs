@@ -51,8 +51,8 @@ namespace LanlaRen
 
             for (int i = 0; i < BaseObject.MaxInputChannels; i++)
             {
-                OperationSVParser.Add(new OperationKey(Modules.CHAN.ToString(), i, Sections.CONTROL.ToString(), 0, Units.FADER.ToString(), 0, Params.POSITION.ToString()), ((AutoInputFaderRplyObj)DM.ObjectNameMap[BaseObject.InputChannelIpFaderCltrNames[i]]).getAutoSV((ushort)StateVariables.FaderLevel));
-                OperationSVParser.Add(new OperationKey(Modules.CHAN.ToString(), i, Sections.CONTROL.ToString(), 0, Units.FADER.ToString(), 0, Params.MUTE.ToString()), ((AutoInputFaderRplyObj)DM.ObjectNameMap[BaseObject.InputChannelIpFaderCltrNames[i]]).getAutoSV((ushort)StateVariables.FaderMute));
+                OperationSVParser.Add(new OperationKey(Modules.CHAN.ToString(), i, Sections.CONTROL.ToString(), 0, Units.FADER.ToString(), 0, Params.POSITION.ToString()), ((AutoInputFaderRplyObj)DM.ObjectNameMap[BaseObject.InputChannelIpFaderCtrlNames[i]]).getAutoSV((ushort)StateVariables.FaderLevel));
+                OperationSVParser.Add(new OperationKey(Modules.CHAN.ToString(), i, Sections.CONTROL.ToString(), 0, Units.FADER.ToString(), 0, Params.MUTE.ToString()), ((AutoInputFaderRplyObj)DM.ObjectNameMap[BaseObject.InputChannelIpFaderCtrlNames[i]]).getAutoSV((ushort)StateVariables.FaderMute));
             }
         }
 

@@ -196,7 +196,7 @@ namespace Syvotro_CentreSurface
             int lengthDim0 = ChannelLinkData.GetLength(0);
             for (int dim0Counter = 0; dim0Counter < lengthDim0; dim0Counter++)
             {
-                InputFaderAssignments.AddAssignment(InputChannelIpFaderCltrNames[channelIndex],
+                InputFaderAssignments.AddAssignment(InputChannelIpFaderCtrlNames[channelIndex],
                                                            SystemInputChannelNames[channelIndex],
                                                            ChannelLinkData[dim0Counter, 0], //SrcLine
                                                            ChannelLinkData[dim0Counter, 1]);//DstLine
@@ -215,7 +215,7 @@ namespace Syvotro_CentreSurface
                 int lengthDim0 = ChannelLinkData.GetLength(0);
                 for (int dim0Counter = 0; dim0Counter < lengthDim0; dim0Counter++)
                 {
-                    InputFaderAssignments.AddAssignment(InputChannelIpFaderCltrNames[channelIndex],
+                    InputFaderAssignments.AddAssignment(InputChannelIpFaderCtrlNames[channelIndex],
                                                                SystemInputChannelNames[channelIndex],
                                                                ChannelLinkData[dim0Counter, 0], //SrcLine
                                                                ChannelLinkData[dim0Counter, 1]);//DstLine

@@ -91,25 +91,25 @@ namespace Galritra.Objects
             .Select(i => "Ch " + i).ToArray();
         /// <summary>The audio engine's input channel objects.</summary>
         public static string[] SystemInputChannelNames = Names("InputChannel", ConsoleInputChannels);
-        public static string[] InputChannelIpFaderCltrNames = Names("IpFader", ConsoleInputChannels);
-        public static string[] InputChannelIpGainCltrNames = Names("IpGain", ConsoleInputChannels);
-        public static string[] InputChannelIpEqCltrNames = Names("IpEq", ConsoleInputChannels);
-        public static string[] InputChannelIpDynCltrNames = Names("IpDyn", ConsoleInputChannels);
-        public static string[] InputChannelIpPanCltrNames = Names("IpPan", ConsoleInputChannels);
-        public static string[] InputChannelIpBusCltrNames = Names("IpBus", ConsoleInputChannels);
-        public static string[] OutputChannelOpBusCltrNames = Names("OpBus", ConsoleOutputs);
-        public static string[] OutputChannelOpFaderCltrNames = Names("OpFader", ConsoleOutputs);
-        public static string[] OutputChannelOpPanCltrNames = Names("OpPan", ConsoleOutputs);
-        public static string[] OutputChannelOpGainTrimCltrNames = Names("OpGainTrim", ConsoleOutputs);
-        public static string[] OutputChannelOpDynCltrNames = Names("OpDyn", ConsoleOutputs);
+        public static string[] InputChannelIpFaderCtrlNames = Names("IpFader", ConsoleInputChannels);
+        public static string[] InputChannelIpGainCtrlNames = Names("IpGain", ConsoleInputChannels);
+        public static string[] InputChannelIpEqCtrlNames = Names("IpEq", ConsoleInputChannels);
+        public static string[] InputChannelIpDynCtrlNames = Names("IpDyn", ConsoleInputChannels);
+        public static string[] InputChannelIpPanCtrlNames = Names("IpPan", ConsoleInputChannels);
+        public static string[] InputChannelIpBusCtrlNames = Names("IpBus", ConsoleInputChannels);
+        public static string[] OutputChannelOpBusCtrlNames = Names("OpBus", ConsoleOutputs);
+        public static string[] OutputChannelOpFaderCtrlNames = Names("OpFader", ConsoleOutputs);
+        public static string[] OutputChannelOpPanCtrlNames = Names("OpPan", ConsoleOutputs);
+        public static string[] OutputChannelOpGainTrimCtrlNames = Names("OpGainTrim", ConsoleOutputs);
+        public static string[] OutputChannelOpDynCtrlNames = Names("OpDyn", ConsoleOutputs);
 
-        public static string getOutputChannelOpEqCltrNames(ushort index)
+        public static string getOutputChannelOpEqCtrlNames(ushort index)
         {
             return "OpEq" + (index + 1).ToString("D3");
         }
 
         /// <summary>The graphic EQ of output channel index.</summary>
-        public static string getOutputChannelCltrNames(ushort index)
+        public static string getOutputChannelCtrlNames(ushort index)
         {
             return "OpGeq" + (index + 1).ToString("D3");
         }

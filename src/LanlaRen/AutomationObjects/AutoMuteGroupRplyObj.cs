@@ -8,7 +8,7 @@ namespace LanlaRen.AutomationObjects
     /// Reply handler for mute group control automation; decoded messages are logged to the main
     /// window.
     /// </summary>
-    public class AutoMuteGroupRplyObj : Syvotro_CentreSurface.AutoMuteGrouplObj
+    public class AutoMuteGroupRplyObj : Syvotro_CentreSurface.AutoMuteGroupObj
     {
         SamSurfaceDm my_DM;
 

@@ -6,7 +6,7 @@ using Ids = Galritra.Objects.StateVariableAuto.StateVariableAutoIDs.AutoMuteGrou
 namespace Syvotro_CentreSurface
 {
     /// <summary>A mute group: its channels (0xFF for none) and its name.</summary>
-    public class AutoMuteGrouplObj : AutoObjBase<Ids>
+    public class AutoMuteGroupObj : AutoObjBase<Ids>
     {
         public static cSvDataTable[] SvIdInitTable =
         {
@@ -16,7 +16,7 @@ namespace Syvotro_CentreSurface
         /// <summary>Engine lines 0 and 2 of the group.</summary>
         public static ushort[,] ChannelLinkData = Links(SvIdInitTable, 0);
 
-        public AutoMuteGrouplObj(DeviceManager dm, int channelIndex)
+        public AutoMuteGroupObj(DeviceManager dm, int channelIndex)
             : base(dm, "MuteGroup", AutoMuteGroup[channelIndex], SvIdInitTable, ChannelLinkData, StaticCueData.ChannelType.MuteGroup)
         {
         }

@@ -41,10 +41,9 @@ namespace Syvotro_CentreSurface
                 switch (message.MessageType)
                 {
                     case Message.eMsgType.ConfigMsg:
-                        ushort TmpSvParamID = message.SvParamID;
                         // Any ushort converts to the AutoAudioDevice enum without a range check.
                         // The map lookup decides which state variable is used.
-                        RecallSvMap.TryGetValue((StateVariableAutoIDs.AutoAudioDevice)TmpSvParamID, out var ConfigSV);
+                        RecallSvMap.TryGetValue((StateVariableAutoIDs.AutoAudioDevice)message.SvParamID, out var ConfigSV);
                         // Decoding comes before logging so the log shows the value just written
                         // into the state variable.
                         DecodeMessage(message, ConfigSV);
@@ -53,8 +52,7 @@ namespace Syvotro_CentreSurface
                         break;
 
                     case Message.eMsgType.AutoBroadcastCommandMsg:
-                        TmpSvParamID = message.SvParamID;
-                        RecallSvMap.TryGetValue((StateVariableAutoIDs.AutoAudioDevice)TmpSvParamID, out var AutoSV);
+                        RecallSvMap.TryGetValue((StateVariableAutoIDs.AutoAudioDevice)message.SvParamID, out var AutoSV);
                         DecodeMessage(message, AutoSV);
                         my_DM.MyMainWindows.LogMsg(AutoSV);
                         break;

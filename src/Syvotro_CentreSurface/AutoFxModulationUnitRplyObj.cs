@@ -30,15 +30,13 @@ namespace Syvotro_CentreSurface
         /// </summary>
         public override ushort EntryPointMessage(Message message)
         {
-            ushort tmpSvParamID = 0;
             try
             {
                 switch (message.MessageType)
                 {
                     case Message.eMsgType.ConfigMsg:
-                        tmpSvParamID = message.SvParamID;
                         // The ushort ID is cast to FXModulationUnitIds without a range check.
-                        SvMap.TryGetValue((StateVariableAutoIDs.FXModulationUnitIds)tmpSvParamID, out var ConfigSV);
+                        SvMap.TryGetValue((StateVariableAutoIDs.FXModulationUnitIds)message.SvParamID, out var ConfigSV);
                         DecodeMessage(message, ConfigSV);
                         my_DM.MyMainWindows.LogMsg(ConfigSV);
 
@@ -48,8 +46,7 @@ namespace Syvotro_CentreSurface
                         // Broadcast messages must be DataMsg instances. Any other type throws
                         // InvalidCastException, which the catch below reports.
                         var ack = (DataMsg)message;
-                        tmpSvParamID = ack.SvParamID;
-                        SvMap.TryGetValue((StateVariableAutoIDs.FXModulationUnitIds)tmpSvParamID, out var AutoSV);
+                        SvMap.TryGetValue((StateVariableAutoIDs.FXModulationUnitIds)ack.SvParamID, out var AutoSV);
                         // Decoding precedes logging so the logged state variable already carries
                         // the broadcast value.
                         DecodeMessage(ack, AutoSV);

@@ -84,8 +84,7 @@ namespace Syvotro_CentreSurface
                         case (byte)AutoStateVars.eSvType.AutoByte:
                             {
                                 var x = new AutoStateVarsByte(SvIdInitTable[a].AutoXmlTag, ref SystemInputChannelNames[channelIndex]);
-                                ushort svNumber = SvIdInitTable[a].AutoSvID;
-                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)svNumber, x);
+                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)SvIdInitTable[a].AutoSvID, x);
                                 x.SvReplayMask = SvIdInitTable[a].ReplayScope;
                                 x.SaveInCueFile = SvIdInitTable[a].SaveInCueFile;
                                 x.Parent = this;
@@ -95,8 +94,7 @@ namespace Syvotro_CentreSurface
                         case (byte)AutoStateVars.eSvType.AutoGain:
                             {
                                 var x = new AutoStateVarsGain(SvIdInitTable[a].AutoXmlTag, ref SystemInputChannelNames[channelIndex]);
-                                ushort svNumber = SvIdInitTable[a].AutoSvID;
-                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)svNumber, x);
+                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)SvIdInitTable[a].AutoSvID, x);
                                 x.SvReplayMask = SvIdInitTable[a].ReplayScope;
                                 x.SaveInCueFile = SvIdInitTable[a].SaveInCueFile;
                                 x.Parent = this;
@@ -108,8 +106,7 @@ namespace Syvotro_CentreSurface
                         case (byte)AutoStateVars.eSvType.AutoPercentage:
                             {
                                 var x = new AutoStateVarsPercentage(SvIdInitTable[a].AutoXmlTag, ref SystemInputChannelNames[channelIndex]);
-                                ushort svNumber = SvIdInitTable[a].AutoSvID;
-                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)svNumber, x);
+                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)SvIdInitTable[a].AutoSvID, x);
                                 x.SvReplayMask = SvIdInitTable[a].ReplayScope;
                                 x.SaveInCueFile = SvIdInitTable[a].SaveInCueFile;
                                 x.Parent = this;
@@ -119,8 +116,7 @@ namespace Syvotro_CentreSurface
                         case (byte)AutoStateVars.eSvType.AutoQSection:
                             {
                                 var x = new AutoStateVarsQ(SvIdInitTable[a].AutoXmlTag, ref SystemInputChannelNames[channelIndex]);
-                                ushort svNumber = SvIdInitTable[a].AutoSvID;
-                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)svNumber, x);
+                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)SvIdInitTable[a].AutoSvID, x);
                                 x.SvReplayMask = SvIdInitTable[a].ReplayScope;
                                 x.SaveInCueFile = SvIdInitTable[a].SaveInCueFile;
                                 x.Parent = this;
@@ -130,8 +126,7 @@ namespace Syvotro_CentreSurface
                         case (byte)AutoStateVars.eSvType.AutoSwitch:
                             {
                                 var x = new AutoStateVarsSwitch(SvIdInitTable[a].AutoXmlTag, ref SystemInputChannelNames[channelIndex]);
-                                ushort svNumber = SvIdInitTable[a].AutoSvID;
-                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)svNumber, x);
+                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)SvIdInitTable[a].AutoSvID, x);
                                 x.SvReplayMask = SvIdInitTable[a].ReplayScope;
                                 x.SaveInCueFile = SvIdInitTable[a].SaveInCueFile;
                                 x.Parent = this;
@@ -141,8 +136,7 @@ namespace Syvotro_CentreSurface
                         case (byte)AutoStateVars.eSvType.AutoString:
                             {
                                 var x = new AutoStateVarsString(SvIdInitTable[a].AutoXmlTag, ref SystemInputChannelNames[channelIndex]);
-                                ushort svNumber = SvIdInitTable[a].AutoSvID;
-                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)svNumber, x);
+                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)SvIdInitTable[a].AutoSvID, x);
                                 x.SvReplayMask = SvIdInitTable[a].ReplayScope;
                                 x.SaveInCueFile = SvIdInitTable[a].SaveInCueFile;
                                 x.Parent = this;
@@ -152,8 +146,7 @@ namespace Syvotro_CentreSurface
                         case (byte)AutoStateVars.eSvType.AutoTime:
                             {
                                 var x = new AutoStateVarsTime(SvIdInitTable[a].AutoXmlTag, ref SystemInputChannelNames[channelIndex]);
-                                ushort svNumber = SvIdInitTable[a].AutoSvID;
-                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)svNumber, x);
+                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)SvIdInitTable[a].AutoSvID, x);
                                 x.SvReplayMask = SvIdInitTable[a].ReplayScope;
                                 x.SaveInCueFile = SvIdInitTable[a].SaveInCueFile;
                                 x.Parent = this;
@@ -163,8 +156,7 @@ namespace Syvotro_CentreSurface
                         case (byte)AutoStateVars.eSvType.AutoFreq:
                             {
                                 var x = new AutoStateVarsFreq(SvIdInitTable[a].AutoXmlTag, ref SystemInputChannelNames[channelIndex]);
-                                ushort svNumber = SvIdInitTable[a].AutoSvID;
-                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)svNumber, x);
+                                SvMap.Add((StateVariableAutoIDs.AutoInpFaderIDs)SvIdInitTable[a].AutoSvID, x);
                                 x.SvReplayMask = SvIdInitTable[a].ReplayScope;
                                 x.SaveInCueFile = SvIdInitTable[a].SaveInCueFile;
                                 x.Parent = this;
@@ -264,18 +256,14 @@ namespace Syvotro_CentreSurface
         #endregion SAM
         public override ushort EntryPointMessage(Message message)
         {
-            ushort svNumber = 0;
-
             try
             {
-                Message.eMsgType msgType = message.MessageType;
-                switch (msgType)
+                switch (message.MessageType)
                 {
                     case Message.eMsgType.ReportEvent:
-                        svNumber = message.SvParamID;
                         AutoStateVars Sv;
                         // A report for an ID not in SvMap passes a null entry to DecodeMessage.
-                        SvMap.TryGetValue((StateVariableAutoIDs.AutoInpFaderIDs)svNumber, out Sv);
+                        SvMap.TryGetValue((StateVariableAutoIDs.AutoInpFaderIDs)message.SvParamID, out Sv);
                         DecodeMessage(message, Sv);
                         break;
 
@@ -283,9 +271,8 @@ namespace Syvotro_CentreSurface
                         // A status report is cast to DataMsg, so any other message type here
                         // throws and is reported through Globals.ReportMsgError.
                         DataMsg DataMsgIn = (DataMsg)message;
-                        svNumber = DataMsgIn.SvParamID;
                         AutoStateVars Sv1;
-                        SvMap.TryGetValue((StateVariableAutoIDs.AutoInpFaderIDs)svNumber, out Sv1);
+                        SvMap.TryGetValue((StateVariableAutoIDs.AutoInpFaderIDs)DataMsgIn.SvParamID, out Sv1);
                         DecodeMessage(DataMsgIn, Sv1);
                         break;
 
@@ -397,7 +384,6 @@ namespace Syvotro_CentreSurface
                     // leaves only Fader and Mute, so the gain and switch branches below each
                     // handle exactly one entry.
                     if (!sv.SaveInCueFile) continue;
-                    Type current_Type = sv.GetType();
                     try
                     {
                         // Dispatch is on the runtime type name, so renaming AutoStateVarsGain or

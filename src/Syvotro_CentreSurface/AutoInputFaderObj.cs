@@ -414,7 +414,7 @@ namespace Syvotro_CentreSurface
                                         // as a low but valid level.
                                         if (FaderGainSv.DataToAudio < -200)
                                         {
-                                            FaderGainSv.DataToAudio = -80;
+                                            FaderGainSv.DataToAudio = DspDriver.Min_dBs;
                                         }
                                         // With difference reporting on, an unchanged level is not
                                         // sent. The overload that takes a cue path turns reporting

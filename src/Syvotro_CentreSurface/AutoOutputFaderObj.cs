@@ -1,4 +1,5 @@
 using System;
+using Galritra;
 using Galritra.Data;
 using Galritra.Objects;
 using GalritraClassLib.Properties;
@@ -61,7 +62,7 @@ namespace Syvotro_CentreSurface
                     }
                     if (fader.DataToAudio < -200)
                     {
-                        fader.DataToAudio = -80;
+                        fader.DataToAudio = DspDriver.Min_dBs;
                     }
                     mute.DataToAudio = (Byte)Convert.ToSingle(muteValue, CultureNumberFormat);
                     if (mute.DataToAudio == 0)

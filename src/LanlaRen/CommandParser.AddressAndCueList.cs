@@ -860,12 +860,12 @@ namespace LanlaRen
                 if (Data[0] == 1 && Data[1] == 8)
                     Logger.Write(string.Format("++++++++++ Output: Bus 6"));
 
-                int iStR = 0;
-                int iEnD = 0;
-                int iStR1 = 0;
-                int iEnD1 = 0;
-                int iStR2 = 0;
-                int iEnD2 = 0;
+                int iHeadampStart = 0;
+                int iHeadampEnd = 0;
+                int iFaderStart = 0;
+                int iFaderEnd = 0;
+                int iRoutingStart = 0;
+                int iRoutingEnd = 0;
                 CommandMSG cmdMsg = new CommandMSG("SETPAR", IPAddress.Parse("225.3.4.5"));
                 string xmlToSend;
 
@@ -882,12 +882,12 @@ namespace LanlaRen
                     gmDef._ModuleValue = Data[1].ToString();
                     // The ranges are inclusive on both ends, because the loops use <=. So 5..10
                     // scans six bytes.
-                    iStR = 5;
-                    iEnD = 10;
-                    iStR1 = 25;
-                    iEnD1 = 26;
-                    iStR2 = 24;
-                    iEnD2 = 24;
+                    iHeadampStart = 5;
+                    iHeadampEnd = 10;
+                    iFaderStart = 25;
+                    iFaderEnd = 26;
+                    iRoutingStart = 24;
+                    iRoutingEnd = 24;
                 }
                 else
                 {
@@ -900,12 +900,12 @@ namespace LanlaRen
                     // Output-side layout: the headamp flag comes from bytes 2..4, the fader flag
                     // from 16..26 and the routing flag from 14..15. Note that the fader range
                     // overlaps none of the other two.
-                    iStR = 2;
-                    iEnD = 4;
-                    iStR1 = 16;
-                    iEnD1 = 26;
-                    iStR2 = 14;
-                    iEnD2 = 15;
+                    iHeadampStart = 2;
+                    iHeadampEnd = 4;
+                    iFaderStart = 16;
+                    iFaderEnd = 26;
+                    iRoutingStart = 14;
+                    iRoutingEnd = 15;
                     // Kind 2 with an index below MaxMixChannels is a mix bus, and the raw index is
                     // used unchanged.
                     if(Data[0] == 2 && Data[1] < Galritra.Objects.BaseObject.MaxMixChannels)
@@ -927,49 +927,49 @@ namespace LanlaRen
                 gmDef._DataType = "CONTROL";
                 gmDef._DataIndex = "0";
                 gmDef._subType = "STATUS";
-                bool bActive = false;
-                bool bfActive = false;
-                bool bhActive = false;
+                bool bHeadampIsolated = false;
+                bool bFaderIsolated = false;
+                bool bRoutingIsolated = false;
                 string tempStatus = string.Empty;
 
                 // A value of exactly 1 marks the section as isolated. Any other byte value,
                 // including 2 or 255, counts as not isolated. The loop stops at the first 1 it
                 // finds.
-                for (int i = iStR; i <= iEnD; i++)
+                for (int i = iHeadampStart; i <= iHeadampEnd; i++)
                 {
                     if (Data[i] == 1)
                     {
-                        bActive = true;
+                        bHeadampIsolated = true;
                         break;
                     }
 
                 }
 
-                tempStatus = bActive ? STR_ISOLATED : STR_ACTIVE;
+                tempStatus = bHeadampIsolated ? STR_ISOLATED : STR_ACTIVE;
                 desc = new DESC("HEADAMP", tempStatus, "10");
                 gmDef._Desc.Add(desc);
-                for (int i = iStR1; i <= iEnD1; i++)
+                for (int i = iFaderStart; i <= iFaderEnd; i++)
                 {
                     if (Data[i] == 1)
                     {
-                        bfActive = true;
+                        bFaderIsolated = true;
                         break;
                     }
 
                 }
-                tempStatus = bfActive ? STR_ISOLATED : STR_ACTIVE;
+                tempStatus = bFaderIsolated ? STR_ISOLATED : STR_ACTIVE;
                 desc = new DESC("FADER", tempStatus, "10");
                 gmDef._Desc.Add(desc);
-                for (int i = iStR2; i <= iEnD2; i++)
+                for (int i = iRoutingStart; i <= iRoutingEnd; i++)
                 {
                     if (Data[i] == 1)
                     {
-                        bhActive = true;
+                        bRoutingIsolated = true;
                         break;
                     }
 
                 }
-                tempStatus = bhActive ? STR_ISOLATED : STR_ACTIVE;
+                tempStatus = bRoutingIsolated ? STR_ISOLATED : STR_ACTIVE;
                 desc = new DESC("ROUTING", tempStatus, "10");
                 gmDef._Desc.Add(desc);
 
@@ -1015,19 +1015,19 @@ namespace LanlaRen
             // When the maximum is 0 the cue is dropped before it is counted or stored, so no list
             // is ever sent.
             if (cueListMax == 0) return null;
-            // The counter i must start at 1 for each round, and it is reset to 1 after a send.
-            // With a maximum of 3, the calls at i = 2 and 3 return null and the call at i = 4
+            // cueNameCounter must start at 1 for each round, and it is reset to 1 after a send.
+            // With a maximum of 3, the calls at counter 2 and 3 return null and the call at 4
             // sends three names. That means the first name of a round is stored but never triggers
             // a send.
-            i++;
+            cueNameCounter++;
             CueNameList.Add(new DESC("NAME", string.Format("{0}", Cue), "10"));
 
             // The maximum is read again here, not taken from cueListMax. A change between the two
             // reads would decide this call with the new value.
-            if (i <= ((StateVarsSwitch)mySV).Data) return null;
+            if (cueNameCounter <= ((StateVarsSwitch)mySV).Data) return null;
 
             // We now have all the cue names so we can create an XML message.
-            i = 1;
+            cueNameCounter = 1;
             CommandMSG cmdMsg = new CommandMSG("SETPAR", IPAddress.Parse("225.3.4.5"));
             string xmlToSend;
             cmdMsg.UDP = false;

@@ -80,14 +80,14 @@ namespace LanlaRen
                     if (Get)
                         return string.Format("{0}", svs.DataFromAudio);
                     Logger.Write("##### PRESS AND HOLD CHANNEL MUTE EVENT FROM CLIENT, VALUE = " + lvlstring);
-                    AutoStateVarsSwitch fadeFrom = (AutoStateVarsSwitch)((AutoInputFaderObj)obj).getAutoSV((UInt16)3);
+                    AutoStateVarsSwitch pressAndHold = (AutoStateVarsSwitch)((AutoInputFaderObj)obj).getAutoSV((UInt16)3);
                     // The hard-mute value is inverted on the way to audio. Any value above 0
                     // writes 0, and 0 or a negative value writes 1.
                     svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring) > 0 ? (Byte)0 : (Byte)1;
                     svs.NotifySubscriber(true, tagIn);
                     // Slot 3 is notified without a new value being set, so its subscribers pick up
                     // its current state alongside the hard-mute change.
-                    fadeFrom.NotifySubscriber(true, tagIn);
+                    pressAndHold.NotifySubscriber(true, tagIn);
                 }
                 if (Op == opIDs._FADERON)
                 {
@@ -572,11 +572,11 @@ namespace LanlaRen
                             }
                             else
                             {
-                                string l = SocketConverter(Get, "Input", SubDataIndex, input);
+                                string socketText = SocketConverter(Get, "Input", SubDataIndex, input);
                                 // Only the text before the "␝" separator is sent to audio. If the
                                 // separator is missing, IndexOf returns -1 and Remove throws
                                 // ArgumentOutOfRangeException.
-                                svs16.DataToAudio = (UInt16)Convert.ToSingle(l.Remove(l.IndexOf("␝")));
+                                svs16.DataToAudio = (UInt16)Convert.ToSingle(socketText.Remove(socketText.IndexOf("␝")));
                                 svs16.NotifySubscriber(true, tagIn);
                             }
 
@@ -596,8 +596,8 @@ namespace LanlaRen
                                 svs16.DataToAudio = (UInt16)0;
                                 svs16.NotifySubscriber(true, tagIn);
                             } else { 
-                                string l = SocketConverter(Get, "Input", SubDataIndex, input);
-                                svs16.DataToAudio = (UInt16)Convert.ToSingle(l.Remove(l.IndexOf("␝")));
+                                string socketText = SocketConverter(Get, "Input", SubDataIndex, input);
+                                svs16.DataToAudio = (UInt16)Convert.ToSingle(socketText.Remove(socketText.IndexOf("␝")));
                                 svs16.NotifySubscriber(true, tagIn);
                             }
                             
@@ -618,8 +618,8 @@ namespace LanlaRen
                             }
                             else
                             {
-                                string l = SocketConverter(Get, "Send", SubDataIndex, Convert.ToInt32(input));
-                                svs16.DataToAudio = (UInt16)Convert.ToSingle(l.Remove(l.IndexOf("␝")));
+                                string socketText = SocketConverter(Get, "Send", SubDataIndex, Convert.ToInt32(input));
+                                svs16.DataToAudio = (UInt16)Convert.ToSingle(socketText.Remove(socketText.IndexOf("␝")));
                                 svs16.NotifySubscriber(true, tagIn);
                             }
                             break;
@@ -639,8 +639,8 @@ namespace LanlaRen
                             }
                             else
                             {
-                                string l = SocketConverter(Get, "Return", SubDataIndex, Convert.ToInt32(input));
-                                svs16.DataToAudio = (UInt16)Convert.ToSingle(l.Remove(l.IndexOf("␝")));
+                                string socketText = SocketConverter(Get, "Return", SubDataIndex, Convert.ToInt32(input));
+                                svs16.DataToAudio = (UInt16)Convert.ToSingle(socketText.Remove(socketText.IndexOf("␝")));
                                 svs16.NotifySubscriber(true, tagIn);
                             }
                             break;

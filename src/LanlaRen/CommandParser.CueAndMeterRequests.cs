@@ -34,18 +34,18 @@ namespace LanlaRen
                             if (CDataNode != null)
                             {
                                 string DataValue = CDataNode.InnerText;
-                                string DEscType = CDataNode.Attributes.GetNamedItem("type").Value;
+                                string descType = CDataNode.Attributes.GetNamedItem("type").Value;
 
                                 // The reply entry starts with placeholder values and only gets a
                                 // real value once CueFunction returns one.
-                                DESC desc = new DESC(DEscType, "-1", "0");
+                                DESC desc = new DESC(descType, "-1", "0");
 
                                 if (DataValue != null)
                                 {
                                     // The index strings must be whole numbers, or int.Parse
                                     // throws. For example, index="3" gives 3, and "3.0" throws a
                                     // FormatException.
-                                    opIDs ops = ConvertMsgType(_GMDef._ModuleType, _GMDef._DataType, int.Parse(_GMDef._DataIndex), _GMDef._subType, int.Parse(_GMDef._subDIndex), DEscType);
+                                    opIDs ops = ConvertMsgType(_GMDef._ModuleType, _GMDef._DataType, int.Parse(_GMDef._DataIndex), _GMDef._subType, int.Parse(_GMDef._subDIndex), descType);
                                     string sendValue = CueFunction(DataValue, int.Parse(_GMDef._DataIndex), ops, true);
                                     // A null result from CueFunction means no value can be sent,
                                     // so the reply is switched off instead of added.
@@ -73,15 +73,15 @@ namespace LanlaRen
                         if (CDataNode != null)
                         {
                             string DataValue = CDataNode.InnerText;
-                            string DEscType = CDataNode.Attributes.GetNamedItem("type").Value;
+                            string descType = CDataNode.Attributes.GetNamedItem("type").Value;
 
-                            DESC desc = new DESC(DEscType, "-1", "0");
+                            DESC desc = new DESC(descType, "-1", "0");
 
                             if (DataValue != null)
                             {
                                 // Items without sub-data pass "NONE" and 0 so the conversion has
                                 // no sub-channel to use.
-                                opIDs ops = ConvertMsgType(_GMDef._ModuleType, _GMDef._DataType, int.Parse(_GMDef._DataIndex), "NONE", 0, DEscType);
+                                opIDs ops = ConvertMsgType(_GMDef._ModuleType, _GMDef._DataType, int.Parse(_GMDef._DataIndex), "NONE", 0, descType);
                                 string sendValue = CueFunction(DataValue, int.Parse(_GMDef._DataIndex), ops, true);
                                 if (sendValue != null)
                                 {
@@ -126,7 +126,7 @@ namespace LanlaRen
                     if (CDataNode != null)
                     {
                         string DataValue = CDataNode.InnerText;
-                        string DEscType = CDataNode.Attributes.GetNamedItem("type").Value;
+                        string descType = CDataNode.Attributes.GetNamedItem("type").Value;
                         // The level must be an integer string. For example, "-12" is sent as -12,
                         // while "-12.5" makes int.Parse throw.
                         if (_GMDef._ModuleValue != null && DataValue != null)
@@ -134,7 +134,7 @@ namespace LanlaRen
                             OutMeters (ClientIP,           _GMDef._ModuleType,
                                                            _GMDef._ModuleValue, 
                                                            int.Parse(_GMDef._DataIndex), 
-                                                           DEscType, 
+                                                           descType, 
                                                            int.Parse(DataValue));
                         }
                     }

@@ -96,7 +96,7 @@ namespace LanlaRen
                         // rather than throw.
                         return STR1?.DataFromAudio?.ToString();
                     case "AutoStateVarsBlock":
-                        string TEST = string.Empty;
+                        string blockText = string.Empty;
                         AutoStateVarsBlock BLK1 = (AutoStateVarsBlock)SV;
 
                         // Joins the block's elements with ", ", e.g. elements 3, 0 and 7 give "3,
@@ -105,12 +105,12 @@ namespace LanlaRen
                         {
                             // An element whose text is empty leaves the result empty, so the next
                             // element is written without a leading separator.
-                            if (TEST.Length != 0)
-                                TEST += ", " + BLK1.DataFromAudio[i].ToString();
+                            if (blockText.Length != 0)
+                                blockText += ", " + BLK1.DataFromAudio[i].ToString();
                             else
-                                TEST = BLK1.DataFromAudio[i].ToString();
+                                blockText = BLK1.DataFromAudio[i].ToString();
                         }
-                        return TEST;
+                        return blockText;
                     default:
                         return string.Empty;
                 }

@@ -27,7 +27,7 @@ namespace LanlaRen
 		private string GetChannelNumberFromSV( AutoStateVars SV )
 		{
 			string channelName = SV.ChannelName ;
-			string iiChannelNumber = string.Empty;
+			string channelNumber = string.Empty;
 
             //some auto SVs dont have a direct channel number in their name eg Left_Surr_Spk
             if (SV.ChannelName.Substring(SV.ChannelName.Length-3, 3).StartsWith("_") && channelName.IndexOf("Vca") == -1 && channelName.IndexOf("MuteGrp") == -1)
@@ -35,28 +35,28 @@ namespace LanlaRen
                 // The third character from the end is '_'. The last two digits, minus one, give
                 // the number, e.g. "Left_Surr_12" gives "11". Vca and MuteGrp names are left to
                 // their own branches below.
-                iiChannelNumber = string.Format("{0}", (int.Parse(SV.ChannelName.Substring(SV.ChannelName.Length - 2, 2)) - 1));
+                channelNumber = string.Format("{0}", (int.Parse(SV.ChannelName.Substring(SV.ChannelName.Length - 2, 2)) - 1));
             }
             else if( (channelName.IndexOf(Globals.STR_AudioDeviceName) != -1) || (channelName.IndexOf("Left") != -1))
             {
-                iiChannelNumber = "0";
+                channelNumber = "0";
             }
             else if (channelName.IndexOf("Right") != -1)
             {
-                iiChannelNumber = "1";
+                channelNumber = "1";
             }
             else if (channelName.IndexOf("Centre") != -1)
             {
-                iiChannelNumber = "2";
+                channelNumber = "2";
             }
             else if (channelName.IndexOf("Vca") != -1)
             {
                 // Reads the text after the first underscore, e.g. "Vca_03" gives "2".
-                iiChannelNumber = string.Format("{0}", ( int.Parse( SV.ChannelName.Substring( SV.ChannelName.IndexOf("_") + 1 ) ) -1 ) );
+                channelNumber = string.Format("{0}", ( int.Parse( SV.ChannelName.Substring( SV.ChannelName.IndexOf("_") + 1 ) ) -1 ) );
             }
             else if (channelName.IndexOf("MuteGrp") != -1)
             {
-                iiChannelNumber = string.Format("{0}", (int.Parse(SV.ChannelName.Substring(SV.ChannelName.IndexOf("_") + 1)) - 1));
+                channelNumber = string.Format("{0}", (int.Parse(SV.ChannelName.Substring(SV.ChannelName.IndexOf("_") + 1)) - 1));
             }
             else if (channelName.Contains("MuteGroup"))
             {
@@ -65,16 +65,16 @@ namespace LanlaRen
                 // "MuteGroup" does not contain "MuteGrp", so it is handled separately. The number
                 // comes from the digits in the XmlTag instead, e.g. a tag whose digits are "4"
                 // gives "3".
-                iiChannelNumber = (groupnum - 1).ToString();
+                channelNumber = (groupnum - 1).ToString();
             }
             else
             {
 
                 // The last three characters must be digits, e.g. "Input001" gives "0".
-                iiChannelNumber = string.Format("{0}", int.Parse(SV.ChannelName.Substring(SV.ChannelName.Length - 3, 3)) - 1); //calculation to change to zero based index
+                channelNumber = string.Format("{0}", int.Parse(SV.ChannelName.Substring(SV.ChannelName.Length - 3, 3)) - 1); //calculation to change to zero based index
             }
 		
-			return iiChannelNumber;
+			return channelNumber;
 		}
 		/// <summary>
 		/// The trailing comma is trimmed first, so "1,2,3," gives three bytes, not four. An entry
@@ -119,7 +119,7 @@ namespace LanlaRen
 	    }
         #endregion
 
-        static System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(Environment.SystemDirectory);
+        static System.IO.DirectoryInfo systemDirectory = new System.IO.DirectoryInfo(Environment.SystemDirectory);
         /// <summary>
         /// Internal class for key of operation dictinoary, we move the collection/section iteration to the outer most loop and keep the path index constant,
         /// that way = better caching on the data files. 

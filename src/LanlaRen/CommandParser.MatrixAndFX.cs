@@ -17,14 +17,14 @@ namespace LanlaRen
         /// </summary>
         public string OutMatrix(string value, int ChannelNo, opIDs Op, bool Get)
         {
-            // An empty value leaves OutApp at 0 rather than being parsed, so an empty argument is
+            // An empty value leaves numericValue at 0 rather than being parsed, so an empty argument is
             // treated as zero.
-            double OutApp = 0;
+            double numericValue = 0;
             if (value != "")
-                OutApp = MultiCultureNumberConvert(value);
+                numericValue = MultiCultureNumberConvert(value);
 
             // Formatted with one decimal place using the current culture, e.g. 3.14 becomes "3.1".
-            string OutTemp = string.Format("{0:0.0}", OutApp);
+            string roundedValue = string.Format("{0:0.0}", numericValue);
 
             if (Op == opIDs._MATRICES)
             {
@@ -95,14 +95,14 @@ namespace LanlaRen
         /// </summary>
         public string FXFunction(string value, int ChannelNo, opIDs Op, bool Get)
         {
-            BaseObject Auto;
-            double OutApp = 0;
-            // An empty value leaves OutApp at 0, so a set with no value writes zero.
+            BaseObject fxObject;
+            double numericValue = 0;
+            // An empty value leaves numericValue at 0, so a set with no value writes zero.
             if(value != "")
-                OutApp = MultiCultureNumberConvert(value);
+                numericValue = MultiCultureNumberConvert(value);
 
             // Switch parameters take this one-decimal string; names take the value text.
-            string OutTemp = string.Format("{0:0.0}", OutApp);
+            string roundedValue = string.Format("{0:0.0}", numericValue);
             
             // Every notification in this method carries response ID 0.
             var RespID = (ushort)0;
@@ -120,9 +120,9 @@ namespace LanlaRen
                     {
                         // Objects are looked up by base name plus the channel number as a
                         // two-digit, one-based suffix: ChannelNo 0 gives "01" and ChannelNo 11
-                        // gives "12". A missing object leaves Auto null and the cast throws.
-                        var apppath = BaseObject.FxUnitName + string.Format("{0:D2}", ChannelNo + 1);
-                        DM.ObjectNameMap.TryGetValue(apppath, out Auto);
+                        // gives "12". A missing object leaves fxObject null and the cast throws.
+                        var objectName = BaseObject.FxUnitName + string.Format("{0:D2}", ChannelNo + 1);
+                        DM.ObjectNameMap.TryGetValue(objectName, out fxObject);
                         // The inner switch picks the state variable index for each parameter; the
                         // indices belong to the FX unit object and are not shared with the reverb,
                         // modulation or delay objects.
@@ -130,68 +130,68 @@ namespace LanlaRen
                         {
                           
                             case opIDs._FX_UnitName:
-                                svstr = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(0) as AutoStateVarsString;
+                                svstr = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(0) as AutoStateVarsString;
                                 if (Get)
                                     return string.Format("{0}", svstr.DataFromAudio);
                                 svstr.DataToAudio = value;
                                 svstr.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._FxUnitConfiguration:
-                                svs = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(1) as AutoStateVarsSwitch;
+                                svs = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(1) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 // Switch values go through the one-decimal string and then to a
                                 // byte, so 1.96 becomes "2.0" and then 2. Values outside 0 to 255
                                 // wrap under an unchecked cast.
-                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._FxReverbMixLevel:
-                                svg = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(15) as AutoStateVarsGain;
+                                svg = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(15) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 // Gains are stored as float, so double precision beyond float is
                                 // lost.
-                                svg.DataToAudio = (float)OutApp;
+                                svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._FxDelayMixLevel:
-                                svg = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(16) as AutoStateVarsGain;
+                                svg = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(16) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
-                                svg.DataToAudio = (float)OutApp;
+                                svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._FxModulationMixLevel:
-                                svg = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(17) as AutoStateVarsGain;
+                                svg = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(17) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
-                                svg.DataToAudio = (float)OutApp;
+                                svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._FxPercentageWet:
 
                                 // The wet percentage and output pan are degree values and are
                                 // truncated to int: 45.9 becomes 45 and -45.9 becomes -45.
-                                svd = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(11) as AutoStateVarsDegree;
+                                svd = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(11) as AutoStateVarsDegree;
                                 if (Get)
                                     return string.Format("{0}", svd.DataFromAudio);
-                                svd.DataToAudio = (int)OutApp;
+                                svd.DataToAudio = (int)numericValue;
                                 svd.NotifySubscriber(true, RespID);
 
                                 break;
                             case opIDs._FxOutputPan:
-                                svd = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(10) as AutoStateVarsDegree;
+                                svd = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(10) as AutoStateVarsDegree;
                                 if (Get)
                                     return string.Format("{0}", svd.DataFromAudio);
-                                svd.DataToAudio = (int)OutApp;
+                                svd.DataToAudio = (int)numericValue;
                                 svd.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._FxOutputLevel:
-                                svg = ((AutoSingleFxUnitRplyObj)Auto).getAutoSV(12) as AutoStateVarsGain;
+                                svg = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(12) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
-                                svg.DataToAudio = (float)OutApp;
+                                svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                         }
@@ -212,8 +212,8 @@ namespace LanlaRen
                     {
                         // Reverb objects use the same two-digit, one-based naming as FX units,
                         // with the reverb base name.
-                        var apppath = BaseObject.FxReverbName + string.Format("{0:D2}", ChannelNo + 1);
-                        DM.ObjectNameMap.TryGetValue(apppath, out Auto);
+                        var objectName = BaseObject.FxReverbName + string.Format("{0:D2}", ChannelNo + 1);
+                        DM.ObjectNameMap.TryGetValue(objectName, out fxObject);
 
                         // Reverb indices: 1 name, 2 to 4 high-shelf frequency, gain and in, 5 to 7
                         // low-shelf frequency, gain and in, 8 pre-delay, 9 preset, 11 time.
@@ -221,75 +221,75 @@ namespace LanlaRen
                         {
                            
                             case opIDs._FxReverbPresetNumber:
-                                svs = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(9) as AutoStateVarsSwitch;
+                                svs = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(9) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 // The preset number goes through the same rounded byte conversion
                                 // as other switches, so 4.96 selects 5.
-                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._ReverbTime:
-                                svt = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(11) as AutoStateVarsTime;
+                                svt = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(11) as AutoStateVarsTime;
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
-                                svt.DataToAudio = (float)OutApp;
+                                svt.DataToAudio = (float)numericValue;
                                 svt.NotifySubscriber(true, RespID);
                                 break;                            
                             case opIDs._ReverbName:
-                                svstr = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(1) as AutoStateVarsString;
+                                svstr = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(1) as AutoStateVarsString;
                                 if (Get)
                                     return string.Format("{0}", svstr.DataFromAudio);
                                 svstr.DataToAudio = value;
                                 svstr.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._ReverbPreDelay:
-                                svt = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(8) as AutoStateVarsTime;
+                                svt = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(8) as AutoStateVarsTime;
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
-                                svt.DataToAudio = (float)OutApp;
+                                svt.DataToAudio = (float)numericValue;
                                 svt.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Rev_HS_FilterFreq:
-                                svf = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(2) as AutoStateVarsFreq;
+                                svf = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(2) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
-                                svf.DataToAudio = (float)OutApp;
+                                svf.DataToAudio = (float)numericValue;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Rev_HS_FilterGain:
-                                svg = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(3) as AutoStateVarsGain;
+                                svg = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(3) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
-                                svg.DataToAudio = (float)OutApp;
+                                svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Rev_HS_FilterIn:
-                                svs = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(4) as AutoStateVarsSwitch;
+                                svs = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(4) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
-                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Rev_LS_FilterFreq:
-                                svf = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(5) as AutoStateVarsFreq;
+                                svf = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(5) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
-                                svf.DataToAudio = (float)OutApp;
+                                svf.DataToAudio = (float)numericValue;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Rev_LS_FilterGain:
-                                svg = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(6) as AutoStateVarsGain;
+                                svg = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(6) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
-                                svg.DataToAudio = (float)OutApp;
+                                svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Rev_LS_FilterIn:
-                                svs = ((AutoFxReverbUnitRplyObj)Auto).getAutoSV(7) as AutoStateVarsSwitch;
+                                svs = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(7) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
-                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                         }
@@ -311,8 +311,8 @@ namespace LanlaRen
                     {
                         // Modulation objects use the same channel suffix rule as the reverb, with
                         // the modulation base name.
-                        var apppath = BaseObject.FxModulationName + string.Format("{0:D2}", ChannelNo + 1);
-                        DM.ObjectNameMap.TryGetValue(apppath, out Auto);
+                        var objectName = BaseObject.FxModulationName + string.Format("{0:D2}", ChannelNo + 1);
+                        DM.ObjectNameMap.TryGetValue(objectName, out fxObject);
 
                         // Shelf filter, name, pre-delay and preset indices follow the reverb
                         // layout; speed and intensity are ratio values at 11 and 12.
@@ -320,80 +320,80 @@ namespace LanlaRen
                         {
                           
                             case opIDs._FxModulationPresetNumber:
-                                svs = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(9) as AutoStateVarsSwitch;
+                                svs = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(9) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
-                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Speed:
-                                svr = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(11) as AutoStateVarsRatio;
+                                svr = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(11) as AutoStateVarsRatio;
                                 if (Get)
                                     return string.Format("{0}", svr.DataFromAudio);
-                                svr.DataToAudio = (float)OutApp;
+                                svr.DataToAudio = (float)numericValue;
                                 svr.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Intensity:
-                                svr = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(12) as AutoStateVarsRatio;
+                                svr = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(12) as AutoStateVarsRatio;
                                 if (Get)
                                     return string.Format("{0}", svr.DataFromAudio);
-                                svr.DataToAudio = (float)OutApp;
+                                svr.DataToAudio = (float)numericValue;
                                 svr.NotifySubscriber(true, RespID);
                                 break;                           
                             case opIDs._ModulationName:
-                                svstr = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(1) as AutoStateVarsString;
+                                svstr = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(1) as AutoStateVarsString;
                                 if (Get)
                                     return string.Format("{0}", svstr.DataFromAudio);
                                 svstr.DataToAudio = value;
                                 svstr.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._ModulationPreDelay:
-                                svt = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(8) as AutoStateVarsTime;
+                                svt = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(8) as AutoStateVarsTime;
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
-                                svt.DataToAudio = (float)OutApp;
+                                svt.DataToAudio = (float)numericValue;
                                 svt.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Mod_HS_FilterFreq:
-                                svf = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(2) as AutoStateVarsFreq;
+                                svf = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(2) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
-                                svf.DataToAudio = (float)OutApp;
+                                svf.DataToAudio = (float)numericValue;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Mod_HS_FilterGain:
-                                svg = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(3) as AutoStateVarsGain;
+                                svg = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(3) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
-                                svg.DataToAudio = (float)OutApp;
+                                svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Mod_HS_FilterIn:
-                                svs = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(4) as AutoStateVarsSwitch;
+                                svs = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(4) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
-                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Mod_LS_FilterFreq:
-                                svf = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(5) as AutoStateVarsFreq;
+                                svf = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(5) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
-                                svf.DataToAudio = (float)OutApp;
+                                svf.DataToAudio = (float)numericValue;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Mod_LS_FilterGain:
-                                svg = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(6) as AutoStateVarsGain;
+                                svg = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(6) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
-                                svg.DataToAudio = (float)OutApp;
+                                svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Mod_LS_FilterIn:
-                                svs = ((AutoFxModulationUnitRplyObj)Auto).getAutoSV(7) as AutoStateVarsSwitch;
+                                svs = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(7) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
-                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                         }
@@ -415,8 +415,8 @@ namespace LanlaRen
                 case opIDs._Del_LS_FilterIn:
                 {
                         // Delay objects follow the same naming rule with the delay base name.
-                        var apppath = BaseObject.FxDelayName + string.Format("{0:D2}", ChannelNo + 1);
-                        DM.ObjectNameMap.TryGetValue(apppath, out Auto);
+                        var objectName = BaseObject.FxDelayName + string.Format("{0:D2}", ChannelNo + 1);
+                        DM.ObjectNameMap.TryGetValue(objectName, out fxObject);
 
                         // Filter indices 2 to 7 follow the reverb layout, but the delay preset is
                         // at 8 rather than 9, and tempo, time, feedback and global delay use 10 to
@@ -425,91 +425,91 @@ namespace LanlaRen
                         {
                         
                             case opIDs._FxDelayPresetNumber:
-                                svs = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(8) as AutoStateVarsSwitch;
+                                svs = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(8) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
-                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._TempoFactor:
-                                svr = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(11) as AutoStateVarsRatio;
+                                svr = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(11) as AutoStateVarsRatio;
                                 if (Get)
                                     return string.Format("{0}", svr.DataFromAudio);
-                                svr.DataToAudio = (float)OutApp;
+                                svr.DataToAudio = (float)numericValue;
                                 svr.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._TempoBpm:
                                 // BPM is held in a time state variable and written as a float, the
                                 // same as delay times.
-                                svt = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(10) as AutoStateVarsTime;
+                                svt = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(10) as AutoStateVarsTime;
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
-                                svt.DataToAudio = (float)OutApp;
+                                svt.DataToAudio = (float)numericValue;
                                 svt.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._FeedBackPercentage:
-                                svp = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(13) as AutoStateVarsPercentage;
+                                svp = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(13) as AutoStateVarsPercentage;
                                 if (Get)
                                     return string.Format("{0}", svp.DataFromAudio);
-                                svp.DataToAudio = (float)OutApp;
+                                svp.DataToAudio = (float)numericValue;
                                 svp.NotifySubscriber(true, RespID); 
                                 break;
                             case opIDs._GlobalDelay:
                                 // Global delay is a switch and is written through the rounded byte
                                 // conversion.
-                                svs = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(18) as AutoStateVarsSwitch;
+                                svs = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(18) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
-                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._MainDelayTime:
-                                svt = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(12) as AutoStateVarsTime;
+                                svt = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(12) as AutoStateVarsTime;
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
-                                svt.DataToAudio = (float)OutApp;
+                                svt.DataToAudio = (float)numericValue;
                                 svt.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Del_HS_FilterFreq:
-                                svf = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(2) as AutoStateVarsFreq;
+                                svf = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(2) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
-                                svf.DataToAudio = (float)OutApp;
+                                svf.DataToAudio = (float)numericValue;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Del_HS_FilterGain:
-                                svg = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(3) as AutoStateVarsGain;
+                                svg = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(3) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
-                                svg.DataToAudio = (float)OutApp;
+                                svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Del_HS_FilterIn:
-                                svs = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(4) as AutoStateVarsSwitch;
+                                svs = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(4) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
-                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Del_LS_FilterFreq:
-                                svf = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(5) as AutoStateVarsFreq;
+                                svf = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(5) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
-                                svf.DataToAudio = (float)OutApp;
+                                svf.DataToAudio = (float)numericValue;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Del_LS_FilterGain:
-                                svg = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(6) as AutoStateVarsGain;
+                                svg = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(6) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
-                                svg.DataToAudio = (float)OutApp;
+                                svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Del_LS_FilterIn:
-                                svs = ((AutoFxDelayUnitRplyObj)Auto).getAutoSV(7) as AutoStateVarsSwitch;
+                                svs = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(7) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
-                                svs.DataToAudio = (byte)Convert.ToSingle(OutTemp);
+                                svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                         }

@@ -78,12 +78,12 @@ namespace LanlaRen
                 }
                 if (MuteGNo == -1)
                     return (null);
-                Co.BaseObject sss_Obj;
-                DM.ObjectNameMap.TryGetValue(BaseObject.AutoMuteGroup[MuteGNo], out sss_Obj);
+                Co.BaseObject muteGroupObj;
+                DM.ObjectNameMap.TryGetValue(BaseObject.AutoMuteGroup[MuteGNo], out muteGroupObj);
 
                 // Block state variable 0 of the mute group reply object holds the member channel
                 // list. The whole array is sent in one write.
-                svb = (AutoStateVarsBlock)((AutoMuteGroupRplyObj)sss_Obj).getAutoSV(0);
+                svb = (AutoStateVarsBlock)((AutoMuteGroupRplyObj)muteGroupObj).getAutoSV(0);
                 svb.DataToAudio = Data;
                 svb.NotifySubscriber(true, Index, false);
                 return ("");
@@ -275,13 +275,13 @@ namespace LanlaRen
                 }
 
                 string s_Value = String.Format("{0:0.0}", Value);
-                Co.BaseObject vca_OObj;
-                DM.ObjectNameMap.TryGetValue(BaseObject.AutoVcaGroup[VcaNumber], out vca_OObj);
+                Co.BaseObject vcaGroupObj;
+                DM.ObjectNameMap.TryGetValue(BaseObject.AutoVcaGroup[VcaNumber], out vcaGroupObj);
 
                 switch (Op)
                 {
                     case opIDs.VCA_GROUP:
-                        svb = (AutoStateVarsBlock)((AutoVcaGroupRplyObj)vca_OObj).getAutoSV((ushort)1);
+                        svb = (AutoStateVarsBlock)((AutoVcaGroupRplyObj)vcaGroupObj).getAutoSV((ushort)1);
                         if (Get)
                         {
                             byte[] b = svb.DataFromAudio;
@@ -342,7 +342,7 @@ namespace LanlaRen
                         break;
 
                     case opIDs.VCA_Fader:
-                        svg = (AutoStateVarsGain)((AutoVcaGroupRplyObj)vca_OObj).getAutoSV((ushort)2);
+                        svg = (AutoStateVarsGain)((AutoVcaGroupRplyObj)vcaGroupObj).getAutoSV((ushort)2);
                         if (Get) return (String.Format("{0}", svg.DataFromAudio));
                         // Fader gain goes out as a float. The text is parsed through
                         // MultiCultureNumberConvert, so both decimal separators are handled there.
@@ -351,7 +351,7 @@ namespace LanlaRen
                         break;
                     
                     case opIDs.VCA_Mute:
-                        svs = (AutoStateVarsSwitch)((AutoVcaGroupRplyObj)vca_OObj).getAutoSV((ushort)3);
+                        svs = (AutoStateVarsSwitch)((AutoVcaGroupRplyObj)vcaGroupObj).getAutoSV((ushort)3);
                         if (Get)
                             return (String.Format("{0}", svs.DataFromAudio));
                         // Mute takes the raw value text as a byte, e.g. "1" or "0".
@@ -359,7 +359,7 @@ namespace LanlaRen
                         svs.NotifySubscriber(true, Index, false);
                         break;
                     case opIDs.VCA_Name:
-                        svstr = (AutoStateVarsString)((AutoVcaGroupRplyObj)vca_OObj).getAutoSV((ushort)0);
+                        svstr = (AutoStateVarsString)((AutoVcaGroupRplyObj)vcaGroupObj).getAutoSV((ushort)0);
                         // An empty VCA name reads back as a one-based default, e.g. VCA 0 reads
                         // "VCA 1".
                         if (svstr.DataFromAudio == null || svstr.DataFromAudio == "")
@@ -389,11 +389,11 @@ namespace LanlaRen
                 if (Op == opIDs._CueIndex)
                 {
                     DM.ObjectNameMap.TryGetValue(Ca.Globals.STR_AudioDeviceName, out SML_Obj);
-                    StateVars CLVer;
+                    StateVars currentCueSV;
                     if (Get)
                     {
-                        DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueIndex, out CLVer);
-                        return (String.Format("{0}", ((Co.StateVarsSwitch)CLVer).Data));
+                        DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueIndex, out currentCueSV);
+                        return (String.Format("{0}", ((Co.StateVarsSwitch)currentCueSV).Data));
                     }
                     
                     StateVars CindexSV;

@@ -160,8 +160,8 @@ namespace LanlaRen
 
                             // This only notifies subscribers of variable 3 without assigning
                             // DataToAudio, so it acts as a trigger rather than a value set.
-                            AutoStateVarsSwitch aSwitch = (AutoStateVarsSwitch)((AutoOutputFaderObj)bo).getAutoSV((ushort)3);
-                            aSwitch.NotifySubscriber(true, ID, false);
+                            AutoStateVarsSwitch pressAndHold = (AutoStateVarsSwitch)((AutoOutputFaderObj)bo).getAutoSV((ushort)3);
+                            pressAndHold.NotifySubscriber(true, ID, false);
                         }
                     }
                     break;
@@ -857,13 +857,13 @@ namespace LanlaRen
                         {
                             // The band comes from _GMDef rather than SubDataIndex, and it defaults
                             // to band 0 when _GMDef is null.
-                            int subsc = 0;
+                            int band = 0;
                             if (_GMDef != null)
                             {
-                                subsc = Convert.ToInt32(_GMDef._subDIndex);
+                                band = Convert.ToInt32(_GMDef._subDIndex);
                             }
 
-                            svg = (AutoStateVarsGain)((AutoOpGEQObj)bo).getAutoSV((ushort)subsc);
+                            svg = (AutoStateVarsGain)((AutoOpGEQObj)bo).getAutoSV((ushort)band);
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             svg.DataToAudio = (float)data;

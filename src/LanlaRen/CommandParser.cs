@@ -36,9 +36,9 @@ namespace LanlaRen
         bool NewParser = false;
         const string STR_ACTIVE = "ACTIVE";
         const string STR_ISOLATED = "ISOLATED";
-        private string SafeRecallFileName = Path.Combine(di.Root.Name, EcoProp.GalritraUserSettings, EcoProp.GalritraRecallSafeSettingFile);
+        private string SafeRecallFileName = Path.Combine(systemDirectory.Root.Name, EcoProp.GalritraUserSettings, EcoProp.GalritraRecallSafeSettingFile);
         private List<DESC> CueNameList = new List<DESC>();
-        private int i = 1;
+        private int cueNameCounter = 1;
 
         #endregion
 
@@ -642,13 +642,13 @@ namespace LanlaRen
 
         public void ProcessLayer(XmlNode newNode)
         {
-            XmlNode node1 = newNode.SelectSingleNode(nameof(GMTokens.DATA)).SelectSingleNode(nameof(GMTokens.DESC));
-            if (node1 != null)
+            XmlNode descNode = newNode.SelectSingleNode(nameof(GMTokens.DATA)).SelectSingleNode(nameof(GMTokens.DESC));
+            if (descNode != null)
             {
-                string newType = node1.Attributes.GetNamedItem("type").Value;
+                string newType = descNode.Attributes.GetNamedItem("type").Value;
                 if (newType == nameof(DescribeType.LAYER))
                 {
-                    string newValue = node1.InnerText;
+                    string newValue = descNode.InnerText;
                     int change = (int)float.Parse(newValue);
                     if (newValue != null)
                         DM.LayerNo = change;

@@ -813,7 +813,6 @@ namespace LanlaRen
         public CommandMSG BuildCueIndex(string Index)
         {
             CommandMSG cmdMsg = new CommandMSG("SETPAR", IPAddress.Parse("225.3.4.5"));
-            string xmlToSend;
 
             cmdMsg.UDP = false;
             cmdMsg.Port = SamSurfaceDm.MessagePortNo;
@@ -828,8 +827,7 @@ namespace LanlaRen
             DESC desc = new DESC("RECALL", string.Format("{0}", ""), "10");
             gmDef._Desc.Add(desc);
 
-            xmlToSend = cmdMsg.MakeXMLFromGMDef(gmDef, true);
-            cmdMsg.MetaData = xmlToSend;
+            cmdMsg.MetaData = cmdMsg.MakeXMLFromGMDef(gmDef, true);
             cmdMsg.UDP = false;
             // The message is sent once, with no delay and a time-to-live of 1.
             cmdMsg.Delay = 0;
@@ -867,7 +865,6 @@ namespace LanlaRen
                 int iRoutingStart = 0;
                 int iRoutingEnd = 0;
                 CommandMSG cmdMsg = new CommandMSG("SETPAR", IPAddress.Parse("225.3.4.5"));
-                string xmlToSend;
 
                 cmdMsg.UDP = false;
                 cmdMsg.Port = SamSurfaceDm.MessagePortNo;
@@ -930,7 +927,6 @@ namespace LanlaRen
                 bool bHeadampIsolated = false;
                 bool bFaderIsolated = false;
                 bool bRoutingIsolated = false;
-                string tempStatus = string.Empty;
 
                 // A value of exactly 1 marks the section as isolated. Any other byte value,
                 // including 2 or 255, counts as not isolated. The loop stops at the first 1 it
@@ -945,8 +941,7 @@ namespace LanlaRen
 
                 }
 
-                tempStatus = bHeadampIsolated ? STR_ISOLATED : STR_ACTIVE;
-                desc = new DESC("HEADAMP", tempStatus, "10");
+                desc = new DESC("HEADAMP", bHeadampIsolated ? STR_ISOLATED : STR_ACTIVE, "10");
                 gmDef._Desc.Add(desc);
                 for (int i = iFaderStart; i <= iFaderEnd; i++)
                 {
@@ -957,8 +952,7 @@ namespace LanlaRen
                     }
 
                 }
-                tempStatus = bFaderIsolated ? STR_ISOLATED : STR_ACTIVE;
-                desc = new DESC("FADER", tempStatus, "10");
+                desc = new DESC("FADER", bFaderIsolated ? STR_ISOLATED : STR_ACTIVE, "10");
                 gmDef._Desc.Add(desc);
                 for (int i = iRoutingStart; i <= iRoutingEnd; i++)
                 {
@@ -969,14 +963,12 @@ namespace LanlaRen
                     }
 
                 }
-                tempStatus = bRoutingIsolated ? STR_ISOLATED : STR_ACTIVE;
-                desc = new DESC("ROUTING", tempStatus, "10");
+                desc = new DESC("ROUTING", bRoutingIsolated ? STR_ISOLATED : STR_ACTIVE, "10");
                 gmDef._Desc.Add(desc);
 
                 // Here the XML is built with false as the second argument. The cue builders pass
                 // true, so these messages are formatted differently from the cue messages.
-                xmlToSend = cmdMsg.MakeXMLFromGMDef(gmDef, false);
-                cmdMsg.MetaData = xmlToSend;
+                cmdMsg.MetaData = cmdMsg.MakeXMLFromGMDef(gmDef, false);
                 cmdMsg.Delay = 0;
                 cmdMsg.RepeatMsg = "1";
                 cmdMsg.TimeToLive = "1";
@@ -1029,7 +1021,6 @@ namespace LanlaRen
             // We now have all the cue names so we can create an XML message.
             cueNameCounter = 1;
             CommandMSG cmdMsg = new CommandMSG("SETPAR", IPAddress.Parse("225.3.4.5"));
-            string xmlToSend;
             cmdMsg.UDP = false;
             cmdMsg.Port = SamSurfaceDm.MessagePortNo;
             var gmDef = new GMDef();
@@ -1046,8 +1037,7 @@ namespace LanlaRen
             // The list is cleared only after its items have been copied into gmDef. Clearing it
             // first would send an empty list.
             CueNameList.Clear();
-            xmlToSend = cmdMsg.MakeXMLFromGMDef(gmDef, true);
-            cmdMsg.MetaData = xmlToSend;
+            cmdMsg.MetaData = cmdMsg.MakeXMLFromGMDef(gmDef, true);
             cmdMsg.UDP = false;
             cmdMsg.Delay = 0;
             cmdMsg.RepeatMsg = "1";

@@ -41,7 +41,6 @@ namespace LanlaRen
                 //Create New CommandMSG
                 CommandMSG myCmd = new CommandMSG("SETPAR", IPAddress.Parse("225.3.4.5"));
 
-                string strMetaData = "";
                 myCmd.UDP = false;
                 myCmd.Port = SamSurfaceDm.MessagePortNo;
 
@@ -1331,8 +1330,7 @@ namespace LanlaRen
                 // Only one description is added per message; the XML is built from the final state
                 // of all passes.
                 myGMDEF._Desc.Add(myDesc);
-                strMetaData = myCmd.MakeXMLFromGMDef(myGMDEF, false); //Turn the GMDef Object into XML
-                myCmd.MetaData = strMetaData;
+                myCmd.MetaData = myCmd.MakeXMLFromGMDef(myGMDEF, false); //Turn the GMDef Object into XML
                 // Both outcomes of this test set UDP to false, the value already assigned when the
                 // message was created, so the list of tags does not change the transport.
                 if (!SV.XmlTag.Contains("Mute") && !SV.XmlTag.Contains("Bypass") && !SV.XmlTag.Contains("Shelf") && !SV.XmlTag.Contains("ON") && !SV.XmlTag.Contains("FreqRange") && !SV.XmlTag.Contains("InOut") && !SV.XmlTag.Contains("Mode") && !SV.XmlTag.Contains("Sw") && !SV.XmlTag.Contains("SW") && !SV.XmlTag.Contains("Insert") && !SV.XmlTag.Contains("Pad") && !SV.XmlTag.Contains("AudioPatch") && !SV.XmlTag.Contains("State") && !SV.XmlTag.Contains("Width") && !SV.XmlTag.Contains("PresetNumber") && !SV.XmlTag.Contains("TempoFactor") && !SV.XmlTag.Contains("FilterIn") && !SV.XmlTag.Contains("On") && !SV.XmlTag.Contains("PTG") && !SV.XmlTag.Contains("Source") && !SV.XmlTag.Contains("VcaAssignmentBlock") && !SV.XmlTag.Contains("Cue") || SV.XmlTag.Contains("Cue"))

@@ -618,7 +618,7 @@ namespace LanlaRen
                             }
                             else
                             {
-                                string socketText = SocketConverter(Get, "Send", SubDataIndex, Convert.ToInt32(input));
+                                string socketText = SocketConverter(Get, "Send", SubDataIndex, input);
                                 svs16.DataToAudio = (UInt16)Convert.ToSingle(socketText.Remove(socketText.IndexOf("␝")));
                                 svs16.NotifySubscriber(true, tagIn);
                             }
@@ -639,7 +639,7 @@ namespace LanlaRen
                             }
                             else
                             {
-                                string socketText = SocketConverter(Get, "Return", SubDataIndex, Convert.ToInt32(input));
+                                string socketText = SocketConverter(Get, "Return", SubDataIndex, input);
                                 svs16.DataToAudio = (UInt16)Convert.ToSingle(socketText.Remove(socketText.IndexOf("␝")));
                                 svs16.NotifySubscriber(true, tagIn);
                             }
@@ -915,8 +915,7 @@ namespace LanlaRen
 
                             // The pan state goes through an int and Convert.ToByte, so "1.8"
                             // becomes 1. Values outside 0 to 255 throw OverflowException.
-                            String st = String.Format("{0}", (int)lvl);
-                            svs.DataToAudio = Convert.ToByte(st);
+                            svs.DataToAudio = Convert.ToByte(String.Format("{0}", (int)lvl));
                             svs.NotifySubscriber(true, tagIn);
                             break;
                         }

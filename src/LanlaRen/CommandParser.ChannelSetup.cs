@@ -50,8 +50,6 @@ namespace LanlaRen
                 // throws, which the catch below logs.
                 foreach (XElement data in dataList)
                 {
-                    String stringArray = data.Value.ToString();
-
                     byte[] byteArray = (Convert.FromBase64String(data.Value));
                     // The packet is the decoded payload shifted right by two bytes, with a
                     // two-byte header of module type then channel number.

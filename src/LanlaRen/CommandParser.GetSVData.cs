@@ -25,36 +25,28 @@ namespace LanlaRen
             {
                 int data = ((AutoStateVarsSwitch16)SV).DataFromAudio;
                 
-                string result = SocketConverter(true, "Input", 0, data);
-
-                return result;
+                return SocketConverter(true, "Input", 0, data);
 
             }
             else if (SV.XmlTag.Contains("AudioPatch") && SV.XmlTag.Contains("Send"))
             {
                 int data = ((AutoStateVarsSwitch16)SV).DataFromAudio;
                 
-                string result = SocketConverter(true, "Send", 0, data);
-
-                return result;
+                return SocketConverter(true, "Send", 0, data);
 
             }
             else if (SV.XmlTag.Contains("AudioPatch") && SV.XmlTag.Contains("Return"))
             {
                 int data = ((AutoStateVarsSwitch16)SV).DataFromAudio;
                 
-                string result = SocketConverter(true, "Return", 0, data);
-
-                return result;
+                return SocketConverter(true, "Return", 0, data);
 
             }
             else if (SV.XmlTag.Contains("AudioPatch") && SV.XmlTag.Contains("Output"))
             {
                 int data = ((AutoStateVarsSwitch16)SV).DataFromAudio;
                 
-                string result = SocketConverter(true, "Output", 0, data);
-
-                return result;
+                return SocketConverter(true, "Output", 0, data);
 
             }
             else

@@ -69,19 +69,15 @@ namespace LanlaRen
                     _subType = "NONE",
                     _subDIndex = "0"
                 };
-                var MetaDataStr = "";
                 // The list is wrapped in a DESC named MATRICES inside a MATRIX module definition,
                 // then serialised to XML as the message metadata.
-                var MD = new DESC("MATRICES", $"{EnabledMatricesList}", "10");
-                GMD._Desc.Add(MD);
+                GMD._Desc.Add(new DESC("MATRICES", $"{EnabledMatricesList}", "10"));
 
-                MetaDataStr = PSC.MakeXMLFromGMDef(GMD, false);
-                PSC.MetaData = MetaDataStr;
+                PSC.MetaData = PSC.MakeXMLFromGMDef(GMD, false);
                 PSC.UDP = false;
                 // The caller receives the zero-based channel indices joined by the separator, not
                 // the XML.
-                var FinalResult = $"{EnabledMatricesList}";
-                return FinalResult;
+                return $"{EnabledMatricesList}";
             }
 
             return "";
@@ -529,11 +525,10 @@ namespace LanlaRen
         {
             string result = string.Empty;
 
-            int _Gain = MuteGNo;
             DM.ObjectNameMap.TryGetValue(Galritra.Objects.BaseObject.AutoMuteGroupCtl, out Galritra.Objects.BaseObject o);
             // Group n is read from state variable 2 + n, so group 0 is index 2 and group 3 is
             // index 5. A cast to ushort wraps negative group numbers instead of rejecting them.
-            svs = ((AutoMuteGroupCtlRplyObj)o)?.getAutoSV((ushort)(2 + _Gain)) as Galritra.Objects.AutoStateVarsSwitch;
+            svs = ((AutoMuteGroupCtlRplyObj)o)?.getAutoSV((ushort)(2 + MuteGNo)) as Galritra.Objects.AutoStateVarsSwitch;
             // Only a successful lookup replaces the empty-string result.
             if (svs != null)
                 result = svs?.DataFromAudio.ToString();

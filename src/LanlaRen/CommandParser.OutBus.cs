@@ -756,16 +756,14 @@ namespace LanlaRen
                                 // The value is truncated toward zero and then formatted, so 1.7
                                 // becomes 1 and -0.5 becomes 0. A negative value such as -1 makes
                                 // ToByte throw.
-                                var sData = string.Format("{0}", (int)data);
-                                svs.DataToAudio = Convert.ToByte(sData);
+                                svs.DataToAudio = Convert.ToByte(string.Format("{0}", (int)data));
                                 svs.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._Pan_DelayOn:
                                 svs = (AutoStateVarsSwitch)((AutoOpPanObj)bo).getAutoSV((ushort)10); // on/off
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
-                                var cData = string.Format("{0}", (int)data);
-                                svs.DataToAudio = Convert.ToByte(cData);
+                                svs.DataToAudio = Convert.ToByte(string.Format("{0}", (int)data));
                                 svs.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._Pan_DelayValue:
@@ -893,7 +891,7 @@ namespace LanlaRen
                                     busVal += "␟";
                                 }
 
-                                busVal += ((AutoStateVarsSwitch)svs).DataFromAudio.ToString();
+                                busVal += svs.DataFromAudio.ToString();
                             }
                         }
 
@@ -912,7 +910,7 @@ namespace LanlaRen
                                     busVal += "␟";
                                 }
 
-                                busVal += ((AutoStateVarsSwitch)svs).DataFromAudio.ToString();
+                                busVal += svs.DataFromAudio.ToString();
                             }
                         }
 

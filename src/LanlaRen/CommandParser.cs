@@ -273,45 +273,45 @@ namespace LanlaRen
                                         if (!checkSolo)
                                         {
                                             ((AutoStateVarsSwitch)retVar).DataToAudio = Convert.ToByte(Value);
-                                            ((AutoStateVars)(AutoStateVarsSwitch)retVar).NotifySubscriber(true, 0, false);
+                                            retVar.NotifySubscriber(true, 0, false);
                                         }
                                     }
                                     break;
                                 case "AutoStateVarsByte":
                                     ((AutoStateVarsByte)retVar).DataToAudio = Convert.ToByte(Value);
-                                    ((AutoStateVars)(AutoStateVarsByte)retVar).NotifySubscriber(true, 0, false);
+                                    retVar.NotifySubscriber(true, 0, false);
                                     break;
                                 case "AutoStateVarsGain":
                                     ((AutoStateVarsGain)retVar).DataToAudio = (float)Value;
-                                    ((AutoStateVars)(AutoStateVarsGain)retVar).NotifySubscriber(true, 0, false);
+                                    retVar.NotifySubscriber(true, 0, false);
                                     break;
                                 case "AutoStateVarsFreq":
                                     ((AutoStateVarsFreq)retVar).DataToAudio = (float)Value;
-                                    ((AutoStateVars)(AutoStateVarsFreq)retVar).NotifySubscriber(true, 0, false);
+                                    retVar.NotifySubscriber(true, 0, false);
                                     break;
                                 case "AutoStateVarsQ":
                                     ((AutoStateVarsQ)retVar).DataToAudio = (float)Value;
-                                    ((AutoStateVars)(AutoStateVarsQ)retVar).NotifySubscriber(true, 0, false);
+                                    retVar.NotifySubscriber(true, 0, false);
                                     break;
                                 case "AutoStateVarsTime":
                                     ((AutoStateVarsTime)retVar).DataToAudio = (float)Value;
-                                    ((AutoStateVars)(AutoStateVarsTime)retVar).NotifySubscriber(true, 0, false);
+                                    retVar.NotifySubscriber(true, 0, false);
                                     break;
                                 case "AutoStateVarsPercentage":
                                     ((AutoStateVarsPercentage)retVar).DataToAudio = (float)Value;
-                                    ((AutoStateVars)(AutoStateVarsPercentage)retVar).NotifySubscriber(true, 0, false);
+                                    retVar.NotifySubscriber(true, 0, false);
                                     break;
                                 case "AutoStateVarsRatio":
                                     ((AutoStateVarsRatio)retVar).DataToAudio = (float)Value;
-                                    ((AutoStateVars)(AutoStateVarsRatio)retVar).NotifySubscriber(true, 0, false);
+                                    retVar.NotifySubscriber(true, 0, false);
                                     break;
                                 case "AutoStateVarsDegree":
                                     ((AutoStateVarsDegree)retVar).DataToAudio = (float)Value;
-                                    ((AutoStateVars)(AutoStateVarsDegree)retVar).NotifySubscriber(true, 0, false);
+                                    retVar.NotifySubscriber(true, 0, false);
                                     break;
                                 case "AutoStateVarsString":
                                     ((AutoStateVarsString)retVar).DataToAudio = descValue;
-                                    ((AutoStateVars)(AutoStateVarsString)retVar).NotifySubscriber(true, 0, false);
+                                    retVar.NotifySubscriber(true, 0, false);
                                     break;
                             }
                     }

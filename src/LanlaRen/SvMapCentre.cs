@@ -200,7 +200,7 @@ namespace LanlaRen
 
             if (svga != null)
             {
-                svga.Data = (float)newDataValue;
+                svga.Data = newDataValue;
                 svga.NotifySubscriber();
             }
         }

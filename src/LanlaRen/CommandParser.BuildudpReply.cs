@@ -1030,14 +1030,14 @@ namespace LanlaRen
                         // The bus letters sit from the fourth character up to the next underscore.
                         // One letter maps to an even bus index from A, e.g. "C" gives (67-65)*2 =
                         // 4. Two letters follow Z from 52, e.g. "AA" gives (65-64)*2+50 = 52.
-                        string strbusstring = SV.XmlTag.Substring(3).Remove(SV.XmlTag.Substring(3).IndexOf("_")).ToUpper();
-                        if (strbusstring.Length == 1)
+                        string busLetters = SV.XmlTag.Substring(3).Remove(SV.XmlTag.Substring(3).IndexOf("_")).ToUpper();
+                        if (busLetters.Length == 1)
                         {
-                            myGMDEF._ModuleValue = ((System.Convert.ToInt32(strbusstring.ElementAt(0))-65)*2).ToString();
+                            myGMDEF._ModuleValue = ((System.Convert.ToInt32(busLetters.ElementAt(0))-65)*2).ToString();
                         }
-                        else if (strbusstring.Length == 2)
+                        else if (busLetters.Length == 2)
                         {
-                            myGMDEF._ModuleValue = ((System.Convert.ToInt32(strbusstring.ElementAt(1)) - 64) * 2 + 50).ToString();
+                            myGMDEF._ModuleValue = ((System.Convert.ToInt32(busLetters.ElementAt(1)) - 64) * 2 + 50).ToString();
                         }
                         myGMDEF._DataType = "HEADAMP";
                         myGMDEF._subType = "MIC";
@@ -1049,14 +1049,14 @@ namespace LanlaRen
                         // Same letter-to-index mapping as for width, but without upper-casing, so
                         // lower-case letters give other numbers. A "Right" tag adds one to reach
                         // the odd half of the pair, e.g. "B" right gives 3.
-                        string strbusstring = SV.XmlTag.Substring(3).Remove(SV.XmlTag.Substring(3).IndexOf("_"));
-                        if (strbusstring.Length == 1)
+                        string busLetters = SV.XmlTag.Substring(3).Remove(SV.XmlTag.Substring(3).IndexOf("_"));
+                        if (busLetters.Length == 1)
                         {
-                            myGMDEF._ModuleValue = ((System.Convert.ToInt32(strbusstring.ElementAt(0)) - 65) * 2).ToString();
+                            myGMDEF._ModuleValue = ((System.Convert.ToInt32(busLetters.ElementAt(0)) - 65) * 2).ToString();
                         }
-                        else if (strbusstring.Length == 2)
+                        else if (busLetters.Length == 2)
                         {
-                            myGMDEF._ModuleValue = ((System.Convert.ToInt32(strbusstring.ElementAt(1)) - 64) * 2 + 50).ToString();
+                            myGMDEF._ModuleValue = ((System.Convert.ToInt32(busLetters.ElementAt(1)) - 64) * 2 + 50).ToString();
                         }
                         if (SV.XmlTag.IndexOf("Right") != -1)
                         {
@@ -1074,16 +1074,16 @@ namespace LanlaRen
                 {
                     if (myGMDEF._DataType != "EQ")
                     {
-                        string sSampleString = SV.XmlTag;
+                        string sBusTag = SV.XmlTag;
                         // A leading underscore is stripped only for the patch and send tests; the
                         // later letter lookups still index the unstripped tag.
                         if (SV.XmlTag.StartsWith("_"))
                         {
-                            sSampleString = SV.XmlTag.Substring(1);
+                            sBusTag = SV.XmlTag.Substring(1);
                         }
-                        if (sSampleString.IndexOf("OutputPatch_AudioPatch") != -1 ||
-                            sSampleString.IndexOf("InsertSend_AudioPatch") != -1 ||
-                            sSampleString.IndexOf("InsertReturn_AudioPatch") != -1)
+                        if (sBusTag.IndexOf("OutputPatch_AudioPatch") != -1 ||
+                            sBusTag.IndexOf("InsertSend_AudioPatch") != -1 ||
+                            sBusTag.IndexOf("InsertReturn_AudioPatch") != -1)
                         {
                             if (sCurrentSVValue.Contains("␝"))
                             {
@@ -1096,7 +1096,7 @@ namespace LanlaRen
                         // A one-letter bus prefix such as "A_..." marks a send from this channel
                         // to that bus. The module moves back to CHAN, or MIX for mix channels, and
                         // the bus becomes the sub-index.
-                        if (sSampleString[1] == '_')
+                        if (sBusTag[1] == '_')
                         {
                             if (SV.ChannelName.IndexOf("Output") == -1)
                             {
@@ -1109,7 +1109,7 @@ namespace LanlaRen
                             myGMDEF._ModuleValue = sChanNum;
                             myGMDEF._DataType = "SENDS";
 
-                            if (sSampleString.IndexOf("_LeftOn") != -1)
+                            if (sBusTag.IndexOf("_LeftOn") != -1)
                             {
                                 myGMDEF._subType = "BUS";
                                 // Left send sub-index is (letter - 64) * 2 - 2, e.g. "B" gives
@@ -1118,13 +1118,13 @@ namespace LanlaRen
                                 myGMDEF._subDIndex = ((System.Convert.ToInt32(SV.XmlTag[0] - 64) * 2) - 2).ToString();
                                 myDesc = new DESC("INOUT", string.Format("{0}", sCurrentSVValue), "10");
                             }
-                            if (sSampleString.IndexOf("_RightOn") != -1)
+                            if (sBusTag.IndexOf("_RightOn") != -1)
                             {
                                 myGMDEF._subType = "BUS";
                                 myGMDEF._subDIndex = ((System.Convert.ToInt32(SV.XmlTag[0] - 64) * 2) - 1).ToString();
                                 myDesc = new DESC("INOUT", string.Format("{0}", sCurrentSVValue), "10");
                             }
-                            if (sSampleString.IndexOf("_Pan") != -1)
+                            if (sBusTag.IndexOf("_Pan") != -1)
                             {
                                 myGMDEF._subType = "BUS";
                                 myGMDEF._subDIndex = ((System.Convert.ToInt32(SV.XmlTag[0] - 64) * 2) - 2).ToString();    
@@ -1132,25 +1132,25 @@ namespace LanlaRen
                             }
                             // Source changes switch the module to CHAN and keep the earlier
                             // sub-type.
-                            if (sSampleString.IndexOf("_LeftSource") != -1)
+                            if (sBusTag.IndexOf("_LeftSource") != -1)
                             {
                                 myGMDEF._ModuleType = "CHAN";
                                 myGMDEF._subDIndex = ((System.Convert.ToInt32(SV.XmlTag[0] - 64) * 2) - 2).ToString();
                                 myDesc = new DESC("SOURCE", string.Format("{0}", sCurrentSVValue), "10");
                             }
-                            if (sSampleString.IndexOf("_RightSource") != -1)
+                            if (sBusTag.IndexOf("_RightSource") != -1)
                             {
                                 myGMDEF._ModuleType = "CHAN";
                                 myGMDEF._subDIndex = ((System.Convert.ToInt32(SV.XmlTag[0] - 64) * 2) - 1).ToString();
                                 myDesc = new DESC("SOURCE", string.Format("{0}", sCurrentSVValue), "10");
                             }
-                            if (sSampleString.IndexOf("_LeftGain") != -1)
+                            if (sBusTag.IndexOf("_LeftGain") != -1)
                             {
                                 myGMDEF._subType = "BUS";
                                 myGMDEF._subDIndex = ((System.Convert.ToInt32(SV.XmlTag[0] - 64) * 2) - 2).ToString();
                                 myDesc = new DESC("LEVEL", string.Format("{0}", sCurrentSVValue), "10");
                             }
-                            if (sSampleString.IndexOf("_RightGain") != -1)
+                            if (sBusTag.IndexOf("_RightGain") != -1)
                             {
                                 myGMDEF._subType = "BUS";
                                 myGMDEF._subDIndex = ((System.Convert.ToInt32(SV.XmlTag[0] - 64) * 2) - 1).ToString();    
@@ -1160,7 +1160,7 @@ namespace LanlaRen
                         // A two-letter prefix such as "AB_..." indexes the second letter and
                         // offsets by 50, e.g. "AB" left gives (66-64)*2+50 = 54 and right 55. Tags
                         // shorter than three characters make this index throw.
-                        if (sSampleString[2] == '_')
+                        if (sBusTag[2] == '_')
                         {
                             if (SV.ChannelName.IndexOf("Output") == -1)
                             {
@@ -1173,31 +1173,31 @@ namespace LanlaRen
                             myGMDEF._ModuleValue = sChanNum;
                             myGMDEF._DataType = "SENDS";
 
-                            if (sSampleString.IndexOf("_LeftOn") != -1)
+                            if (sBusTag.IndexOf("_LeftOn") != -1)
                             {
                                 myGMDEF._subType = "BUS";
                                 myGMDEF._subDIndex = ((System.Convert.ToInt32(SV.XmlTag[1] - 64) * 2) + 50).ToString();
                                 myDesc = new DESC("INOUT", string.Format("{0}", sCurrentSVValue), "10");
                             }
-                            if (sSampleString.IndexOf("_RightOn") != -1)
+                            if (sBusTag.IndexOf("_RightOn") != -1)
                             {
                                 myGMDEF._subType = "BUS";
                                 myGMDEF._subDIndex = ((System.Convert.ToInt32(SV.XmlTag[1] - 64) * 2) + 51).ToString();
                                 myDesc = new DESC("INOUT", string.Format("{0}", sCurrentSVValue), "10");
                             }
-                            if (sSampleString.IndexOf("_Pan") != -1)
+                            if (sBusTag.IndexOf("_Pan") != -1)
                             {
                                 myGMDEF._subType = "BUS";
                                 myGMDEF._subDIndex = ((System.Convert.ToInt32(SV.XmlTag[1] - 64) * 2) + 50).ToString();
                                 myDesc = new DESC("PAN", string.Format("{0}", sCurrentSVValue), "10");
                             }
                             // Unlike the one-letter case, gain here leaves the sub-type unchanged.
-                            if (sSampleString.IndexOf("_LeftGain") != -1)
+                            if (sBusTag.IndexOf("_LeftGain") != -1)
                             {
                                 myGMDEF._subDIndex = ((System.Convert.ToInt32(SV.XmlTag[1] - 64) * 2) + 50).ToString();
                                 myDesc = new DESC("LEVEL", string.Format("{0}", sCurrentSVValue), "10");
                             }
-                            if (sSampleString.IndexOf("_RightGain") != -1)
+                            if (sBusTag.IndexOf("_RightGain") != -1)
                             {
                                 myGMDEF._subDIndex = ((System.Convert.ToInt32(SV.XmlTag[1] - 64) * 2) + 51).ToString();
                                 myDesc = new DESC("LEVEL", string.Format("{0}", sCurrentSVValue), "10");
@@ -1320,8 +1320,8 @@ namespace LanlaRen
                     if (SV.XmlTag.Contains("Sv"))
                     {
                         myGMDEF._ModuleType = "MUTE_GROUP";
-                        long channelid = System.Convert.ToInt64(new string((SV.XmlTag.Where(c => Char.IsDigit(c))).ToArray()));
-                        myGMDEF._ModuleValue = (channelid - 1).ToString();
+                        long groupNumber = System.Convert.ToInt64(new string((SV.XmlTag.Where(c => Char.IsDigit(c))).ToArray()));
+                        myGMDEF._ModuleValue = (groupNumber - 1).ToString();
                         myGMDEF._DataType = "ROUTE";
                         myDesc = new DESC("MUTE", string.Format("{0}", sCurrentSVValue), "10");
                     }

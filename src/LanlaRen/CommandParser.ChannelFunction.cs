@@ -7,6 +7,7 @@ using System.Threading;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using SharedResources;
 using System.Windows;
+using static Galritra.Objects.StateVariableAuto.StateVariableAutoIDs;
 
 namespace LanlaRen
 {
@@ -60,7 +61,7 @@ namespace LanlaRen
 
                 if (Op == opIDs._FADERPOS)
                 {
-                    AutoStateVarsGain svg = (AutoStateVarsGain)((AutoInputFaderRplyObj)obj).getAutoSV((UInt16)0);
+                    AutoStateVarsGain svg = (AutoStateVarsGain)((AutoInputFaderRplyObj)obj).getAutoSV((UInt16)AutoInpFaderIDs.Fader);
                     if (Get)
                         return string.Format("{0}", svg.DataFromAudio);
                     svg.DataToAudio = Convert.ToSingle(lvlstring);
@@ -68,7 +69,7 @@ namespace LanlaRen
                 }
                 if (Op == opIDs._FADERMUTE)
                 {
-                    AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoInputFaderObj)obj).getAutoSV((UInt16)1);
+                    AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoInputFaderObj)obj).getAutoSV((UInt16)AutoInpFaderIDs.Mute);
                     if (Get)
                         return string.Format("{0}", svs.DataFromAudio);
                     svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -76,11 +77,11 @@ namespace LanlaRen
                 }
                 if (Op == opIDs._FADERHARDMUTE)
                 {
-                    AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoInputFaderObj)obj).getAutoSV((UInt16)2);
+                    AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoInputFaderObj)obj).getAutoSV((UInt16)AutoInpFaderIDs.HardMute);
                     if (Get)
                         return string.Format("{0}", svs.DataFromAudio);
                     Logger.Write("##### PRESS AND HOLD CHANNEL MUTE EVENT FROM CLIENT, VALUE = " + lvlstring);
-                    AutoStateVarsSwitch pressAndHold = (AutoStateVarsSwitch)((AutoInputFaderObj)obj).getAutoSV((UInt16)3);
+                    AutoStateVarsSwitch pressAndHold = (AutoStateVarsSwitch)((AutoInputFaderObj)obj).getAutoSV((UInt16)AutoInpFaderIDs.ChannelMutePressandHold);
                     // The hard-mute value is inverted on the way to audio. Any value above 0
                     // writes 0, and 0 or a negative value writes 1.
                     svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring) > 0 ? (Byte)0 : (Byte)1;
@@ -91,7 +92,7 @@ namespace LanlaRen
                 }
                 if (Op == opIDs._FADERON)
                 {
-                    AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoInputFaderObj)obj).getAutoSV((UInt16)1);
+                    AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoInputFaderObj)obj).getAutoSV((UInt16)AutoInpFaderIDs.Mute);
                     if (Get)
                         return string.Format("{0}", svs.DataFromAudio);
                     svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -194,7 +195,7 @@ namespace LanlaRen
                 {
                     case opIDs._HF_Freq:
                         {
-                            AutoStateVarsFreq svf = (AutoStateVarsFreq)((AutoIpEqObj)obj).getAutoSV((UInt16)17);
+                            AutoStateVarsFreq svf = (AutoStateVarsFreq)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.HF_Freq);
                             if (Get)
                                 return string.Format("{0}", svf.DataFromAudio);
                             svf.DataToAudio = Convert.ToSingle(lvlstring);
@@ -203,7 +204,7 @@ namespace LanlaRen
                         }
                     case opIDs._HMF_Freq:
                         {
-                            AutoStateVarsFreq svf = (AutoStateVarsFreq)((AutoIpEqObj)obj).getAutoSV((UInt16)13);
+                            AutoStateVarsFreq svf = (AutoStateVarsFreq)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.HMF_Freq);
                             if (Get)
                                 return string.Format("{0}", svf.DataFromAudio);
                             svf.DataToAudio = Convert.ToSingle(lvlstring);
@@ -212,7 +213,7 @@ namespace LanlaRen
                         }
                     case opIDs._LMF_Freq:
                         {
-                            AutoStateVarsFreq svf = (AutoStateVarsFreq)((AutoIpEqObj)obj).getAutoSV((UInt16)9);
+                            AutoStateVarsFreq svf = (AutoStateVarsFreq)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.LMF_Freq);
                             if (Get)
                                 return string.Format("{0}", svf.DataFromAudio);
                             svf.DataToAudio = Convert.ToSingle(lvlstring);
@@ -221,7 +222,7 @@ namespace LanlaRen
                         }
                     case opIDs._LF_Freq:
                         {
-                            AutoStateVarsFreq svf = (AutoStateVarsFreq)((AutoIpEqObj)obj).getAutoSV((UInt16)4);
+                            AutoStateVarsFreq svf = (AutoStateVarsFreq)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.LF_Freq);
                             if (Get)
                                 return string.Format("{0}", svf.DataFromAudio);
                             svf.DataToAudio = Convert.ToSingle(lvlstring);
@@ -230,7 +231,7 @@ namespace LanlaRen
                         }
                     case opIDs._LPF_Freq:
                         {
-                            AutoStateVarsFreq svf = (AutoStateVarsFreq)((AutoIpEqObj)obj).getAutoSV((UInt16)22);
+                            AutoStateVarsFreq svf = (AutoStateVarsFreq)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.LPF_Freq);
                             if (Get)
                                 return string.Format("{0}", svf.DataFromAudio);
                             svf.DataToAudio = Convert.ToSingle(lvlstring);
@@ -239,7 +240,7 @@ namespace LanlaRen
                         }
                     case opIDs._HPF_Freq:
                         {
-                            AutoStateVarsFreq svf = (AutoStateVarsFreq)((AutoIpEqObj)obj).getAutoSV((UInt16)2);
+                            AutoStateVarsFreq svf = (AutoStateVarsFreq)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.HPF_Freq);
                             if (Get)
                                 return string.Format("{0}", svf.DataFromAudio);
                             svf.DataToAudio = Convert.ToSingle(lvlstring);
@@ -257,7 +258,7 @@ namespace LanlaRen
                 {
                     case opIDs._HF_Gain:
                         {
-                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpEqObj)obj).getAutoSV((UInt16)18);
+                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.HF_Gain);
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             svg.DataToAudio = (float)lvl;
@@ -266,7 +267,7 @@ namespace LanlaRen
                         }
                     case opIDs._HMF_Gain:
                         {
-                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpEqObj)obj).getAutoSV((UInt16)14);
+                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.HMF_Gain);
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             svg.DataToAudio = (float)lvl;
@@ -275,7 +276,7 @@ namespace LanlaRen
                         }
                     case opIDs._LMF_Gain:
                         {
-                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpEqObj)obj).getAutoSV((UInt16)10);
+                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.LMF_Gain);
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             svg.DataToAudio = (float)lvl;
@@ -284,7 +285,7 @@ namespace LanlaRen
                         }
                     case opIDs._LF_Gain:
                         {
-                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpEqObj)obj).getAutoSV((UInt16)5);
+                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.LF_Gain);
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             svg.DataToAudio = (float)lvl;
@@ -302,7 +303,7 @@ namespace LanlaRen
                 {
                     case opIDs._HF_Q:
                         {
-                            AutoStateVarsQ svq = (AutoStateVarsQ)((AutoIpEqObj)obj).getAutoSV((UInt16)19);
+                            AutoStateVarsQ svq = (AutoStateVarsQ)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.HF_Q);
                             if (Get)
                                 return string.Format("{0}", svq.DataFromAudio);
                             svq.DataToAudio = (float)lvl;
@@ -311,7 +312,7 @@ namespace LanlaRen
                         }
                     case opIDs._HMF_Q:
                         {
-                            AutoStateVarsQ svq = (AutoStateVarsQ)((AutoIpEqObj)obj).getAutoSV((UInt16)15);
+                            AutoStateVarsQ svq = (AutoStateVarsQ)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.HMF_Q);
                             if (Get)
                                 return string.Format("{0}", svq.DataFromAudio);
                             svq.DataToAudio = (float)lvl;
@@ -320,7 +321,7 @@ namespace LanlaRen
                         }
                     case opIDs._LMF_Q:
                         {
-                            AutoStateVarsQ svq = (AutoStateVarsQ)((AutoIpEqObj)obj).getAutoSV((UInt16)11);
+                            AutoStateVarsQ svq = (AutoStateVarsQ)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.LMF_Q);
                             if (Get)
                                 return string.Format("{0}", svq.DataFromAudio);
                             svq.DataToAudio = (float)lvl;
@@ -329,7 +330,7 @@ namespace LanlaRen
                         }
                     case opIDs._LF_Q:
                         {
-                            AutoStateVarsQ svq = (AutoStateVarsQ)((AutoIpEqObj)obj).getAutoSV((UInt16)6);
+                            AutoStateVarsQ svq = (AutoStateVarsQ)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.LF_Q);
                             if (Get)
                                 return string.Format("{0}", svq.DataFromAudio);
                             svq.DataToAudio = (float)lvl;
@@ -347,7 +348,7 @@ namespace LanlaRen
                 {
                     case opIDs._HF_Bypass:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)16);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.HF_Bypass);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -356,7 +357,7 @@ namespace LanlaRen
                         }
                     case opIDs._LF_Bypass:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)3);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.LF_Bypass);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -365,7 +366,7 @@ namespace LanlaRen
                         }
                     case opIDs._HMF_Bypass:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)12);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.HMF_Bypass);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -374,7 +375,7 @@ namespace LanlaRen
                         }
                     case opIDs._LMF_Bypass:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)8);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.LMF_Bypass);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -383,7 +384,7 @@ namespace LanlaRen
                         }
                     case opIDs._LPF_Bypass:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)21);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.LPF_Bypass);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -392,7 +393,7 @@ namespace LanlaRen
                         }
                     case opIDs._HPF_Bypass:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)1);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.HPF_Bypass);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -401,7 +402,7 @@ namespace LanlaRen
                         }
                     case opIDs._EQ_Bypass:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)0);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.EQ_Bypass);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -419,7 +420,7 @@ namespace LanlaRen
                 {
                     case opIDs._EQ_FreqRange:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)23);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.EQ_FreqRange);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -428,7 +429,7 @@ namespace LanlaRen
                         }
                     case opIDs._LF_Shelf:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)7);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.LF_Shelf);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -437,7 +438,7 @@ namespace LanlaRen
                         }
                     case opIDs._HF_Shelf:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)20);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpEqObj)obj).getAutoSV((UInt16)AutoIpEqIds.HF_Shelf);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -476,7 +477,7 @@ namespace LanlaRen
                         }
                     case opIDs._DirectOut:
                         {
-                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpGainObj)obj).getAutoSV((UInt16)23);
+                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpGainObj)obj).getAutoSV((UInt16)AutoIpGainIds.DirectOut);
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             svg.DataToAudio = (float)lvl;
@@ -485,7 +486,7 @@ namespace LanlaRen
                         }
                     case opIDs._ReturnTrim:
                         {
-                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpGainObj)obj).getAutoSV((UInt16)24);
+                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpGainObj)obj).getAutoSV((UInt16)AutoIpGainIds.ReturnTrim);
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             svg.DataToAudio = (float)lvl;
@@ -494,7 +495,7 @@ namespace LanlaRen
                         }
                     case opIDs._InputAB_Mode:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpGainObj)obj).getAutoSV((UInt16)1);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpGainObj)obj).getAutoSV((UInt16)AutoIpGainIds.InputAB_Mode);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -548,7 +549,7 @@ namespace LanlaRen
                         }
                     case opIDs._INSERT:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpGainObj)obj).getAutoSV((UInt16)26);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpGainObj)obj).getAutoSV((UInt16)AutoIpGainIds.Insert);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -557,7 +558,7 @@ namespace LanlaRen
                         }
                     case opIDs.MainOutputPatch:
                         {
-                            AutoStateVarsSwitch16 svs16 = (AutoStateVarsSwitch16)((AutoIpGainObj)obj).getAutoSV((UInt16)28);
+                            AutoStateVarsSwitch16 svs16 = (AutoStateVarsSwitch16)((AutoIpGainObj)obj).getAutoSV((UInt16)AutoIpGainIds.InputMainA_AudioPatch);
                             if (Get)
                                 return string.Format("{0}", SocketConverter(Get, "Input", SubDataIndex, svs16.DataFromAudio));
 
@@ -584,7 +585,7 @@ namespace LanlaRen
                         }
                     case opIDs.MainOutputPatchB:
                         {
-                            AutoStateVarsSwitch16 svs16 = (AutoStateVarsSwitch16)((AutoIpGainObj)obj).getAutoSV((UInt16)29);
+                            AutoStateVarsSwitch16 svs16 = (AutoStateVarsSwitch16)((AutoIpGainObj)obj).getAutoSV((UInt16)AutoIpGainIds.InputMainB_AudioPatch);
                             if (Get)
                                 return string.Format("{0}", SocketConverter(Get, "Input", SubDataIndex, svs16.DataFromAudio));
                             
@@ -605,7 +606,7 @@ namespace LanlaRen
                         }
                     case opIDs.SendOutputPatch:
                         {
-                            AutoStateVarsSwitch16 svs16 = (AutoStateVarsSwitch16)((AutoIpGainObj)obj).getAutoSV((UInt16)31);
+                            AutoStateVarsSwitch16 svs16 = (AutoStateVarsSwitch16)((AutoIpGainObj)obj).getAutoSV((UInt16)AutoIpGainIds.InsertSendOutput_AudioPatch);
                             if (Get)
                                 return string.Format("{0}", SocketConverter(Get, "Send", SubDataIndex, svs16.DataFromAudio));
                             
@@ -626,7 +627,7 @@ namespace LanlaRen
                         }
                     case opIDs.ReturnOutputPatch:
                         {
-                            AutoStateVarsSwitch16 svs16 = (AutoStateVarsSwitch16)((AutoIpGainObj)obj).getAutoSV((UInt16)30);
+                            AutoStateVarsSwitch16 svs16 = (AutoStateVarsSwitch16)((AutoIpGainObj)obj).getAutoSV((UInt16)AutoIpGainIds.InputReturn_AudioPatch);
                             if (Get)
                                 return string.Format("{0}", SocketConverter(Get, "Return", SubDataIndex, svs16.DataFromAudio));
 
@@ -680,7 +681,7 @@ namespace LanlaRen
                 {
                     case opIDs._Chain_Shelf:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpDynObj)obj).getAutoSV((UInt16)4);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Chain_Shelf);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -689,7 +690,7 @@ namespace LanlaRen
                         }
                     case opIDs._Chain_HIGH_Shelf:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpDynObj)obj).getAutoSV((UInt16)5);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Chain_HIGH_Shelf);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -698,7 +699,7 @@ namespace LanlaRen
                         }
                     case opIDs._Gate_Depth:
                         {
-                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpDynObj)obj).getAutoSV((UInt16)12);
+                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Gate_Depth);
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             svg.DataToAudio = (float)lvl;
@@ -707,7 +708,7 @@ namespace LanlaRen
                         }
                     case opIDs._Gate_Threshold:
                         {
-                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpDynObj)obj).getAutoSV((UInt16)8);
+                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Gate_Threshold);
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             svg.DataToAudio = (float)lvl;
@@ -716,7 +717,7 @@ namespace LanlaRen
                         }
                     case opIDs._Gate_ReleaseTime:
                         {
-                            AutoStateVarsTime svt = (AutoStateVarsTime)((AutoIpDynObj)obj).getAutoSV((UInt16)10);
+                            AutoStateVarsTime svt = (AutoStateVarsTime)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Gate_ReleaseTime);
                             if (Get)
                                 return string.Format("{0}", svt.DataFromAudio);
                             svt.DataToAudio = (float)lvl;
@@ -725,7 +726,7 @@ namespace LanlaRen
                         }
                     case opIDs._Gate_HoldTime:
                         {
-                            AutoStateVarsTime svt = (AutoStateVarsTime)((AutoIpDynObj)obj).getAutoSV((UInt16)11);
+                            AutoStateVarsTime svt = (AutoStateVarsTime)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Gate_HoldTime);
                             if (Get)
                                 return string.Format("{0}", svt.DataFromAudio);
                             svt.DataToAudio = (float)lvl;
@@ -734,7 +735,7 @@ namespace LanlaRen
                         }
                     case opIDs._Gate_AttackTime:
                         {
-                            AutoStateVarsTime svt = (AutoStateVarsTime)((AutoIpDynObj)obj).getAutoSV((UInt16)9);
+                            AutoStateVarsTime svt = (AutoStateVarsTime)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Gate_AttackTime);
                             if (Get)
                                 return string.Format("{0}", svt.DataFromAudio);
                             svt.DataToAudio = (float)lvl;
@@ -743,7 +744,7 @@ namespace LanlaRen
                         }
                     case opIDs._Gate_InOut:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpDynObj)obj).getAutoSV((UInt16)7);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Gate_InOut);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -752,7 +753,7 @@ namespace LanlaRen
                         }
                     case opIDs._Chain_InOut:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpDynObj)obj).getAutoSV((UInt16)3);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Chain_InOut);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -761,7 +762,7 @@ namespace LanlaRen
                         }
                     case opIDs._Compressor_InOut:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpDynObj)obj).getAutoSV((UInt16)14);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Compressor_InOut);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -770,7 +771,7 @@ namespace LanlaRen
                         }
                     case opIDs._Compressor_MakeUpGain:
                         {
-                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpDynObj)obj).getAutoSV((UInt16)22);
+                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Compressor_MakeUpGain);
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             // Parses the rounded string, so the compressor settings keep one
@@ -781,7 +782,7 @@ namespace LanlaRen
                         }
                     case opIDs._Compressor_ThresholdLevel:
                         {
-                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpDynObj)obj).getAutoSV((UInt16)15);
+                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Compressor_ThresholdLevel);
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             svg.DataToAudio = float.Parse(lvlstring);
@@ -790,7 +791,7 @@ namespace LanlaRen
                         }
                     case opIDs._Compressor_AttackTime:
                         {
-                            AutoStateVarsTime svt = (AutoStateVarsTime)((AutoIpDynObj)obj).getAutoSV((UInt16)16);
+                            AutoStateVarsTime svt = (AutoStateVarsTime)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Compressor_AttackTime);
                             if (Get)
                                 return string.Format("{0}", svt.DataFromAudio);
                             svt.DataToAudio = float.Parse(lvlstring);
@@ -799,7 +800,7 @@ namespace LanlaRen
                         }
                     case opIDs._Compressor_CompHoldTime:
                         {
-                            AutoStateVarsTime svt = (AutoStateVarsTime)((AutoIpDynObj)obj).getAutoSV((UInt16)20);
+                            AutoStateVarsTime svt = (AutoStateVarsTime)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Compressor_CompHoldTime);
                             if (Get)
                                 return string.Format("{0}", svt.DataFromAudio);
                             svt.DataToAudio = float.Parse(lvlstring);
@@ -808,7 +809,7 @@ namespace LanlaRen
                         }
                     case opIDs._Compressor_ReleaseTime:
                         {
-                            AutoStateVarsTime svt = (AutoStateVarsTime)((AutoIpDynObj)obj).getAutoSV((UInt16)21);
+                            AutoStateVarsTime svt = (AutoStateVarsTime)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Compressor_ReleaseTime);
                             if (Get)
                                 return string.Format("{0}", svt.DataFromAudio);
                             svt.DataToAudio = float.Parse(lvlstring);
@@ -817,7 +818,7 @@ namespace LanlaRen
                         }
                     case opIDs._Compressor_Ratio:
                         {
-                            AutoStateVarsRatio svr = (AutoStateVarsRatio)((AutoIpDynObj)obj).getAutoSV((UInt16)17);
+                            AutoStateVarsRatio svr = (AutoStateVarsRatio)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Compressor_Ratio);
                             if (Get)
                                 return string.Format("{0}", svr.DataFromAudio);
                             svr.DataToAudio = float.Parse(lvlstring);
@@ -826,7 +827,7 @@ namespace LanlaRen
                         }
                     case opIDs._Compressor_Knee:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpDynObj)obj).getAutoSV((UInt16)19);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Compressor_Knee);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -835,7 +836,7 @@ namespace LanlaRen
                         }
                     case opIDs._Compressor_Vintage:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpDynObj)obj).getAutoSV((UInt16)18);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Compressor_Vintage);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -844,7 +845,7 @@ namespace LanlaRen
                         }
                     case opIDs._Chain_Freq:
                         {
-                            AutoStateVarsFreq svf = (AutoStateVarsFreq)((AutoIpDynObj)obj).getAutoSV((UInt16)0);
+                            AutoStateVarsFreq svf = (AutoStateVarsFreq)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Chain_Freq);
                             if (Get)
                                 return string.Format("{0}", svf.DataFromAudio);
                             svf.DataToAudio = (float)lvl;
@@ -853,7 +854,7 @@ namespace LanlaRen
                         }
                     case opIDs._Chain_Q:
                         {
-                            AutoStateVarsQ svq = (AutoStateVarsQ)((AutoIpDynObj)obj).getAutoSV((UInt16)2);
+                            AutoStateVarsQ svq = (AutoStateVarsQ)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Chain_Q);
                             if (Get)
                                 return string.Format("{0}", svq.DataFromAudio);
                             svq.DataToAudio = (float)lvl;
@@ -862,7 +863,7 @@ namespace LanlaRen
                         }
                     case opIDs._Chain_CutBoost:
                         {
-                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpDynObj)obj).getAutoSV((UInt16)1);
+                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpDynObj)obj).getAutoSV((UInt16)AutoIpDynIds.Chain_CutBoost);
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             svg.DataToAudio = (float)lvl;
@@ -879,7 +880,7 @@ namespace LanlaRen
                 {
                     case opIDs._Pan_Width:
                         {
-                            AutoStateVarsPercentage svp = (AutoStateVarsPercentage)((AutoIpPanObj)obj).getAutoSV((UInt16)2);
+                            AutoStateVarsPercentage svp = (AutoStateVarsPercentage)((AutoIpPanObj)obj).getAutoSV((UInt16)AutoIpPanIDs.PanWidth);
                             if (Get)
                                 return string.Format("{0}", svp.DataFromAudio);
                             svp.DataToAudio = (float)lvl;
@@ -894,11 +895,11 @@ namespace LanlaRen
                             // Get set to true, so checking it changes nothing.
                             if (SetChannelMode(ChannelNo, 0, true) != "2")
                             {
-                                svd = (AutoStateVarsDegree)((AutoIpPanObj)obj).getAutoSV((UInt16)0);
+                                svd = (AutoStateVarsDegree)((AutoIpPanObj)obj).getAutoSV((UInt16)AutoIpPanIDs.PanLeftRight);
                             }
                             else
                             {
-                                svd = (AutoStateVarsDegree)((AutoIpPanObj)obj).getAutoSV((UInt16)3);
+                                svd = (AutoStateVarsDegree)((AutoIpPanObj)obj).getAutoSV((UInt16)AutoIpPanIDs.PanBalance);
                             }
 
                             if (Get)
@@ -909,7 +910,7 @@ namespace LanlaRen
                         }
                     case opIDs._Pan_State:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpPanObj)obj).getAutoSV((UInt16)9);
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpPanObj)obj).getAutoSV((UInt16)AutoIpPanIDs.PanState);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
 

@@ -10,6 +10,7 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 using SharedResources;
 using Syvotro_CentreSurface;
 using System.Windows;
+using static Galritra.Objects.StateVariableAuto.StateVariableAutoIDs;
 
 namespace LanlaRen
 {
@@ -103,7 +104,7 @@ namespace LanlaRen
             BaseObject x;
             DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpGainCtrlNames[ChannelNo], out x);
 
-            svs16 = ((AutoIpGainObj)x).getAutoSV((ushort)30) as AutoStateVarsSwitch16;
+            svs16 = ((AutoIpGainObj)x).getAutoSV((ushort)AutoIpGainIds.InputReturn_AudioPatch) as AutoStateVarsSwitch16;
             if (Get)
                 return String.Format("{0}", svs16.DataFromAudio);
             else
@@ -135,7 +136,7 @@ namespace LanlaRen
             BaseObject x;
             DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpGainCtrlNames[ChannelNo], out x);
 
-            svs16 = ((AutoIpGainObj)x).getAutoSV((ushort)31) as AutoStateVarsSwitch16;
+            svs16 = ((AutoIpGainObj)x).getAutoSV((ushort)AutoIpGainIds.InsertSendOutput_AudioPatch) as AutoStateVarsSwitch16;
             if (Get)
                 return String.Format("{0}", svs16.DataFromAudio);
             else
@@ -164,7 +165,7 @@ namespace LanlaRen
             BaseObject x;
             DM.ObjectNameMap.TryGetValue(BaseObject.InputChannelIpGainCtrlNames[ChannelNo], out x);
 
-            svs16 = ((AutoIpGainObj)x).getAutoSV((ushort)28) as AutoStateVarsSwitch16;
+            svs16 = ((AutoIpGainObj)x).getAutoSV((ushort)AutoIpGainIds.InputMainA_AudioPatch) as AutoStateVarsSwitch16;
             if (Get)
                 return String.Format("{0}", svs16.DataFromAudio);
             else

@@ -5,6 +5,7 @@ using Galritra.Data;
 using Galritra.Objects;
 using Syvotro_CentreSurface;
 using LanlaRen.AutomationObjects;
+using static Galritra.Objects.StateVariableAuto.StateVariableAutoIDs;
 
 namespace LanlaRen
 {
@@ -126,14 +127,14 @@ namespace LanlaRen
                         {
                           
                             case opIDs._FX_UnitName:
-                                svstr = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(0) as AutoStateVarsString;
+                                svstr = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV((ushort)AutoSingleFxUnitIds.FX_UnitName) as AutoStateVarsString;
                                 if (Get)
                                     return string.Format("{0}", svstr.DataFromAudio);
                                 svstr.DataToAudio = value;
                                 svstr.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._FxUnitConfiguration:
-                                svs = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(1) as AutoStateVarsSwitch;
+                                svs = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV((ushort)AutoSingleFxUnitIds.FxUnitConfiguration) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 // Switch values go through the one-decimal string and then to a
@@ -143,7 +144,7 @@ namespace LanlaRen
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._FxReverbMixLevel:
-                                svg = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(15) as AutoStateVarsGain;
+                                svg = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV((ushort)AutoSingleFxUnitIds.FxReverbMixLevel) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 // Gains are stored as float, so double precision beyond float is
@@ -152,14 +153,14 @@ namespace LanlaRen
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._FxDelayMixLevel:
-                                svg = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(16) as AutoStateVarsGain;
+                                svg = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV((ushort)AutoSingleFxUnitIds.FxDelayMixLevel) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._FxModulationMixLevel:
-                                svg = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(17) as AutoStateVarsGain;
+                                svg = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV((ushort)AutoSingleFxUnitIds.FxModulationMixLevel) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)numericValue;
@@ -169,7 +170,7 @@ namespace LanlaRen
 
                                 // The wet percentage and output pan are degree values and are
                                 // truncated to int: 45.9 becomes 45 and -45.9 becomes -45.
-                                svd = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(11) as AutoStateVarsDegree;
+                                svd = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV((ushort)AutoSingleFxUnitIds.FxPercentageWet) as AutoStateVarsDegree;
                                 if (Get)
                                     return string.Format("{0}", svd.DataFromAudio);
                                 svd.DataToAudio = (int)numericValue;
@@ -177,14 +178,14 @@ namespace LanlaRen
 
                                 break;
                             case opIDs._FxOutputPan:
-                                svd = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(10) as AutoStateVarsDegree;
+                                svd = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV((ushort)AutoSingleFxUnitIds.FxOutputPan) as AutoStateVarsDegree;
                                 if (Get)
                                     return string.Format("{0}", svd.DataFromAudio);
                                 svd.DataToAudio = (int)numericValue;
                                 svd.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._FxOutputLevel:
-                                svg = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV(12) as AutoStateVarsGain;
+                                svg = ((AutoSingleFxUnitRplyObj)fxObject).getAutoSV((ushort)AutoSingleFxUnitIds.FxOutputLevel) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)numericValue;
@@ -217,7 +218,7 @@ namespace LanlaRen
                         {
                            
                             case opIDs._FxReverbPresetNumber:
-                                svs = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(9) as AutoStateVarsSwitch;
+                                svs = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV((ushort)AutoFxReverbUnitIds.FxReverbPresetNumber) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 // The preset number goes through the same rounded byte conversion
@@ -226,63 +227,63 @@ namespace LanlaRen
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._ReverbTime:
-                                svt = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(11) as AutoStateVarsTime;
+                                svt = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV((ushort)AutoFxReverbUnitIds.ReverbTime) as AutoStateVarsTime;
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
                                 svt.DataToAudio = (float)numericValue;
                                 svt.NotifySubscriber(true, RespID);
                                 break;                            
                             case opIDs._ReverbName:
-                                svstr = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(1) as AutoStateVarsString;
+                                svstr = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV((ushort)AutoFxReverbUnitIds.FxReverbName) as AutoStateVarsString;
                                 if (Get)
                                     return string.Format("{0}", svstr.DataFromAudio);
                                 svstr.DataToAudio = value;
                                 svstr.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._ReverbPreDelay:
-                                svt = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(8) as AutoStateVarsTime;
+                                svt = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV((ushort)AutoFxReverbUnitIds.ReverbPreDelay) as AutoStateVarsTime;
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
                                 svt.DataToAudio = (float)numericValue;
                                 svt.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Rev_HS_FilterFreq:
-                                svf = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(2) as AutoStateVarsFreq;
+                                svf = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV((ushort)AutoFxReverbUnitIds.HS_FilterFreq) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = (float)numericValue;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Rev_HS_FilterGain:
-                                svg = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(3) as AutoStateVarsGain;
+                                svg = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV((ushort)AutoFxReverbUnitIds.HS_FilterGain) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Rev_HS_FilterIn:
-                                svs = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(4) as AutoStateVarsSwitch;
+                                svs = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV((ushort)AutoFxReverbUnitIds.HS_FilterIn) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Rev_LS_FilterFreq:
-                                svf = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(5) as AutoStateVarsFreq;
+                                svf = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV((ushort)AutoFxReverbUnitIds.LS_FilterFreq) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = (float)numericValue;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Rev_LS_FilterGain:
-                                svg = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(6) as AutoStateVarsGain;
+                                svg = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV((ushort)AutoFxReverbUnitIds.LS_FilterGain) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Rev_LS_FilterIn:
-                                svs = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV(7) as AutoStateVarsSwitch;
+                                svs = ((AutoFxReverbUnitRplyObj)fxObject).getAutoSV((ushort)AutoFxReverbUnitIds.LS_FilterIn) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
@@ -316,77 +317,77 @@ namespace LanlaRen
                         {
                           
                             case opIDs._FxModulationPresetNumber:
-                                svs = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(9) as AutoStateVarsSwitch;
+                                svs = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV((ushort)FXModulationUnitIds.FxModulationPresetNumber) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Speed:
-                                svr = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(11) as AutoStateVarsRatio;
+                                svr = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV((ushort)FXModulationUnitIds.Speed) as AutoStateVarsRatio;
                                 if (Get)
                                     return string.Format("{0}", svr.DataFromAudio);
                                 svr.DataToAudio = (float)numericValue;
                                 svr.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Intensity:
-                                svr = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(12) as AutoStateVarsRatio;
+                                svr = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV((ushort)FXModulationUnitIds.Intensity) as AutoStateVarsRatio;
                                 if (Get)
                                     return string.Format("{0}", svr.DataFromAudio);
                                 svr.DataToAudio = (float)numericValue;
                                 svr.NotifySubscriber(true, RespID);
                                 break;                           
                             case opIDs._ModulationName:
-                                svstr = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(1) as AutoStateVarsString;
+                                svstr = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV((ushort)FXModulationUnitIds.FxModulationName) as AutoStateVarsString;
                                 if (Get)
                                     return string.Format("{0}", svstr.DataFromAudio);
                                 svstr.DataToAudio = value;
                                 svstr.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._ModulationPreDelay:
-                                svt = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(8) as AutoStateVarsTime;
+                                svt = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV((ushort)FXModulationUnitIds.ModulationPreDelay) as AutoStateVarsTime;
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
                                 svt.DataToAudio = (float)numericValue;
                                 svt.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Mod_HS_FilterFreq:
-                                svf = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(2) as AutoStateVarsFreq;
+                                svf = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV((ushort)FXModulationUnitIds.HS_FilterFreq) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = (float)numericValue;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Mod_HS_FilterGain:
-                                svg = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(3) as AutoStateVarsGain;
+                                svg = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV((ushort)FXModulationUnitIds.HS_FilterGain) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Mod_HS_FilterIn:
-                                svs = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(4) as AutoStateVarsSwitch;
+                                svs = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV((ushort)FXModulationUnitIds.HS_FilterIn) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Mod_LS_FilterFreq:
-                                svf = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(5) as AutoStateVarsFreq;
+                                svf = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV((ushort)FXModulationUnitIds.LS_FilterFreq) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = (float)numericValue;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Mod_LS_FilterGain:
-                                svg = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(6) as AutoStateVarsGain;
+                                svg = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV((ushort)FXModulationUnitIds.LS_FilterGain) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Mod_LS_FilterIn:
-                                svs = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV(7) as AutoStateVarsSwitch;
+                                svs = ((AutoFxModulationUnitRplyObj)fxObject).getAutoSV((ushort)FXModulationUnitIds.LS_FilterIn) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
@@ -421,14 +422,14 @@ namespace LanlaRen
                         {
                         
                             case opIDs._FxDelayPresetNumber:
-                                svs = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(8) as AutoStateVarsSwitch;
+                                svs = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV((ushort)FXDelayUnitIds.FxDelayPresetNumber) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._TempoFactor:
-                                svr = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(11) as AutoStateVarsRatio;
+                                svr = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV((ushort)FXDelayUnitIds.TempoFactor) as AutoStateVarsRatio;
                                 if (Get)
                                     return string.Format("{0}", svr.DataFromAudio);
                                 svr.DataToAudio = (float)numericValue;
@@ -437,14 +438,14 @@ namespace LanlaRen
                             case opIDs._TempoBpm:
                                 // BPM is held in a time state variable and written as a float, the
                                 // same as delay times.
-                                svt = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(10) as AutoStateVarsTime;
+                                svt = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV((ushort)FXDelayUnitIds.TempoBpm) as AutoStateVarsTime;
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
                                 svt.DataToAudio = (float)numericValue;
                                 svt.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._FeedBackPercentage:
-                                svp = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(13) as AutoStateVarsPercentage;
+                                svp = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV((ushort)FXDelayUnitIds.FeedBackPercentage) as AutoStateVarsPercentage;
                                 if (Get)
                                     return string.Format("{0}", svp.DataFromAudio);
                                 svp.DataToAudio = (float)numericValue;
@@ -453,56 +454,56 @@ namespace LanlaRen
                             case opIDs._GlobalDelay:
                                 // Global delay is a switch and is written through the rounded byte
                                 // conversion.
-                                svs = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(18) as AutoStateVarsSwitch;
+                                svs = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV((ushort)FXDelayUnitIds.GlobalDelay) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._MainDelayTime:
-                                svt = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(12) as AutoStateVarsTime;
+                                svt = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV((ushort)FXDelayUnitIds.MainDelayTime) as AutoStateVarsTime;
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
                                 svt.DataToAudio = (float)numericValue;
                                 svt.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Del_HS_FilterFreq:
-                                svf = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(2) as AutoStateVarsFreq;
+                                svf = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV((ushort)FXDelayUnitIds.HS_FilterFreq) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = (float)numericValue;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Del_HS_FilterGain:
-                                svg = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(3) as AutoStateVarsGain;
+                                svg = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV((ushort)FXDelayUnitIds.HS_FilterGain) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Del_HS_FilterIn:
-                                svs = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(4) as AutoStateVarsSwitch;
+                                svs = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV((ushort)FXDelayUnitIds.HS_FilterIn) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);
                                 svs.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Del_LS_FilterFreq:
-                                svf = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(5) as AutoStateVarsFreq;
+                                svf = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV((ushort)FXDelayUnitIds.LS_FilterFreq) as AutoStateVarsFreq;
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = (float)numericValue;
                                 svf.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Del_LS_FilterGain:
-                                svg = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(6) as AutoStateVarsGain;
+                                svg = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV((ushort)FXDelayUnitIds.LS_FilterGain) as AutoStateVarsGain;
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)numericValue;
                                 svg.NotifySubscriber(true, RespID);
                                 break;
                             case opIDs._Del_LS_FilterIn:
-                                svs = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV(7) as AutoStateVarsSwitch;
+                                svs = ((AutoFxDelayUnitRplyObj)fxObject).getAutoSV((ushort)FXDelayUnitIds.LS_FilterIn) as AutoStateVarsSwitch;
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(roundedValue);

@@ -18,6 +18,7 @@ using LanlaRen.AutomationObjects;
 
 using Syvotro_CentreSurface;
 using Ep = Syvotro_CentreSurface;
+using static Galritra.Objects.StateVariableAuto.StateVariableAutoIDs;
 namespace LanlaRen
 {
     public partial class CommandParser
@@ -83,7 +84,7 @@ namespace LanlaRen
 
                 // Block state variable 0 of the mute group reply object holds the member channel
                 // list. The whole array is sent in one write.
-                svb = (AutoStateVarsBlock)((AutoMuteGroupRplyObj)muteGroupObj).getAutoSV(0);
+                svb = (AutoStateVarsBlock)((AutoMuteGroupRplyObj)muteGroupObj).getAutoSV((ushort)AutoMuteGroupCtrlGroupIDs.MuteAssignementBlock);
                 svb.DataToAudio = Data;
                 svb.NotifySubscriber(true, Index, false);
                 return ("");
@@ -126,7 +127,7 @@ namespace LanlaRen
                 case opIDs.MUTEGROUP_AVAILABLE:
                     break;
                 case opIDs.MUTE_GROUP:
-                    svb = (AutoStateVarsBlock)((AutoMuteGroupRplyObj)mg_Obj).getAutoSV(0);
+                    svb = (AutoStateVarsBlock)((AutoMuteGroupRplyObj)mg_Obj).getAutoSV((ushort)AutoMuteGroupCtrlGroupIDs.MuteAssignementBlock);
                     if (Get)
                     {
                         // Get returns the current member bytes joined with ", ", e.g. {3, 7}
@@ -224,7 +225,7 @@ namespace LanlaRen
                     svs.NotifySubscriber(true, Index, false);
                     break;
                 case opIDs.MUTEGROUP_NAME:
-                    svstr = (AutoStateVarsString)((AutoMuteGroupRplyObj)mg_Obj).getAutoSV(2);
+                    svstr = (AutoStateVarsString)((AutoMuteGroupRplyObj)mg_Obj).getAutoSV((ushort)AutoMuteGroupCtrlGroupIDs.MuteName);
                     // An empty name is replaced in DataFromAudio with a one-based default, e.g.
                     // group 0 reads "MUTE 1". A Get then always returns a non-empty name.
                     if (svstr.DataFromAudio == null || svstr.DataFromAudio == "")
@@ -259,7 +260,7 @@ namespace LanlaRen
                     Co.BaseObject vca_Obj;
                     DM.ObjectNameMap.TryGetValue(BaseObject.AutoVcaGroup[VcaNumber], out vca_Obj);
 
-                    svb = (AutoStateVarsBlock)((AutoVcaGroupRplyObj)vca_Obj).getAutoSV((ushort)1);
+                    svb = (AutoStateVarsBlock)((AutoVcaGroupRplyObj)vca_Obj).getAutoSV((ushort)AutoVcaGroupCtrlGroupIDs.VcaAssignmentBlock);
 
 
                     svb.DataToAudio = ChList;
@@ -281,7 +282,7 @@ namespace LanlaRen
                 switch (Op)
                 {
                     case opIDs.VCA_GROUP:
-                        svb = (AutoStateVarsBlock)((AutoVcaGroupRplyObj)vcaGroupObj).getAutoSV((ushort)1);
+                        svb = (AutoStateVarsBlock)((AutoVcaGroupRplyObj)vcaGroupObj).getAutoSV((ushort)AutoVcaGroupCtrlGroupIDs.VcaAssignmentBlock);
                         if (Get)
                         {
                             byte[] b = svb.DataFromAudio;
@@ -342,7 +343,7 @@ namespace LanlaRen
                         break;
 
                     case opIDs.VCA_Fader:
-                        svg = (AutoStateVarsGain)((AutoVcaGroupRplyObj)vcaGroupObj).getAutoSV((ushort)2);
+                        svg = (AutoStateVarsGain)((AutoVcaGroupRplyObj)vcaGroupObj).getAutoSV((ushort)AutoVcaGroupCtrlGroupIDs.VcaGainSV);
                         if (Get) return (String.Format("{0}", svg.DataFromAudio));
                         // Fader gain goes out as a float. The text is parsed through
                         // MultiCultureNumberConvert, so both decimal separators are handled there.
@@ -351,7 +352,7 @@ namespace LanlaRen
                         break;
                     
                     case opIDs.VCA_Mute:
-                        svs = (AutoStateVarsSwitch)((AutoVcaGroupRplyObj)vcaGroupObj).getAutoSV((ushort)3);
+                        svs = (AutoStateVarsSwitch)((AutoVcaGroupRplyObj)vcaGroupObj).getAutoSV((ushort)AutoVcaGroupCtrlGroupIDs.VcaOnSwSV);
                         if (Get)
                             return (String.Format("{0}", svs.DataFromAudio));
                         // Mute takes the raw value text as a byte, e.g. "1" or "0".
@@ -359,7 +360,7 @@ namespace LanlaRen
                         svs.NotifySubscriber(true, Index, false);
                         break;
                     case opIDs.VCA_Name:
-                        svstr = (AutoStateVarsString)((AutoVcaGroupRplyObj)vcaGroupObj).getAutoSV((ushort)0);
+                        svstr = (AutoStateVarsString)((AutoVcaGroupRplyObj)vcaGroupObj).getAutoSV((ushort)AutoVcaGroupCtrlGroupIDs.VcaGroupName);
                         // An empty VCA name reads back as a one-based default, e.g. VCA 0 reads
                         // "VCA 1".
                         if (svstr.DataFromAudio == null || svstr.DataFromAudio == "")

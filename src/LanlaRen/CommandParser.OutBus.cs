@@ -7,6 +7,7 @@ namespace LanlaRen
     using Galritra.Data;
     using Galritra.Objects;
     using Syvotro_CentreSurface;
+    using static Galritra.Objects.StateVariableAuto.StateVariableAutoIDs;
 
     public partial class CommandParser
     {
@@ -124,7 +125,7 @@ namespace LanlaRen
 
                         if (Op == opIDs._FADERPOS)
                         {
-                            svg = (AutoStateVarsGain)((AutoOutputFaderObj)bo).getAutoSV((ushort)0);
+                            svg = (AutoStateVarsGain)((AutoOutputFaderObj)bo).getAutoSV((ushort)AutoOpFaderIDs.Fader);
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             // Fader level takes the one-decimal rounded value, not the full parsed
@@ -135,7 +136,7 @@ namespace LanlaRen
 
                         if (Op == opIDs._FADERMUTE)
                         {
-                            svs = (AutoStateVarsSwitch)((AutoOutputFaderObj)bo).getAutoSV((ushort)1);
+                            svs = (AutoStateVarsSwitch)((AutoOutputFaderObj)bo).getAutoSV((ushort)AutoOpFaderIDs.Mute);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             // Mute is set from the raw text, which must be an integer byte string
@@ -151,7 +152,7 @@ namespace LanlaRen
                                 // Reading the hard mute uses variable 2, but setting it acts on
                                 // variable 3. The incoming value is only logged and is never
                                 // written.
-                                svs = (AutoStateVarsSwitch)((AutoOutputFaderObj)bo).getAutoSV((ushort)2);
+                                svs = (AutoStateVarsSwitch)((AutoOutputFaderObj)bo).getAutoSV((ushort)AutoOpFaderIDs.HardMute);
                                 return string.Format("{0}", svs.DataFromAudio);
                             }
 
@@ -160,7 +161,7 @@ namespace LanlaRen
 
                             // This only notifies subscribers of variable 3 without assigning
                             // DataToAudio, so it acts as a trigger rather than a value set.
-                            AutoStateVarsSwitch pressAndHold = (AutoStateVarsSwitch)((AutoOutputFaderObj)bo).getAutoSV((ushort)3);
+                            AutoStateVarsSwitch pressAndHold = (AutoStateVarsSwitch)((AutoOutputFaderObj)bo).getAutoSV((ushort)AutoOpFaderIDs.ChannelMutePressandHold);
                             pressAndHold.NotifySubscriber(true, ID, false);
                         }
                     }
@@ -193,42 +194,42 @@ namespace LanlaRen
                         switch (Op)
                         {
                             case opIDs._HF_Freq:
-                                svf = (AutoStateVarsFreq)((AutoOpEqObj)bo).getAutoSV((ushort)17);
+                                svf = (AutoStateVarsFreq)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.HF_Freq);
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = Convert.ToSingle(dStr);
                                 svf.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._HMF_Freq:
-                                svf = (AutoStateVarsFreq)((AutoOpEqObj)bo).getAutoSV((ushort)13);
+                                svf = (AutoStateVarsFreq)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.HMF_Freq);
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = Convert.ToSingle(dStr);
                                 svf.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._LMF_Freq:
-                                svf = (AutoStateVarsFreq)((AutoOpEqObj)bo).getAutoSV((ushort)9);
+                                svf = (AutoStateVarsFreq)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.LMF_Freq);
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = Convert.ToSingle(dStr);
                                 svf.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._LF_Freq:
-                                svf = (AutoStateVarsFreq)((AutoOpEqObj)bo).getAutoSV((ushort)4);
+                                svf = (AutoStateVarsFreq)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.LF_Freq);
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = Convert.ToSingle(dStr);
                                 svf.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._LPF_Freq:
-                                svf = (AutoStateVarsFreq)((AutoOpEqObj)bo).getAutoSV((ushort)22);
+                                svf = (AutoStateVarsFreq)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.LPF_Freq);
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = Convert.ToSingle(dStr);
                                 svf.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._HPF_Freq:
-                                svf = (AutoStateVarsFreq)((AutoOpEqObj)bo).getAutoSV((ushort)2);
+                                svf = (AutoStateVarsFreq)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.HPF_Freq);
                                 if (Get)
                                     return string.Format("{0}", svf.DataFromAudio);
                                 svf.DataToAudio = Convert.ToSingle(dStr);
@@ -256,7 +257,7 @@ namespace LanlaRen
                         switch (Op)
                         {
                             case opIDs._HF_Gain:
-                                svg = (AutoStateVarsGain)((AutoOpEqObj)bo).getAutoSV((ushort)18);
+                                svg = (AutoStateVarsGain)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.HF_Gain);
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 // Gain uses the unrounded parsed value, unlike frequency, which
@@ -265,21 +266,21 @@ namespace LanlaRen
                                 svg.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._HMF_Gain:
-                                svg = (AutoStateVarsGain)((AutoOpEqObj)bo).getAutoSV((ushort)14);
+                                svg = (AutoStateVarsGain)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.HMF_Gain);
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)data;
                                 svg.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._LMF_Gain:
-                                svg = (AutoStateVarsGain)((AutoOpEqObj)bo).getAutoSV((ushort)10);
+                                svg = (AutoStateVarsGain)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.LMF_Gain);
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)data;
                                 svg.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._LF_Gain:
-                                svg = (AutoStateVarsGain)((AutoOpEqObj)bo).getAutoSV((ushort)5);
+                                svg = (AutoStateVarsGain)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.LF_Gain);
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)data;
@@ -304,28 +305,28 @@ namespace LanlaRen
                         switch (Op)
                         {
                             case opIDs._HF_Q:
-                                svq = (AutoStateVarsQ)((AutoOpEqObj)bo).getAutoSV((ushort)19);
+                                svq = (AutoStateVarsQ)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.HF_Q);
                                 if (Get)
                                     return string.Format("{0}", svq.DataFromAudio);
                                 svq.DataToAudio = (float)data;
                                 svq.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._HMF_Q:
-                                svq = (AutoStateVarsQ)((AutoOpEqObj)bo).getAutoSV((ushort)15);
+                                svq = (AutoStateVarsQ)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.HMF_Q);
                                 if (Get)
                                     return string.Format("{0}", svq.DataFromAudio);
                                 svq.DataToAudio = (float)data;
                                 svq.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._LMF_Q:
-                                svq = (AutoStateVarsQ)((AutoOpEqObj)bo).getAutoSV((ushort)11);
+                                svq = (AutoStateVarsQ)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.LMF_Q);
                                 if (Get)
                                     return string.Format("{0}", svq.DataFromAudio);
                                 svq.DataToAudio = (float)data;
                                 svq.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._LF_Q:
-                                svq = (AutoStateVarsQ)((AutoOpEqObj)bo).getAutoSV((ushort)6);
+                                svq = (AutoStateVarsQ)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.LF_Q);
                                 if (Get)
                                     return string.Format("{0}", svq.DataFromAudio);
                                 svq.DataToAudio = (float)data;
@@ -354,7 +355,7 @@ namespace LanlaRen
                         switch (Op)
                         {
                             case opIDs._HF_Bypass:
-                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)16);
+                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.HF_Bypass);
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 // Switch values pass through float, so "1.0" becomes 1. A fraction
@@ -364,42 +365,42 @@ namespace LanlaRen
                                 svs.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._LF_Bypass:
-                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)3);
+                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.LF_Bypass);
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(dStr);
                                 svs.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._HMF_Bypass:
-                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)12);
+                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.HMF_Bypass);
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(dStr);
                                 svs.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._LMF_Bypass:
-                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)8);
+                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.LMF_Bypass);
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(dStr);
                                 svs.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._LPF_Bypass:
-                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)21);
+                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.LPF_Bypass);
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(dStr);
                                 svs.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._HPF_Bypass:
-                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)1);
+                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.HPF_Bypass);
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(dStr);
                                 svs.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._EQ_Bypass:
-                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)0);
+                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.EQ_Bypass);
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(dStr);
@@ -424,21 +425,21 @@ namespace LanlaRen
                         switch (Op)
                         {
                             case opIDs._EQ_FreqRange:
-                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)23);
+                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.EQ_FreqRange);
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(dStr);
                                 svs.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._LF_Shelf:
-                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)7);
+                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.LF_Shelf);
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(dStr);
                                 svs.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._HF_Shelf:
-                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)20);
+                                svs = (AutoStateVarsSwitch)((AutoOpEqObj)bo).getAutoSV((ushort)AutoOpEqIds.HF_Shelf);
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = (byte)Convert.ToSingle(dStr);
@@ -482,105 +483,105 @@ namespace LanlaRen
                             switch (Op)
                             {
                                 case opIDs._Chain_Shelf:
-                                    svs = (AutoStateVarsSwitch)((AutoOpDynObj)bo).getAutoSV((ushort)4);
+                                    svs = (AutoStateVarsSwitch)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Chain_Shelf);
                                     if (Get)
                                         return string.Format("{0}", svs.DataFromAudio);
                                     svs.DataToAudio = (byte)Convert.ToSingle(dStr);
                                     svs.NotifySubscriber(true, ID, false);
                                     break;
                                 case opIDs._Chain_HIGH_Shelf:
-                                    svs = (AutoStateVarsSwitch)((AutoOpDynObj)bo).getAutoSV((ushort)5);
+                                    svs = (AutoStateVarsSwitch)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Chain_HIGH_Shelf);
                                     if (Get)
                                         return string.Format("{0}", svs.DataFromAudio);
                                     svs.DataToAudio = (byte)Convert.ToSingle(dStr);
                                     svs.NotifySubscriber(true, ID, false);
                                     break;
                                 case opIDs._Chain_InOut:
-                                    svs = (AutoStateVarsSwitch)((AutoOpDynObj)bo).getAutoSV((ushort)3);
+                                    svs = (AutoStateVarsSwitch)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Chain_InOut);
                                     if (Get)
                                         return string.Format("{0}", svs.DataFromAudio);
                                     svs.DataToAudio = (byte)Convert.ToSingle(dStr);
                                     svs.NotifySubscriber(true, ID, false);
                                     break;
                                 case opIDs._Chain_Freq:
-                                    svf = (AutoStateVarsFreq)((AutoOpDynObj)bo).getAutoSV((ushort)0);
+                                    svf = (AutoStateVarsFreq)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Chain_Freq);
                                     if (Get)
                                         return string.Format("{0}", svf.DataFromAudio);
                                     svf.DataToAudio = (float)data;
                                     svf.NotifySubscriber(true, ID, false);
                                     break;
                                 case opIDs._Chain_Q:
-                                    svq = (AutoStateVarsQ)((AutoOpDynObj)bo).getAutoSV((ushort)2);
+                                    svq = (AutoStateVarsQ)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Chain_Q);
                                     if (Get)
                                         return string.Format("{0}", svq.DataFromAudio);
                                     svq.DataToAudio = (float)data;
                                     svq.NotifySubscriber(true, ID, false);
                                     break;
                                 case opIDs._Chain_CutBoost:
-                                    svg = (AutoStateVarsGain)((AutoOpDynObj)bo).getAutoSV((ushort)1);
+                                    svg = (AutoStateVarsGain)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Chain_CutBoost);
                                     if (Get)
                                         return string.Format("{0}", svg.DataFromAudio);
                                     svg.DataToAudio = (float)data;
                                     svg.NotifySubscriber(true, ID, false);
                                     break;
                                 case opIDs._Compressor_InOut:
-                                    svs = (AutoStateVarsSwitch)((AutoOpDynObj)bo).getAutoSV((ushort)7);
+                                    svs = (AutoStateVarsSwitch)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Compressor_InOut);
                                     if (Get)
                                         return string.Format("{0}", svs.DataFromAudio);
                                     svs.DataToAudio = (byte)Convert.ToSingle(dStr);
                                     svs.NotifySubscriber(true, ID, false);
                                     break;
                                 case opIDs._Compressor_MakeUpGain:
-                                    svg = (AutoStateVarsGain)((AutoOpDynObj)bo).getAutoSV((ushort)14);
+                                    svg = (AutoStateVarsGain)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Compressor_MakeUpGain);
                                     if (Get)
                                         return string.Format("{0}", svg.DataFromAudio);
                                     svg.DataToAudio = (float)data;
                                     svg.NotifySubscriber(true, ID, false);
                                     break;
                                 case opIDs._Compressor_ThresholdLevel:
-                                    svg = (AutoStateVarsGain)((AutoOpDynObj)bo).getAutoSV((ushort)8);
+                                    svg = (AutoStateVarsGain)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Compressor_ThresholdLevel);
                                     if (Get)
                                         return string.Format("{0}", svg.DataFromAudio);
                                     svg.DataToAudio = (float)data;
                                     svg.NotifySubscriber(true, ID, false);
                                     break;
                                 case opIDs._Compressor_AttackTime:
-                                    svt = (AutoStateVarsTime)((AutoOpDynObj)bo).getAutoSV((ushort)9);
+                                    svt = (AutoStateVarsTime)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Compressor_AttackTime);
                                     if (Get)
                                         return string.Format("{0}", svt.DataFromAudio);
                                     svt.DataToAudio = (float)data;
                                     svt.NotifySubscriber(true, ID, false);
                                     break;
                                 case opIDs._Compressor_CompHoldTime:
-                                    svt = (AutoStateVarsTime)((AutoOpDynObj)bo).getAutoSV((ushort)12);
+                                    svt = (AutoStateVarsTime)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Compressor_CompHoldTime);
                                     if (Get)
                                         return string.Format("{0}", svt.DataFromAudio);
                                     svt.DataToAudio = (float)data;
                                     svt.NotifySubscriber(true, ID, false);
                                     break;
                                 case opIDs._Compressor_ReleaseTime:
-                                    svt = (AutoStateVarsTime)((AutoOpDynObj)bo).getAutoSV((ushort)13);
+                                    svt = (AutoStateVarsTime)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Compressor_ReleaseTime);
                                     if (Get)
                                         return string.Format("{0}", svt.DataFromAudio);
                                     svt.DataToAudio = (float)data;
                                     svt.NotifySubscriber(true, ID, false);
                                     break;
                                 case opIDs._Compressor_Ratio:
-                                    svr = (AutoStateVarsRatio)((AutoOpDynObj)bo).getAutoSV((ushort)10);
+                                    svr = (AutoStateVarsRatio)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Compressor_Ratio);
                                     if (Get)
                                         return string.Format("{0}", svr.DataFromAudio);
                                     svr.DataToAudio = (float)data;
                                     svr.NotifySubscriber(true, ID, false);
                                     break;
                                 case opIDs._Compressor_Knee:
-                                    svs = (AutoStateVarsSwitch)((AutoOpDynObj)bo).getAutoSV((ushort)11);
+                                    svs = (AutoStateVarsSwitch)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Compressor_Knee);
                                     if (Get)
                                         return string.Format("{0}", svs.DataFromAudio);
                                     svs.DataToAudio = (byte)Convert.ToSingle(dStr);
                                     svs.NotifySubscriber(true, ID, false);
                                     break;
                                 case opIDs._Compressor_Vintage:
-                                    svs = (AutoStateVarsSwitch)((AutoOpDynObj)bo).getAutoSV((ushort)15);
+                                    svs = (AutoStateVarsSwitch)((AutoOpDynObj)bo).getAutoSV((ushort)AutoOpDynIds.Compressor_Vintage);
                                     if (Get)
                                         return string.Format("{0}", svs.DataFromAudio);
                                     svs.DataToAudio = (byte)Convert.ToSingle(dStr);
@@ -607,28 +608,28 @@ namespace LanlaRen
                         switch (Op)
                         {
                             case opIDs.OP_GainTrimValue:
-                                svg = (AutoStateVarsGain)((AutoOpGainTrimObj)bo).getAutoSV((ushort)0);
+                                svg = (AutoStateVarsGain)((AutoOpGainTrimObj)bo).getAutoSV((ushort)AutoOpGainTrimIDs.GainTrimValue);
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)data;
                                 svg.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._ReturnTrim:
-                                svg = (AutoStateVarsGain)((AutoOpGainTrimObj)bo).getAutoSV((ushort)2);
+                                svg = (AutoStateVarsGain)((AutoOpGainTrimObj)bo).getAutoSV((ushort)AutoOpGainTrimIDs.ReturnTrim);
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)data;
                                 svg.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._DirectOut:
-                                svg = (AutoStateVarsGain)((AutoOpGainTrimObj)bo).getAutoSV((ushort)1);
+                                svg = (AutoStateVarsGain)((AutoOpGainTrimObj)bo).getAutoSV((ushort)AutoOpGainTrimIDs.DirectOut);
                                 if (Get)
                                     return string.Format("{0}", svg.DataFromAudio);
                                 svg.DataToAudio = (float)data;
                                 svg.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._INSERT:
-                                svs = (AutoStateVarsSwitch)((AutoOpGainTrimObj)bo).getAutoSV((ushort)3);
+                                svs = (AutoStateVarsSwitch)((AutoOpGainTrimObj)bo).getAutoSV((ushort)AutoOpGainTrimIDs.Insert);
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 // Insert casts the double straight to byte without rounding, so
@@ -660,7 +661,7 @@ namespace LanlaRen
                         switch (Op)
                         {
                             case opIDs.MainOutputPatch:
-                                svs16 = (AutoStateVarsSwitch16)((AutoOpGainTrimObj)bo).getAutoSV((ushort)5);
+                                svs16 = (AutoStateVarsSwitch16)((AutoOpGainTrimObj)bo).getAutoSV((ushort)AutoOpGainTrimIDs.OutputPatch_AudioPatch);
                                 if (Get)
                                     return string.Format("{0}", SocketConverter(Get, "Output", SubDataIndex, svs16.DataFromAudio));
                                 // The client sends a socket index. -1 clears the patch by writing
@@ -682,7 +683,7 @@ namespace LanlaRen
                                 }
                                 break;
                             case opIDs.SendOutputPatch:
-                                svs16 = (AutoStateVarsSwitch16)((AutoOpGainTrimObj)bo).getAutoSV((ushort)6);
+                                svs16 = (AutoStateVarsSwitch16)((AutoOpGainTrimObj)bo).getAutoSV((ushort)AutoOpGainTrimIDs.InsertSend_AudioPatch);
                                 if (Get)
                                     return string.Format("{0}", SocketConverter(Get, "Send", SubDataIndex, svs16.DataFromAudio));
                                 tempInt = Convert.ToInt32(Math.Round(Convert.ToDouble(dStr)));
@@ -699,7 +700,7 @@ namespace LanlaRen
                                 }
                                 break;
                             case opIDs.ReturnOutputPatch:
-                                svs16 = (AutoStateVarsSwitch16)((AutoOpGainTrimObj)bo).getAutoSV((ushort)7);
+                                svs16 = (AutoStateVarsSwitch16)((AutoOpGainTrimObj)bo).getAutoSV((ushort)AutoOpGainTrimIDs.InsertReturn_AudioPatch);
                                 if (Get)
                                     return string.Format("{0}", SocketConverter(Get, "Return", SubDataIndex, svs16.DataFromAudio));
                                 tempInt = Convert.ToInt32(Math.Round(Convert.ToDouble(dStr)));
@@ -736,21 +737,21 @@ namespace LanlaRen
                         switch (Op)
                         {
                             case opIDs._Pan_Width:
-                                svp = (AutoStateVarsPercentage)((AutoOpPanObj)bo).getAutoSV((ushort)1);
+                                svp = (AutoStateVarsPercentage)((AutoOpPanObj)bo).getAutoSV((ushort)AutoOpPanIDs.PanWidth);
                                 if (Get)
                                     return string.Format("{0}", svp.DataFromAudio);
                                 svp.DataToAudio = (float)data;
                                 svp.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._Pan_LeftRightValue:
-                                svd = (AutoStateVarsDegree)((AutoOpPanObj)bo).getAutoSV((ushort)0);
+                                svd = (AutoStateVarsDegree)((AutoOpPanObj)bo).getAutoSV((ushort)AutoOpPanIDs.PanLeftRight);
                                 if (Get)
                                     return string.Format("{0}", svd.DataFromAudio);
                                 svd.DataToAudio = (float)data;
                                 svd.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._Pan_State:
-                                svs = (AutoStateVarsSwitch)((AutoOpPanObj)bo).getAutoSV((ushort)8); // state
+                                svs = (AutoStateVarsSwitch)((AutoOpPanObj)bo).getAutoSV((ushort)AutoOpPanIDs.PanState); // state
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 // The value is truncated toward zero and then formatted, so 1.7
@@ -760,14 +761,14 @@ namespace LanlaRen
                                 svs.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._Pan_DelayOn:
-                                svs = (AutoStateVarsSwitch)((AutoOpPanObj)bo).getAutoSV((ushort)10); // on/off
+                                svs = (AutoStateVarsSwitch)((AutoOpPanObj)bo).getAutoSV((ushort)AutoOpPanIDs.OutputDelaySwSV); // on/off
                                 if (Get)
                                     return string.Format("{0}", svs.DataFromAudio);
                                 svs.DataToAudio = Convert.ToByte(string.Format("{0}", (int)data));
                                 svs.NotifySubscriber(true, ID, false);
                                 break;
                             case opIDs._Pan_DelayValue:
-                                svt = (AutoStateVarsTime)((AutoOpPanObj)bo).getAutoSV((ushort)9);
+                                svt = (AutoStateVarsTime)((AutoOpPanObj)bo).getAutoSV((ushort)AutoOpPanIDs.OutputDelaySV);
                                 if (Get)
                                     return string.Format("{0}", svt.DataFromAudio);
                                 svt.DataToAudio = (float)data;
@@ -829,7 +830,7 @@ namespace LanlaRen
 
                         if (Op == opIDs._GEQ_ON)
                         {
-                            svs = (AutoStateVarsSwitch)((AutoOpGEQObj)bo).getAutoSV((ushort)31);
+                            svs = (AutoStateVarsSwitch)((AutoOpGEQObj)bo).getAutoSV((ushort)AutoOpGEQIDs.GEQ_ON);
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (byte)Convert.ToSingle(dStr);

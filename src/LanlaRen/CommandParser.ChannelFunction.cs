@@ -459,7 +459,7 @@ namespace LanlaRen
                             // DataIndex selects one of a pair of slots, so a DataIndex of 0 or 1
                             // gives slot 6 or 7 here. The same offset scheme applies to the pad,
                             // phase, phantom, delay switch and delay value cases.
-                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpGainObj)obj).getAutoSV((UInt16)(DataIndex + 6));
+                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpGainObj)obj).getAutoSV((UInt16)(DataIndex + (int)AutoIpGainIds.A_MicGain));
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             svg.DataToAudio = (float)lvl;
@@ -468,7 +468,7 @@ namespace LanlaRen
                         }
                     case opIDs._Trim:
                         {
-                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpGainObj)obj).getAutoSV((UInt16)(DataIndex + 8));
+                            AutoStateVarsGain svg = (AutoStateVarsGain)((AutoIpGainObj)obj).getAutoSV((UInt16)(DataIndex + (int)AutoIpGainIds.A_Trim));
                             if (Get)
                                 return string.Format("{0}", svg.DataFromAudio);
                             svg.DataToAudio = (float)lvl;
@@ -504,7 +504,7 @@ namespace LanlaRen
                         }
                     case opIDs._DelaySw:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpGainObj)obj).getAutoSV((UInt16)(DataIndex + 12));
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpGainObj)obj).getAutoSV((UInt16)(DataIndex + (int)AutoIpGainIds.A_DelaySw));
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -513,7 +513,7 @@ namespace LanlaRen
                         }
                     case opIDs._Pad:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpGainObj)obj).getAutoSV((UInt16)(DataIndex + 10));
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpGainObj)obj).getAutoSV((UInt16)(DataIndex + (int)AutoIpGainIds.A_Pad));
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -522,7 +522,7 @@ namespace LanlaRen
                         }
                     case opIDs._PhaseSW:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpGainObj)obj).getAutoSV((UInt16)(DataIndex + 4));
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpGainObj)obj).getAutoSV((UInt16)(DataIndex + (int)AutoIpGainIds.A_PhaseSW));
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -531,7 +531,7 @@ namespace LanlaRen
                         }
                     case opIDs._PhantomSw:
                         {
-                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpGainObj)obj).getAutoSV((UInt16)(DataIndex + 2));
+                            AutoStateVarsSwitch svs = (AutoStateVarsSwitch)((AutoIpGainObj)obj).getAutoSV((UInt16)(DataIndex + (int)AutoIpGainIds.A_PhantomSw));
                             if (Get)
                                 return string.Format("{0}", svs.DataFromAudio);
                             svs.DataToAudio = (Byte)Convert.ToSingle(lvlstring);
@@ -540,7 +540,7 @@ namespace LanlaRen
                         }
                     case opIDs._DelayVal:
                         {
-                            AutoStateVarsTime svt = (AutoStateVarsTime)((AutoIpGainObj)obj).getAutoSV((UInt16)(DataIndex + 14));
+                            AutoStateVarsTime svt = (AutoStateVarsTime)((AutoIpGainObj)obj).getAutoSV((UInt16)(DataIndex + (int)AutoIpGainIds.A_DelayVal));
                             if (Get)
                                 return string.Format("{0}", svt.DataFromAudio);
                             svt.DataToAudio = (float)lvl;

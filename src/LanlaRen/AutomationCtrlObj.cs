@@ -36,7 +36,7 @@ namespace LanlaRen
         private readonly AutoFxDelayUnitRplyObj[] AutoFxDelayUnitManager;
         private readonly AutoSingleFxUnitRplyObj[] AutoSingleFxUnitManager;
         private readonly AutoIpBusRplyObj[] IpBusAutoArray;
-        private readonly AutoIpDynRlpyObj[] IpDynAutoArray;
+        private readonly AutoIpDynRplyObj[] IpDynAutoArray;
         private readonly AutoIpEqRplyObj[] IpEqAutoArray;
         private readonly AutoIpGainRplyObj[] IpGainAutoArray;
         private readonly AutoIpPanRplyObj[] IpPanAutoArray;
@@ -159,10 +159,10 @@ namespace LanlaRen
                 DM.ObjectNameMap.Add(IpEqAutoArray[i].Name, IpEqAutoArray[i]);
             }
 
-            IpDynAutoArray = new AutoIpDynRlpyObj[MaxInputChannels];
+            IpDynAutoArray = new AutoIpDynRplyObj[MaxInputChannels];
             for (int i = MinInputChannels; i < MaxInputChannels; i++)
             {
-                IpDynAutoArray[i] = new AutoIpDynRlpyObj(DM, i);
+                IpDynAutoArray[i] = new AutoIpDynRplyObj(DM, i);
                 IpDynAutoArray[i].Handle = DM.CurrentHandle++;
                 IpDynAutoArray[i].Name = InputChannelIpDynCtrlNames[i];
                 DM.ObjectHandleMap.Add(IpDynAutoArray[i].Handle, IpDynAutoArray[i]);

@@ -7,11 +7,11 @@ namespace LanlaRen.AutomationObjects
     /// <summary>
     /// Reply handler for input dynamics automation; decoded messages are logged to the main window.
     /// </summary>
-    public class AutoIpDynRlpyObj : Syvotro_CentreSurface.AutoIpDynObj
+    public class AutoIpDynRplyObj : Syvotro_CentreSurface.AutoIpDynObj
     {
         SamSurfaceDm my_DM;
 
-        public AutoIpDynRlpyObj(Galritra.Objects.DeviceManager dm, int channelIndex)
+        public AutoIpDynRplyObj(Galritra.Objects.DeviceManager dm, int channelIndex)
 			: base(dm, channelIndex)
 		{
             // The cast throws at construction unless the manager is a SamSurfaceDm.

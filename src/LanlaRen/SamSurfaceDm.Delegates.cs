@@ -16,8 +16,7 @@ namespace LanlaRen
     public partial class SamSurfaceDm : SurfaceDevice
     {
         /// <summary>
-        /// These delegate types are declared in this part of the partial class, and the code shown
-        /// never uses them.
+        /// Delegate types for calling a VCA or a mute function; nothing in the class uses them yet.
         /// </summary>
         private delegate void VcaFunctionCaller();
         private delegate void MuteFunctionCaller();

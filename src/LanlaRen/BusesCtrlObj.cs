@@ -778,7 +778,7 @@ namespace LanlaRen
         /// stereo group, and each pass adds seven assignments that cover all seven of the group's
         /// IDs.
         /// </summary>
-        public AssignmentSet CreateAssignementSetForBusesSetup(String objname)
+        public AssignmentSet CreateAssignmentSetForBusesSetup(String objname)
         {
             AssChannelIpBuses = new AssignmentSet(objname, (SurfaceDevice)MyDeviceManager);
 

@@ -208,7 +208,7 @@ namespace LanlaRen
 
             }
         }
-        public AssignmentSet CreateAssignementSetForChannelsSetup(string objname)
+        public AssignmentSet CreateAssignmentSetForChannelsSetup(string objname)
         {
             AssChannelIpChannels = new AssignmentSet(objname, (SurfaceDevice)MyDeviceManager);
 

@@ -36,7 +36,7 @@ namespace LanlaRen
         private const int INT_RawMeterBlockDefault = 129;
         private const int INT_VCASetupLeftMargin = 40;
         private const string STR_AllFiles = "*.*";
-        private const string STR_Askerisk = "*";
+        private const string STR_Asterisk = "*";
         private const string STR_BusesSetup = "BusesSetup";
         private const string STR_BridgeClientSetup = "BridgeClientSetup";
         private const string STR_ChannelsSetup = "ChannelsSetup";
@@ -722,7 +722,7 @@ namespace LanlaRen
 
         #endregion
 
-        #region Handle ptoperties
+        #region Handle properties
         private static event EventHandler<Event> SvEvent;
 
         /// <summary>
@@ -853,8 +853,8 @@ namespace LanlaRen
                 // Created the Assesment Sets for the Central Layout
                 // This needs to be done here after the System has been started
                 // and established connections to the core
-                BusesSetup.CreateAssignementSetForBusesSetup(MyDeviceManager.BusesSetup.Name);
-                ChannelsSetup.CreateAssignementSetForChannelsSetup(MyDeviceManager.ChannelsSetup.Name);
+                BusesSetup.CreateAssignmentSetForBusesSetup(MyDeviceManager.BusesSetup.Name);
+                ChannelsSetup.CreateAssignmentSetForChannelsSetup(MyDeviceManager.ChannelsSetup.Name);
                 // The cue remote calls and the bridge's client data need the device manager set above.
                 CreateAssignmentSetForRemoteCalls();
                 CreateAssignmentSetForBridgeClientData();
@@ -1667,11 +1667,11 @@ namespace LanlaRen
         {
             // BanksToSend is the copy the last tick took, which nothing changes, so MeterFunction
             // can rebuild the bank list while a tick is still sending.
-            foreach (string thing in DM.BanksToSend)
+            foreach (string meterBank in DM.BanksToSend)
             {
-                string IP = thing.Remove(thing.IndexOf(","));
-                string Meterdata = thing.Substring(thing.IndexOf(",") + 1);
-                string MetersIndex = Meterdata.Remove(Meterdata.IndexOf("."));
+                string IP = meterBank.Remove(meterBank.IndexOf(","));
+                string Meterdata = meterBank.Substring(meterBank.IndexOf(",") + 1);
+                string Module = Meterdata.Remove(Meterdata.IndexOf("."));
                 string Type = Meterdata.Substring(Meterdata.IndexOf(".") + 1);
                 string Startpoint = Type.Substring(Type.IndexOf(".") + 1);
                 Type = Type.Remove(Type.IndexOf("."));
@@ -1684,7 +1684,7 @@ namespace LanlaRen
                 // Every bank read back here is treated as a subscribed bank, so InOut is fixed at
                 // 1.
                 int InOut = 1;
-                SendMeters(MetersIndex, Type, Start, Endpoint, InOut, IP);
+                SendMeters(Module, Type, Start, Endpoint, InOut, IP);
             }
             // The timer sends from its own copy of the banks, so MeterFunction never clears or
             // refills the list that a tick reads.
@@ -1793,7 +1793,7 @@ namespace LanlaRen
         /// INSERTLEVEL or INSERTMETER, 2 for POSTLEVEL, 3 for GATELEVEL and 4 for COMPLEVEL. Worked
         /// example: channel 1 POSTLEVEL maps to entry 1, which reads byte 1 * 5 + 16 + 2 = 23.
         /// </summary>
-        public static void SendMeters(string MetersIndex, string Type, int Startpoint, int EndPoint, int InOut, string IP)
+        public static void SendMeters(string Module, string Type, int Startpoint, int EndPoint, int InOut, string IP)
         {
             string PrevLevels = "";
             int i = Startpoint;
@@ -1808,7 +1808,7 @@ namespace LanlaRen
                     int LevelsOffset = 0;
                     // Module and type strings must match these case labels exactly. An unknown
                     // module is logged, and an unknown type leaves Levels empty.
-                    switch (MetersIndex)
+                    switch (Module)
                     {
                         case "CHAN":
                             #region CHAN Metering
@@ -2248,7 +2248,7 @@ namespace LanlaRen
                             // In the payload, the MODULE index is the start of the range and the
                             // DATA index is the meter count. Worked example: start 0, end 7 gives
                             // index "0" and a count of "8".
-                            sendCmd.MetaData = "<CMD value=\"LEVELDATA\"><MODULE type=\"" + MetersIndex + "\" index=\"" + i.ToString() + "\"><DATA type=\"METER\" index=\"" + (EndPoint - i + 1).ToString() + "\"><DESC type=\"" + Type + "\">" + Levels + "</DESC></DATA></MODULE></CMD>";
+                            sendCmd.MetaData = "<CMD value=\"LEVELDATA\"><MODULE type=\"" + Module + "\" index=\"" + i.ToString() + "\"><DATA type=\"METER\" index=\"" + (EndPoint - i + 1).ToString() + "\"><DESC type=\"" + Type + "\">" + Levels + "</DESC></DATA></MODULE></CMD>";
                             sendCmd.Delay = 0;
                             // Each meter message is sent once with a time-to-live of 1, so a lost
                             // packet is simply replaced by the next tick.

@@ -411,19 +411,19 @@ namespace LanlaRen
         private IPAddress GetSubnetAddress()
         {
             IPAddress subnetAddress = IPAddress.Broadcast;
-            string preferredBridgeNamePass2 = string.Empty;
+            string preferredBridgeName = string.Empty;
             try
             {
                 using (Microsoft.Win32.RegistryKey CDCinfo = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(CDC_Strings.STR_CDC_InfoKey, true))
                 {
-                    preferredBridgeNamePass2 = CDCinfo.GetValue(BaseObject.STR_CDC_BridgeAddress).ToString();
+                    preferredBridgeName = CDCinfo.GetValue(BaseObject.STR_CDC_BridgeAddress).ToString();
                 }
 
-                if (!string.IsNullOrEmpty(preferredBridgeNamePass2))
+                if (!string.IsNullOrEmpty(preferredBridgeName))
                 {
                     foreach (NetworkInterface ni in NetworkInterface.GetAllNetworkInterfaces())
                     {
-                        if (ni.Name.ToLower() == preferredBridgeNamePass2?.ToLower())
+                        if (ni.Name.ToLower() == preferredBridgeName?.ToLower())
                         {
                             if (ni.Supports(NetworkInterfaceComponent.IPv4))
                             {
@@ -435,12 +435,12 @@ namespace LanlaRen
                                     (ni.NetworkInterfaceType == NetworkInterfaceType.Ethernet ||
                                      ni.NetworkInterfaceType == NetworkInterfaceType.Wireless80211))
                                 {
-                                    foreach (var postInfo in ni.GetIPProperties().UnicastAddresses)
+                                    foreach (var unicastAddress in ni.GetIPProperties().UnicastAddresses)
                                     {
-                                        if (postInfo.Address.AddressFamily == AddressFamily.InterNetwork)
+                                        if (unicastAddress.Address.AddressFamily == AddressFamily.InterNetwork)
                                         {
-                                            byte[] ipoctets = postInfo.Address.GetAddressBytes();
-                                            byte[] maskoctets = postInfo.IPv4Mask.GetAddressBytes();
+                                            byte[] ipoctets = unicastAddress.Address.GetAddressBytes();
+                                            byte[] maskoctets = unicastAddress.IPv4Mask.GetAddressBytes();
                                             for (int i = 0; i < ipoctets.Length; i++)
                                                 ipoctets[i] = (byte)(ipoctets[i] | ~maskoctets[i]);
                                             subnetAddress = new IPAddress(ipoctets);
@@ -825,13 +825,13 @@ namespace LanlaRen
                          (ni.NetworkInterfaceType == NetworkInterfaceType.Ethernet ||
                           ni.NetworkInterfaceType == NetworkInterfaceType.Wireless80211)))
                 {
-                    foreach (var postInfo in ni.GetIPProperties().UnicastAddresses)
+                    foreach (var unicastAddress in ni.GetIPProperties().UnicastAddresses)
                     {
-                        if (postInfo.Address.AddressFamily == AddressFamily.InterNetwork && ni.Name.ToLower() == preferredBridgeName?.ToLower())
+                        if (unicastAddress.Address.AddressFamily == AddressFamily.InterNetwork && ni.Name.ToLower() == preferredBridgeName?.ToLower())
                         {
-                            Logger.Write(postInfo.Address.ToString());
-                            serverIP = postInfo.Address;
-                            serverIPStr = postInfo.Address.ToString();
+                            Logger.Write(unicastAddress.Address.ToString());
+                            serverIP = unicastAddress.Address;
+                            serverIPStr = unicastAddress.Address.ToString();
                             serverMAC = String.Join(":", ni.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2")).ToArray());
                         }
                     }

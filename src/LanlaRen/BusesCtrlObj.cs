@@ -620,22 +620,22 @@ namespace LanlaRen
         /// </summary>
         public void SetBusParameters(int busindex, bool isleft, int controlmode, bool stereovalue, int postpremode)
         {
-            StateVars svbusleftmode, svbusstereo, svbusleftsourc, svbusrightmode, svbusrightsourc;
+            StateVars svbusmode, svbusstereo, svbussource;
 
             // A negative controlmode leaves the mode variable unchanged, but width and source are
             // still written.
             if (controlmode >= 0)
             {
                 if (isleft)
-                    SvMap.TryGetValue((BusesSvIds)(1 + (ushort)((busindex - 1) * 7)), out svbusleftmode);
+                    SvMap.TryGetValue((BusesSvIds)(1 + (ushort)((busindex - 1) * 7)), out svbusmode);
                 else
-                    SvMap.TryGetValue((BusesSvIds)(5 + (ushort)((busindex - 1) * 7)), out svbusleftmode);
+                    SvMap.TryGetValue((BusesSvIds)(5 + (ushort)((busindex - 1) * 7)), out svbusmode);
 
                 // If busindex is out of range the lookup leaves the variable null and the cast or
                 // NotifySubscriber throws; nothing in this method catches it.
-                StateVarsSwitch svbusleftmodesw = (StateVarsSwitch)svbusleftmode;
-                svbusleftmodesw.Data = (byte)controlmode;
-                svbusleftmode.NotifySubscriber();
+                StateVarsSwitch svbusmodesw = (StateVarsSwitch)svbusmode;
+                svbusmodesw.Data = (byte)controlmode;
+                svbusmode.NotifySubscriber();
             }
 
             SvMap.TryGetValue((BusesSvIds)(2 + (ushort)((busindex - 1) * 7)), out svbusstereo);
@@ -650,14 +650,14 @@ namespace LanlaRen
             svbusstereo.NotifySubscriber();
 
             if (isleft)
-                SvMap.TryGetValue((BusesSvIds)(3 + (ushort)((busindex - 1) * 7)), out svbusleftsourc);
+                SvMap.TryGetValue((BusesSvIds)(3 + (ushort)((busindex - 1) * 7)), out svbussource);
             else
-                SvMap.TryGetValue((BusesSvIds)(6 + (ushort)((busindex - 1) * 7)), out svbusleftsourc);
+                SvMap.TryGetValue((BusesSvIds)(6 + (ushort)((busindex - 1) * 7)), out svbussource);
 
-            StateVarsSwitch svbusleftsourcsw = (StateVarsSwitch)svbusleftsourc;
+            StateVarsSwitch svbussourcesw = (StateVarsSwitch)svbussource;
             // postpremode is not range-checked; it is truncated to a byte, so 256 stores 0.
-            svbusleftsourcsw.Data = (byte)postpremode;
-            svbusleftsourc.NotifySubscriber();
+            svbussourcesw.Data = (byte)postpremode;
+            svbussource.NotifySubscriber();
         }
 
         /// <summary>
@@ -726,18 +726,18 @@ namespace LanlaRen
             if (controlmode < 0)
                 return;
 
-            StateVars svbusNames, svbusleftmode;
+            StateVars svbusmode;
             // Uses the same pairing as SetBusName, so busindex 1 and 2 address the same group.
             int busValue = (busindex - 1) / 2;
 
             if (isleft)
-                SvMap.TryGetValue((BusesSvIds)(1 + (ushort)((busValue) * 7)), out svbusleftmode);
+                SvMap.TryGetValue((BusesSvIds)(1 + (ushort)((busValue) * 7)), out svbusmode);
             else
-                SvMap.TryGetValue((BusesSvIds)(5 + (ushort)((busValue) * 7)), out svbusleftmode);
+                SvMap.TryGetValue((BusesSvIds)(5 + (ushort)((busValue) * 7)), out svbusmode);
 
-            StateVarsSwitch svbusleftmodesw = (StateVarsSwitch)svbusleftmode;
-            svbusleftmodesw.Data = (byte)controlmode;
-            svbusleftmode.NotifySubscriber();
+            StateVarsSwitch svbusmodesw = (StateVarsSwitch)svbusmode;
+            svbusmodesw.Data = (byte)controlmode;
+            svbusmode.NotifySubscriber();
         }
 
 
@@ -747,7 +747,7 @@ namespace LanlaRen
             // cast.
             if (postpremode < 0)
                 return;
-            StateVars svbusNames, svbuspostmode;
+            StateVars svbuspostmode;
             int busValue = (busindex - 1) / 2;
 
             if (isleft)
@@ -755,8 +755,8 @@ namespace LanlaRen
             else
                 SvMap.TryGetValue((BusesSvIds)(6 + (ushort)((busValue) * 7)), out svbuspostmode);
 
-            StateVarsSwitch svbusleftmodesw = (StateVarsSwitch)svbuspostmode;
-            svbusleftmodesw.Data = (byte)postpremode;
+            StateVarsSwitch svbuspostmodesw = (StateVarsSwitch)svbuspostmode;
+            svbuspostmodesw.Data = (byte)postpremode;
             svbuspostmode.NotifySubscriber();
         }
 

@@ -190,11 +190,11 @@ namespace LanlaRen
             MyDeviceManager = dm;
             for (int i = 0; i < MaxInputChannels; i++)
             {
-                var strownr = new StateVarsString("INIT", false, false);
+                var channelNameSv = new StateVarsString("INIT", false, false);
                 // Name keys start at 0 and mode keys start at 128, so MaxInputChannels must stay
                 // at or below 128. Above that, Dictionary.Add throws on the first duplicate key.
-                SvMap.Add((ChannelsSvIds)(0 + i), strownr);
-                strownr.Parent = this;
+                SvMap.Add((ChannelsSvIds)(0 + i), channelNameSv);
+                channelNameSv.Parent = this;
 
             }
 

@@ -69,8 +69,7 @@ namespace LanlaRen
             // Console.SetOut then sends it to the log.
             AllocConsole();
             Console.SetOut(new PrefixedWriter());
-            var handle = GetConsoleWindow();
-            ShowWindow(handle, SW_SHOW);
+            ShowWindow(GetConsoleWindow(), SW_SHOW);
             Logger.Write(String.Empty);
             bool CreatedNew;
             // Create Mutex to prevent more than 1 CentreSurface instance running at any one time
@@ -85,9 +84,7 @@ namespace LanlaRen
                 Logger.FlushContextItems();
                 Shutdown();
             }
-            AppDomain currentDomain = AppDomain.CurrentDomain;
-
-            currentDomain.UnhandledException += new UnhandledExceptionEventHandler(UnhandledExHandler);
+            AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(UnhandledExHandler);
 
         }
         /// <summary>

@@ -475,8 +475,7 @@ namespace LanlaRen
             desc = new XElement("DESC");
             data.Add(desc);
             desc.Add(new XAttribute("type", "IP"), this.serverIP);
-            string connectMsg = connectElem.ToString(SaveOptions.DisableFormatting);
-            return connectMsg;
+            return connectElem.ToString(SaveOptions.DisableFormatting);
         }
         /// <summary>
         /// Start to listening for the TCP connections
@@ -770,11 +769,10 @@ namespace LanlaRen
             {
                 if (newMsg.UDP)
                 {
-                    IPAddress broadcast = newMsg.Target;
-                    IPEndPoint ep = new IPEndPoint(broadcast, Int32.Parse(newMsg.Port));
+                    IPEndPoint ep = new IPEndPoint(newMsg.Target, Int32.Parse(newMsg.Port));
 
                     byte[] senddata = System.Text.Encoding.Default.GetBytes(newMsg.MetaData);
-                    int s = sock.SendTo(senddata, ep);
+                    sock.SendTo(senddata, ep);
                 }
                 else
                 {

@@ -133,8 +133,7 @@ namespace LanlaRen
             // its Parent; a switch added after this loop would have no Parent.
             foreach (var m in svMap)
             {
-                StateVars sv = m.Value;
-                sv.Parent = this;
+                m.Value.Parent = this;
             }
 
             #region AutoIpChannel
@@ -319,9 +318,7 @@ namespace LanlaRen
                 // Builds names such as prefix + "01" for i = 0 and prefix + "10" for i = 9.
                 // StoreCue rebuilds the same string for SaveSyvotro, so both places must keep this
                 // format.
-                string tempName = string.Format("{0}{1:D2}", FxReverbName, i + 1);
-
-                AutoFxReverbUnitManager[i].Name = tempName;
+                AutoFxReverbUnitManager[i].Name = string.Format("{0}{1:D2}", FxReverbName, i + 1);
                 DM.ObjectHandleMap.Add(AutoFxReverbUnitManager[i].Handle, AutoFxReverbUnitManager[i]);
                 DM.ObjectNameMap.Add(AutoFxReverbUnitManager[i].Name, AutoFxReverbUnitManager[i]);
             }
@@ -338,9 +335,7 @@ namespace LanlaRen
                 AutoFxModulationUnitManager[i] = new AutoFxModulationUnitRplyObj(DM, i);
 
                 AutoFxModulationUnitManager[i].Handle = DM.CurrentHandle++;
-                string tempName = string.Format("{0}{1:D2}", FxModulationName, i + 1);
-
-                AutoFxModulationUnitManager[i].Name = tempName;
+                AutoFxModulationUnitManager[i].Name = string.Format("{0}{1:D2}", FxModulationName, i + 1);
                 DM.ObjectHandleMap.Add(AutoFxModulationUnitManager[i].Handle, AutoFxModulationUnitManager[i]);
                 DM.ObjectNameMap.Add(AutoFxModulationUnitManager[i].Name, AutoFxModulationUnitManager[i]);
             }
@@ -357,9 +352,7 @@ namespace LanlaRen
                 AutoFxDelayUnitManager[i] = new AutoFxDelayUnitRplyObj(DM, i);
 
                 AutoFxDelayUnitManager[i].Handle = DM.CurrentHandle++;
-                string tempName = string.Format("{0}{1:D2}", FxDelayName, i + 1);
-
-                AutoFxDelayUnitManager[i].Name = tempName;
+                AutoFxDelayUnitManager[i].Name = string.Format("{0}{1:D2}", FxDelayName, i + 1);
                 DM.ObjectHandleMap.Add(AutoFxDelayUnitManager[i].Handle, AutoFxDelayUnitManager[i]);
                 DM.ObjectNameMap.Add(AutoFxDelayUnitManager[i].Name, AutoFxDelayUnitManager[i]);
             }
@@ -376,9 +369,7 @@ namespace LanlaRen
                 AutoSingleFxUnitManager[i] = new AutoSingleFxUnitRplyObj(DM, i);
 
                 AutoSingleFxUnitManager[i].Handle = DM.CurrentHandle++;
-                string tempName = string.Format("{0}{1:D2}", FxUnitName, i + 1);
-
-                AutoSingleFxUnitManager[i].Name = tempName;
+                AutoSingleFxUnitManager[i].Name = string.Format("{0}{1:D2}", FxUnitName, i + 1);
                 DM.ObjectHandleMap.Add(AutoSingleFxUnitManager[i].Handle, AutoSingleFxUnitManager[i]);
                 DM.ObjectNameMap.Add(AutoSingleFxUnitManager[i].Name, AutoSingleFxUnitManager[i]);
             }
@@ -987,8 +978,7 @@ namespace LanlaRen
 
                     AutoFxReverbUnitManager[i].StoreCue(saveType);
 
-                    string tempName = string.Format("{0}{1:D2}", FxReverbName, i + 1);
-                    cueForThread.SyvoTro.SaveSyvotro(tempName);
+                    cueForThread.SyvoTro.SaveSyvotro(string.Format("{0}{1:D2}", FxReverbName, i + 1));
                 }
 
                 // FX Modulation
@@ -998,8 +988,7 @@ namespace LanlaRen
 
                     AutoFxModulationUnitManager[i].StoreCue(saveType);
 
-                    string tempName = string.Format("{0}{1:D2}", FxModulationName, i + 1);
-                    cueForThread.SyvoTro.SaveSyvotro(tempName);
+                    cueForThread.SyvoTro.SaveSyvotro(string.Format("{0}{1:D2}", FxModulationName, i + 1));
                 }
 
                 // FX Delay
@@ -1009,8 +998,7 @@ namespace LanlaRen
 
                     AutoFxDelayUnitManager[i].StoreCue(saveType);
 
-                    string tempName = string.Format("{0}{1:D2}", FxDelayName, i + 1);
-                    cueForThread.SyvoTro.SaveSyvotro(tempName);
+                    cueForThread.SyvoTro.SaveSyvotro(string.Format("{0}{1:D2}", FxDelayName, i + 1));
                 }
 
                 // FX Unit
@@ -1020,8 +1008,7 @@ namespace LanlaRen
 
                     AutoSingleFxUnitManager[i].StoreCue(saveType);
 
-                    string tempName = string.Format("{0}{1:D2}", FxUnitName, i + 1);
-                    cueForThread.SyvoTro.SaveSyvotro(tempName);
+                    cueForThread.SyvoTro.SaveSyvotro(string.Format("{0}{1:D2}", FxUnitName, i + 1));
                 }
                 #endregion
 
@@ -1095,11 +1082,9 @@ namespace LanlaRen
 
         private bool IsDispatcherThreadModal()
         {
-            bool result = false;
             // Dispatcher.Invoke is synchronous. The calling thread waits until the dispatcher
             // thread has read IsThreadModal, so this blocks while that thread is busy.
-            result = Dispatcher.Invoke(() => System.Windows.Interop.ComponentDispatcher.IsThreadModal);
-            return result;
+            return Dispatcher.Invoke(() => System.Windows.Interop.ComponentDispatcher.IsThreadModal);
         }
 
         /// <summary>

@@ -680,7 +680,6 @@ namespace LanlaRen
         public void SetBusStereoMode(int busindex, bool stereovalue)
         {
             StateVars svbusstereo;
-            bool isOddValue = IsOdd(busindex);
             // Integer division rounds toward zero, so busindex 0 also gives group 0 rather than
             // -1.
             int busValue = (busindex - 1) / 2;
@@ -706,7 +705,6 @@ namespace LanlaRen
         public void SetBusName(int busindex, bool isleft,  string busname)
         {
             StateVars svbusNames;
-            bool isOddValue = IsOdd(busindex);
             int busValue = (busindex - 1) / 2;
 
             if (isleft)
@@ -813,10 +811,9 @@ namespace LanlaRen
                 // Only COMMIT is decoded here; other message types go to the base handler.
                 if (message.MessageType == Message.eMsgType.COMMIT)
                 {
-                    ushort targetSvId = message.SvParamID;
                     // The incoming SV ID is used directly as the BusesSvIds key; an ID outside 0
                     // to 195 finds nothing, and the null passed to decode is handled by the catch.
-                    BusesSvIds svIndex = (BusesSvIds)targetSvId;
+                    BusesSvIds svIndex = (BusesSvIds)message.SvParamID;
 
                     // Set up generic SV decode object
                     StateVars myTargetSv;

@@ -282,8 +282,7 @@ namespace LanlaRen
                 if (Get)
                 {
                     StateVarsSwitch sv = (StateVarsSwitch)s;
-                    int val = sv.Data;
-                    return val.ToString();
+                    return sv.Data.ToString();
                 }
                 else
                 {

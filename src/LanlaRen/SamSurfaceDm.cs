@@ -598,8 +598,7 @@ namespace LanlaRen
             // Set the parent
             foreach (KeyValuePair<StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs, StateVars> variable in SvMap)
             {
-                var sv = variable.Value;
-                sv.Parent = this;
+                variable.Value.Parent = this;
             }
         }
         /// <summary>

@@ -266,9 +266,9 @@ namespace LanlaRen
 
 
             // AutoMuteGroup
-            AutoMuteGroupManager = new AutoMuteGroupRplyObj[8];
+            AutoMuteGroupManager = new AutoMuteGroupRplyObj[MaxMuteGrps];
 
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < MaxMuteGrps; i++)
             {
                 AutoMuteGroupManager[i] = new AutoMuteGroupRplyObj(DM, i);
 
@@ -602,7 +602,7 @@ namespace LanlaRen
 
             #region AutoMuteGroup Activation
 
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < MaxMuteGrps; i++)
             {
                 var activateAssignments = new BulkAudioSubscriptionMsg();
                 activateAssignments = AutoMuteGroupManager[i].ActivateAssignments(i, activateAssignments);
@@ -953,7 +953,7 @@ namespace LanlaRen
                 AutoMuteGrpRplyCtl.StoreCue(saveType);
                 cueForThread.SyvoTro.SaveSyvotro(BaseObject.AutoMuteGroupCtl);
 
-                for (int i = 0; i < 8; i++)
+                for (int i = 0; i < MaxMuteGrps; i++)
                 {
                     EcoProp.SyvotroLoad = true;
                     AutoMuteGroupManager[i].StoreCue(saveType);

@@ -203,7 +203,7 @@ namespace LanlaRen
             for (int i = 0; i < MaxInputChannels / 2; i++)
             {
                 var stereoOrMono = new StateVarsSwitch((byte)0, false, false);
-                SvMap.Add((ChannelsSvIds)(128 + i), stereoOrMono);
+                SvMap.Add((ChannelsSvIds)((int)ChannelsSvIds.IpChannelMode_001_002 + i), stereoOrMono);
                 stereoOrMono.Parent = this;
 
             }
@@ -226,7 +226,7 @@ namespace LanlaRen
                 // Mode pair i is linked to the audio rack at parameter 413 + i and local state
                 // variable 128 + i. For example, pair 2 uses rack parameter 415 and state variable
                 // 130.
-                AssChannelIpChannels.AddAssignment(this.Name, Globals.STR_AudioRackName, (ushort)(413+i), (ushort)(128 + i), (ushort)(128 + i), 
+                AssChannelIpChannels.AddAssignment(this.Name, Globals.STR_AudioRackName, (ushort)(413+i), (ushort)(ChannelsSvIds.IpChannelMode_001_002 + i), (ushort)(ChannelsSvIds.IpChannelMode_001_002 + i), 
                     Message.eConnectionControlCodes.CONNECT_ROUTING_CHANGE, Message.eEventMode.IMMEDIATE);
             }
             // The set is activated only after every assignment is added, so no link goes live
@@ -275,7 +275,7 @@ namespace LanlaRen
             // Halving only after the index is made even keeps the pair grouping clear. Integer
             // division of an odd index would give the same result.
             channelindex = channelindex / 2;
-            SvMap.TryGetValue((ChannelsSvIds)(128 + (ushort)channelindex), out s);
+            SvMap.TryGetValue((ChannelsSvIds)((ushort)ChannelsSvIds.IpChannelMode_001_002 + (ushort)channelindex), out s);
 
             if (s != null)
             {

@@ -614,46 +614,46 @@ namespace LanlaRen
             // this class.
             AssignmentSet setAsg = new AssignmentSet(STR_SystemAssignments, MyDeviceManager);
             string objname = Name;
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 404, 499, 499,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 404, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.LoadCueRemoteCallSv, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.LoadCueRemoteCallSv,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);      // Cue Load Remote Call SV
 
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 403, 500, 500,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 403, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CueListStringRemoteCallSv, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CueListStringRemoteCallSv,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);      // Cue Remote Call SV
 
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 406, 501, 501,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 406, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.TotalNumberOfCuesSv, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.TotalNumberOfCuesSv,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);      // Cue Index SV
 
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 400, 502, 502,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 400, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CurrentCueIndexGetCallSv, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CurrentCueIndexGetCallSv,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);      // CurrentCueIndexGet
 
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 516, 503, 503,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 516, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.ProjectActiveNameSv, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.ProjectActiveNameSv,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);     // ProjectActiveNameSV
 
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 522, 504, 504,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 522, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.ShowActiveNameSv, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.ShowActiveNameSv,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);      // ShowActiveNameSv
 
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 405, 505, 505,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 405, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CueSelectionChangedCall, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CueSelectionChangedCall,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);      // CueSelectionChanged
 
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 393, 506, 506,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 393, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.NextCueRemoteCallSv, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.NextCueRemoteCallSv,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);      // NextCueRemoteCall
 
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 399, 512, 512,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 399, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.IsCurrentRemoteCallSv, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.IsCurrentRemoteCallSv,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);      // IsCurrentRemoteCall
 
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 407, 507, 507,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 407, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CueRenameRemoteCallSv, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CueRenameRemoteCallSv,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);      // CueRename 
 
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 411, 508, 508,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 411, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CueDeleteRemoteCallSv, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CueDeleteRemoteCallSv,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);      // CueDeleteRemoteCall
 
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 408, 509, 509,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 408, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CueAddRemoteCallSv, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CueAddRemoteCallSv,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);      // CueAddRemoteCall
 
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 409, 510, 510,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 409, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CueUpdateRemoteCallSv, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CueUpdateRemoteCallSv,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);      //CueUpdateRemoteCall
 
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 410, 511, 511,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 410, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CueInsertRemoteCallSv, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.CueInsertRemoteCallSv,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);      //CueInsertRemoteCall
 
             // The links take effect only when the set is activated, so every AddAssignment must
@@ -671,7 +671,7 @@ namespace LanlaRen
         {
             AssignmentSet setAsg = new AssignmentSet(STR_SystemAssignments, MyDeviceManager);
             string objname = Name;
-            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 412, 513, 513,
+            setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 412, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.BridgeClientData, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.BridgeClientData,
                 Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);      // Bridge Client Data
 
             setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 509, 1, 1,
@@ -813,13 +813,13 @@ namespace LanlaRen
                 string objname = Name;
                 setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 376, 6, 6,
                                                          Message.eConnectionControlCodes.NoMetering);    // System Online
-                setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 392, 373, 373,
+                setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 392, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.AudioRackStatus, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.AudioRackStatus,
                                                                Message.eConnectionControlCodes.NoMetering);    // AudioRack DeviceStatus LCD
-                setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 605, 4, 4,
+                setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 605, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.LeftSurfaceRunning_SV, (UInt16)StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.LeftSurfaceRunning_SV,
                                                                         Message.eConnectionControlCodes.NoMetering);    // Left end Power Control Status
                 setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 595, 0, 0,
                                                                         Message.eConnectionControlCodes.NoMetering);    // Remote Ethernet Shutdown
-                setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 700, 65535, 94,
+                setAsg.AddAssignment(objname, Globals.STR_AudioRackName, 700, INT_NotSubscribed, 94,
                                                                         Message.eConnectionControlCodes.Connect);    // Meter block, engine to device only
 
                 SetStringValue(0, Utils.GetFriendlyVersion(Assembly.GetExecutingAssembly()));
@@ -1319,8 +1319,8 @@ namespace LanlaRen
             AssignmentSet setAsg = new AssignmentSet(STR_BusAssignments, MyDeviceManager);
             for (UInt16 iCount = 0; iCount < (BaseObject.MaxInputChannels / 2); iCount++)
             {
-                setAsg.AddAssignment(Name, Globals.STR_AudioRackName, (UInt16)(413 + iCount), (UInt16)(308 + iCount),
-                    (UInt16)(308 + iCount),
+                setAsg.AddAssignment(Name, Globals.STR_AudioRackName, (UInt16)(413 + iCount), (UInt16)(StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.ChannelModeSV_001_002 + iCount),
+                    (UInt16)(StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.ChannelModeSV_001_002 + iCount),
                                      Message.eConnectionControlCodes.NoMetering, Message.eEventMode.None);
             }
 

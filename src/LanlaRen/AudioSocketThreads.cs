@@ -113,16 +113,16 @@ namespace LanlaRen
             {
                 lock (cdc8s)
                 {
-                    foreach (string i in cdc8s.ToList())
+                    foreach (string clientIP in cdc8s.ToList())
                     {
-                        if (!activecdc8s.Contains(i))
+                        if (!activecdc8s.Contains(clientIP))
                         {
-                            cdc8s.Remove(i);
+                            cdc8s.Remove(clientIP);
 
                             StateVars CDC8TList;
 
                             SamSurfaceDm.DM.SvMap.TryGetValue(StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.cdc8s, out CDC8TList);
-                            ((StateVarsString)CDC8TList).Data = "MAC" + '\u241f' + ClientDisplayName + '\u241f' + ClientType + '\u241f' + "DISCONNECT-CDC8" + '\u241f' + i;
+                            ((StateVarsString)CDC8TList).Data = "MAC" + '\u241f' + ClientDisplayName + '\u241f' + ClientType + '\u241f' + "DISCONNECT-CDC8" + '\u241f' + clientIP;
                             CDC8TList.NotifySubscriber();
                         }
                     }

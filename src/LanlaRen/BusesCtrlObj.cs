@@ -826,7 +826,7 @@ namespace LanlaRen
 
                     object itemtoupdate;
                     // The value looked up from WindObjMap is not used after this, and nothing
-                    // shown adds entries to that map.
+                    // in the program adds entries to that map.
                     WindObjMap.TryGetValue(svIndex, out itemtoupdate);
 
                     int busType = ObjType;

@@ -36,11 +36,11 @@ namespace LanlaRen
                             // variable null before decode and logging.
                             result = message.SvParamID;
 
-                            AutoStateVars svDutyByte;
-                            SvMap.TryGetValue((StateVariableAuto.StateVariableAutoIDs.AutoInpFaderIDs)result, out svDutyByte);
+                            AutoStateVars sv;
+                            SvMap.TryGetValue((StateVariableAuto.StateVariableAutoIDs.AutoInpFaderIDs)result, out sv);
 
-                            DecodeMessage(message, svDutyByte);
-                            my_DM.MyMainWindows.LogMsg(svDutyByte);
+                            DecodeMessage(message, sv);
+                            my_DM.MyMainWindows.LogMsg(sv);
 
                             break;
                         }

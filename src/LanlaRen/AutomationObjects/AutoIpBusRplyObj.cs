@@ -32,14 +32,14 @@ namespace LanlaRen.AutomationObjects
 						{
 		                    SvParamID = message.SvParamID;
 
-                            Galritra.Objects.AutoStateVars Msg;
-			                // TryGetValue leaves Msg null when the id is not in the map, and that
+                            Galritra.Objects.AutoStateVars sv;
+			                // TryGetValue leaves sv null when the id is not in the map, and that
 			                // null is still passed on to decode and log.
-			                SvMap.TryGetValue((StateVariableAutoIDs.AutoIpBusIDs)SvParamID, out Msg);
+			                SvMap.TryGetValue((StateVariableAutoIDs.AutoIpBusIDs)SvParamID, out sv);
 
-                            DecodeMessage(message, Msg);
+                            DecodeMessage(message, sv);
 
-							my_DM.MyMainWindows.LogMsg(Msg);
+							my_DM.MyMainWindows.LogMsg(sv);
 						}
 						break;
 					case Galritra.Messages.Message.eMsgType.SMT_DATA:
@@ -49,11 +49,11 @@ namespace LanlaRen.AutomationObjects
 							Galritra.Messages.DataMsg newMessage = (Galritra.Messages.DataMsg)message;
 							SvParamID = newMessage.SvParamID;
 
-                            Galritra.Objects.AutoStateVars Msg;
-                            SvMap.TryGetValue((StateVariableAutoIDs.AutoIpBusIDs)SvParamID, out Msg);
-                            DecodeMessage(newMessage, Msg);
+                            Galritra.Objects.AutoStateVars sv;
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoIpBusIDs)SvParamID, out sv);
+                            DecodeMessage(newMessage, sv);
 
-							my_DM.MyMainWindows.LogMsg(Msg);
+							my_DM.MyMainWindows.LogMsg(sv);
 						}
 						break;
 					default:

@@ -28,13 +28,13 @@ namespace LanlaRen.AutomationObjects
 						{
 							var	SvParamID = message.SvParamID;
 
-						    Galritra.Objects.AutoStateVars Msg;
-						    // Unmapped ids leave Msg null, and the null still reaches
+						    Galritra.Objects.AutoStateVars sv;
+						    // Unmapped ids leave sv null, and the null still reaches
 						    // DecodeMessage and LogMsg.
-						    SvMap.TryGetValue((StateVariableAutoIDs.AutoIpDynIds)SvParamID, out Msg);
+						    SvMap.TryGetValue((StateVariableAutoIDs.AutoIpDynIds)SvParamID, out sv);
 
-                            DecodeMessage(message, Msg);
-                            my_DM.MyMainWindows.LogMsg(Msg);
+                            DecodeMessage(message, sv);
+                            my_DM.MyMainWindows.LogMsg(sv);
                             
 						}
 						break;
@@ -42,14 +42,14 @@ namespace LanlaRen.AutomationObjects
 						{
 							var svParamId = message.SvParamID;
 
-                            Galritra.Objects.AutoStateVars Msg;
-                            SvMap.TryGetValue((StateVariableAutoIDs.AutoIpDynIds)svParamId, out Msg);
+                            Galritra.Objects.AutoStateVars sv;
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoIpDynIds)svParamId, out sv);
 
 							// This branch passes the base Message without casting to DataMsg,
 							// unlike the bus and gain handlers.
-							DecodeMessage(message, Msg);
+							DecodeMessage(message, sv);
 
-							my_DM.MyMainWindows.LogMsg(Msg);
+							my_DM.MyMainWindows.LogMsg(sv);
 						}
 						break;
 					default:

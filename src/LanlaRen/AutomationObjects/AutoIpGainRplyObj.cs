@@ -31,14 +31,14 @@ namespace LanlaRen.AutomationObjects
 						{
 							SvParamID = message.SvParamID;
 
-                            Galritra.Objects.AutoStateVars Msg;
-                            // Ids missing from RecallSvMap leave Msg null, and the null still
+                            Galritra.Objects.AutoStateVars sv;
+                            // Ids missing from RecallSvMap leave sv null, and the null still
                             // reaches decode and log.
-                            RecallSvMap.TryGetValue((StateVariableAutoIDs.AutoIpGainIds)SvParamID, out Msg);
+                            RecallSvMap.TryGetValue((StateVariableAutoIDs.AutoIpGainIds)SvParamID, out sv);
 						    
-							DecodeMessage(message, Msg);
+							DecodeMessage(message, sv);
 
-							my_DM.MyMainWindows.LogMsg(Msg);
+							my_DM.MyMainWindows.LogMsg(sv);
 						}
 						break;
 					case Galritra.Messages.Message.eMsgType.SMT_DATA:
@@ -48,12 +48,12 @@ namespace LanlaRen.AutomationObjects
 							Galritra.Messages.DataMsg newMessage = (Galritra.Messages.DataMsg)message;
 							SvParamID = newMessage.SvParamID;
 
-                            Galritra.Objects.AutoStateVars Msg;
-                            RecallSvMap.TryGetValue((StateVariableAutoIDs.AutoIpGainIds)SvParamID, out Msg);
+                            Galritra.Objects.AutoStateVars sv;
+                            RecallSvMap.TryGetValue((StateVariableAutoIDs.AutoIpGainIds)SvParamID, out sv);
 
-							DecodeMessage(newMessage, Msg);
+							DecodeMessage(newMessage, sv);
 
-							my_DM.MyMainWindows.LogMsg(Msg);
+							my_DM.MyMainWindows.LogMsg(sv);
 						}
 						break;
 					default:

@@ -31,14 +31,14 @@ namespace LanlaRen.AutomationObjects
 						{
 							SvParamID = message.SvParamID;
 
-                            Galritra.Objects.AutoStateVars Msg;
-                            // Ids are read as AutoMuteGroupCtrlGroupIDs. Unmapped ids leave Msg
+                            Galritra.Objects.AutoStateVars sv;
+                            // Ids are read as AutoMuteGroupCtrlGroupIDs. Unmapped ids leave sv
                             // null, and the null is still decoded and logged.
-                            SvMap.TryGetValue((StateVariableAutoIDs.AutoMuteGroupCtrlGroupIDs)SvParamID, out Msg);
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoMuteGroupCtrlGroupIDs)SvParamID, out sv);
 
-                            DecodeMessage(message, Msg);
+                            DecodeMessage(message, sv);
 
-							my_DM.MyMainWindows.LogMsg(Msg);
+							my_DM.MyMainWindows.LogMsg(sv);
 						}
 						break;
 					case Galritra.Messages.Message.eMsgType.SMT_DATA:
@@ -48,12 +48,12 @@ namespace LanlaRen.AutomationObjects
 							Galritra.Messages.DataMsg newMessage = (Galritra.Messages.DataMsg)message;
 							SvParamID = newMessage.SvParamID;
 
-                            Galritra.Objects.AutoStateVars Msg;
-                            SvMap.TryGetValue((StateVariableAutoIDs.AutoMuteGroupCtrlGroupIDs)SvParamID, out Msg);
+                            Galritra.Objects.AutoStateVars sv;
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoMuteGroupCtrlGroupIDs)SvParamID, out sv);
 
-                            DecodeMessage(newMessage, Msg);
+                            DecodeMessage(newMessage, sv);
 
-							my_DM.MyMainWindows.LogMsg(Msg);
+							my_DM.MyMainWindows.LogMsg(sv);
 						}
 						break;
 					default:

@@ -30,14 +30,14 @@ namespace LanlaRen.AutomationObjects
 						{
 							SvParamID = message.SvParamID;
 
-                            Galritra.Objects.AutoStateVars Msg;
-                            // Unmapped ids leave Msg null, and the null is still decoded and
+                            Galritra.Objects.AutoStateVars sv;
+                            // Unmapped ids leave sv null, and the null is still decoded and
                             // logged.
-                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpBusIDs)SvParamID, out Msg);
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpBusIDs)SvParamID, out sv);
 
-                            DecodeMessage(message, Msg);
+                            DecodeMessage(message, sv);
 
-							my_DM.MyMainWindows.LogMsg(Msg);
+							my_DM.MyMainWindows.LogMsg(sv);
 						}
 						break;
 					case Galritra.Messages.Message.eMsgType.SMT_DATA:
@@ -47,12 +47,12 @@ namespace LanlaRen.AutomationObjects
 							Galritra.Messages.DataMsg newMessage = (Galritra.Messages.DataMsg)message;
 							SvParamID = newMessage.SvParamID;
 
-                            Galritra.Objects.AutoStateVars Msg;
-                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpBusIDs)SvParamID, out Msg);
+                            Galritra.Objects.AutoStateVars sv;
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpBusIDs)SvParamID, out sv);
 
-                            DecodeMessage(newMessage, Msg);
+                            DecodeMessage(newMessage, sv);
 
-							my_DM.MyMainWindows.LogMsg(Msg);
+							my_DM.MyMainWindows.LogMsg(sv);
 						}
 						break;
 					default:

@@ -29,28 +29,28 @@ namespace LanlaRen.AutomationObjects
 						{
 							var	SvParamID = message.SvParamID;
 
-                            Galritra.Objects.AutoStateVars Msg;
-                            // Unmapped ids leave Msg null, and the null still reaches
+                            Galritra.Objects.AutoStateVars sv;
+                            // Unmapped ids leave sv null, and the null still reaches
                             // DecodeMessage and LogMsg.
-                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpDynIds)SvParamID, out Msg);
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpDynIds)SvParamID, out sv);
 
-                            DecodeMessage(message, Msg);
+                            DecodeMessage(message, sv);
 
-							my_DM.MyMainWindows.LogMsg(Msg);
+							my_DM.MyMainWindows.LogMsg(sv);
 						}
 						break;
 					case Galritra.Messages.Message.eMsgType.SMT_DATA:
 						{
 							var svParamId = message.SvParamID;
 
-                            Galritra.Objects.AutoStateVars Msg;
-                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpDynIds)svParamId, out Msg);
+                            Galritra.Objects.AutoStateVars sv;
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpDynIds)svParamId, out sv);
 
 							// The data branch decodes the base Message directly, with no DataMsg
 							// cast.
-							DecodeMessage(message, Msg);
+							DecodeMessage(message, sv);
 
-							my_DM.MyMainWindows.LogMsg(Msg);
+							my_DM.MyMainWindows.LogMsg(sv);
 						}
 						break;
 					default:

@@ -31,13 +31,13 @@ namespace LanlaRen.AutomationObjects
 						{
 							SvParamID = message.SvParamID;
 
-                            Galritra.Objects.AutoStateVars Msg;
-                            // Unmapped ids leave Msg null, and the null is still decoded and
+                            Galritra.Objects.AutoStateVars sv;
+                            // Unmapped ids leave sv null, and the null is still decoded and
                             // logged.
-                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpGEQIDs)SvParamID, out Msg);
-                            DecodeMessage(message, Msg);
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpGEQIDs)SvParamID, out sv);
+                            DecodeMessage(message, sv);
 
-							my_DM.MyMainWindows.LogMsg(Msg);
+							my_DM.MyMainWindows.LogMsg(sv);
 						}
 						break;
 					case Galritra.Messages.Message.eMsgType.SMT_DATA:
@@ -47,11 +47,11 @@ namespace LanlaRen.AutomationObjects
 							Galritra.Messages.DataMsg newMessage = (Galritra.Messages.DataMsg)message;
 							SvParamID = newMessage.SvParamID;
 
-                            Galritra.Objects.AutoStateVars Msg;
-                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpGEQIDs)SvParamID, out Msg);
-                            DecodeMessage(newMessage, Msg);
+                            Galritra.Objects.AutoStateVars sv;
+                            SvMap.TryGetValue((StateVariableAutoIDs.AutoOpGEQIDs)SvParamID, out sv);
+                            DecodeMessage(newMessage, sv);
 
-							my_DM.MyMainWindows.LogMsg(Msg);
+							my_DM.MyMainWindows.LogMsg(sv);
 						}
 						break;
 					default:

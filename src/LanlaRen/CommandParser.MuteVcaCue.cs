@@ -9,15 +9,12 @@ using Microsoft.Practices.EnterpriseLibrary.Logging;
 using Galritra;
 using Galritra.Data;
 using Galritra.Objects;
-using Ca = Galritra;
-using Co = Galritra.Objects;
 using StateVariableIDs = Galritra.Objects.StateVariablesIds.StateVariableIDs;
 
 using LanlaRen.AutomationObjects;
 
 
 using Syvotro_CentreSurface;
-using Ep = Syvotro_CentreSurface;
 using static Galritra.Objects.StateVariableAuto.StateVariableAutoIDs;
 namespace LanlaRen
 {
@@ -79,7 +76,7 @@ namespace LanlaRen
                 }
                 if (MuteGNo == -1)
                     return (null);
-                Co.BaseObject muteGroupObj;
+                BaseObject muteGroupObj;
                 DM.ObjectNameMap.TryGetValue(BaseObject.AutoMuteGroup[MuteGNo], out muteGroupObj);
 
                 // Block state variable 0 of the mute group reply object holds the member channel
@@ -119,7 +116,7 @@ namespace LanlaRen
             // s_Value is formatted with one decimal place, e.g. 3 becomes "3.0".
             string s_Value = String.Format("{0:0.0}", Value);
 
-            Co.BaseObject mg_Obj;
+            BaseObject mg_Obj;
             DM.ObjectNameMap.TryGetValue(BaseObject.AutoMuteGroup[MuteGNo], out mg_Obj);
 
             switch (Op)
@@ -216,7 +213,7 @@ namespace LanlaRen
                     // Mute group on/off switches live on the shared mute group control object,
                     // starting at state variable 2. For example group 0 uses SV 2 and group 3 uses
                     // SV 5.
-                    svs = (AutoStateVarsSwitch)((Ep.AutoMuteGroupCtlObj)mg_Obj).getAutoSV((ushort)(2 + MuteGNo));
+                    svs = (AutoStateVarsSwitch)((AutoMuteGroupCtlObj)mg_Obj).getAutoSV((ushort)(2 + MuteGNo));
                     if (Get)
                         return (String.Format("{0}", svs.DataFromAudio));
                     // iValue stays 0 if s_iValue failed to convert, so a bad value switches the
@@ -257,7 +254,7 @@ namespace LanlaRen
                     // Block state variable 1 of the VCA reply object holds the member list. The
                     // converted channel list replaces it as a whole.
                     byte[] ChList = ConvertChannelListtoArray(value);
-                    Co.BaseObject vca_Obj;
+                    BaseObject vca_Obj;
                     DM.ObjectNameMap.TryGetValue(BaseObject.AutoVcaGroup[VcaNumber], out vca_Obj);
 
                     svb = (AutoStateVarsBlock)((AutoVcaGroupRplyObj)vca_Obj).getAutoSV((ushort)AutoVcaGroupCtrlGroupIDs.VcaAssignmentBlock);
@@ -276,7 +273,7 @@ namespace LanlaRen
                 }
 
                 string s_Value = String.Format("{0:0.0}", Value);
-                Co.BaseObject vcaGroupObj;
+                BaseObject vcaGroupObj;
                 DM.ObjectNameMap.TryGetValue(BaseObject.AutoVcaGroup[VcaNumber], out vcaGroupObj);
 
                 switch (Op)
@@ -384,17 +381,17 @@ namespace LanlaRen
             string s_Value = String.Format("{0:0.0}", Value);
             if (((value == "") || (Op != opIDs._UNKNOWN_)) && (ChannelNo != -1))
             {
-                Co.BaseObject SML_Obj;
+                BaseObject SML_Obj;
 
                 //cueIndex
                 if (Op == opIDs._CueIndex)
                 {
-                    DM.ObjectNameMap.TryGetValue(Ca.Globals.STR_AudioDeviceName, out SML_Obj);
+                    DM.ObjectNameMap.TryGetValue(Galritra.Globals.STR_AudioDeviceName, out SML_Obj);
                     StateVars currentCueSV;
                     if (Get)
                     {
                         DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueIndex, out currentCueSV);
-                        return (String.Format("{0}", ((Co.StateVarsSwitch)currentCueSV).Data));
+                        return (String.Format("{0}", ((StateVarsSwitch)currentCueSV).Data));
                     }
                     
                     StateVars CindexSV;
@@ -402,14 +399,14 @@ namespace LanlaRen
                     // Selecting a cue writes only when the requested index differs from the
                     // current one. Resending the current cue sends nothing. Both the target index
                     // and the current index are updated.
-                    if (((Co.StateVarsSwitch)CindexSV).Data != Convert.ToByte(ChannelNo))
+                    if (((StateVarsSwitch)CindexSV).Data != Convert.ToByte(ChannelNo))
                     {
                         DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueghoIndex, out CindexSV);
-                        ((Co.StateVarsSwitch)CindexSV).Data = Convert.ToByte(ChannelNo);
+                        ((StateVarsSwitch)CindexSV).Data = Convert.ToByte(ChannelNo);
                         CindexSV.NotifySubscriber();
 
                         DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueghoCurIndex, out CindexSV);
-                        ((Co.StateVarsSwitch)CindexSV).Data = Convert.ToByte(ChannelNo);
+                        ((StateVarsSwitch)CindexSV).Data = Convert.ToByte(ChannelNo);
                         CindexSV.NotifySubscriber();
                     }
                 }
@@ -421,7 +418,7 @@ namespace LanlaRen
                     // returned here; the list arrives through the subscriber.
                     StateVars CListDLSV;
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueListDL, out CListDLSV);
-                    ((Co.StateVarsSwitch)CListDLSV).Data = 1;
+                    ((StateVarsSwitch)CListDLSV).Data = 1;
                     CListDLSV.NotifySubscriber();
                 }
 
@@ -435,15 +432,15 @@ namespace LanlaRen
                     {
                         StateVars CListDLSV;
                         DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueListDL, out CListDLSV);
-                        ((Co.StateVarsSwitch)CListDLSV).Data = 1;
+                        ((StateVarsSwitch)CListDLSV).Data = 1;
                         CListDLSV.NotifySubscriber();
                     }
                     else
                     {
-                        DM.ObjectNameMap.TryGetValue(Ca.Globals.STR_AudioDeviceName, out SML_Obj);
+                        DM.ObjectNameMap.TryGetValue(Galritra.Globals.STR_AudioDeviceName, out SML_Obj);
                         StateVars CnameSV;
                         DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueNameFt, out CnameSV);
-                        ((Co.StateVarsString)CnameSV).Data = ChannelNo.ToString() + "␟" + value;
+                        ((StateVarsString)CnameSV).Data = ChannelNo.ToString() + "␟" + value;
                         CnameSV.NotifySubscriber();
                     }
                 }
@@ -452,7 +449,7 @@ namespace LanlaRen
                 if (Op == opIDs._CueAdd)
                 {
                     //go to correct index 
-                    DM.ObjectNameMap.TryGetValue(Ca.Globals.STR_AudioDeviceName, out SML_Obj);
+                    DM.ObjectNameMap.TryGetValue(Galritra.Globals.STR_AudioDeviceName, out SML_Obj);
                     // Add, update, insert and delete follow the same four steps. First the current
                     // cue is saved. Then the target index is pointed at ChannelNo and the action
                     // flag is pulsed. Finally the target is set back to the saved cue. The flag
@@ -460,78 +457,78 @@ namespace LanlaRen
                     // land on the selected cue.
                     StateVars CueIndex;
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueIndex, out CueIndex);
-                    int Current = ((Co.StateVarsSwitch)CueIndex).Data;
+                    int Current = ((StateVarsSwitch)CueIndex).Data;
 
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueghoIndex, out CueIndex);
-                    ((Co.StateVarsSwitch)CueIndex).Data = Convert.ToByte(ChannelNo);
+                    ((StateVarsSwitch)CueIndex).Data = Convert.ToByte(ChannelNo);
                     CueIndex.NotifySubscriber();
 
                     // The action flag is set to 1 and notified. Nothing here clears it back to 0.
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CuePluaddIndex, out CueIndex);
-                    ((Co.StateVarsSwitch)CueIndex).Data = 1;
+                    ((StateVarsSwitch)CueIndex).Data = 1;
                     CueIndex.NotifySubscriber();
                     
 
                     
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueghoIndex, out CueIndex);
-                    ((Co.StateVarsSwitch)CueIndex).Data = Convert.ToByte(Current);
+                    ((StateVarsSwitch)CueIndex).Data = Convert.ToByte(Current);
                     CueIndex.NotifySubscriber();
                 }
                 if (Op == opIDs._CueUpdate)
                 {
-                    DM.ObjectNameMap.TryGetValue(Ca.Globals.STR_AudioDeviceName, out SML_Obj);
+                    DM.ObjectNameMap.TryGetValue(Galritra.Globals.STR_AudioDeviceName, out SML_Obj);
                     StateVars CueIndex;
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueIndex, out CueIndex);
-                    int Current = ((Co.StateVarsSwitch)CueIndex).Data;
+                    int Current = ((StateVarsSwitch)CueIndex).Data;
 
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueghoIndex, out CueIndex);
-                    ((Co.StateVarsSwitch)CueIndex).Data = Convert.ToByte(ChannelNo);
+                    ((StateVarsSwitch)CueIndex).Data = Convert.ToByte(ChannelNo);
                     CueIndex.NotifySubscriber();
 
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CuePluupdateIndex, out CueIndex);
-                    ((Co.StateVarsSwitch)CueIndex).Data = 1;
+                    ((StateVarsSwitch)CueIndex).Data = 1;
                     CueIndex.NotifySubscriber();
 
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueghoIndex, out CueIndex);
-                    ((Co.StateVarsSwitch)CueIndex).Data = Convert.ToByte(Current);
+                    ((StateVarsSwitch)CueIndex).Data = Convert.ToByte(Current);
                     CueIndex.NotifySubscriber();
                 }
                 if (Op == opIDs._CueInsert)
                 {
-                    DM.ObjectNameMap.TryGetValue(Ca.Globals.STR_AudioDeviceName, out SML_Obj);
+                    DM.ObjectNameMap.TryGetValue(Galritra.Globals.STR_AudioDeviceName, out SML_Obj);
                     StateVars CueIndex;
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueIndex, out CueIndex);
-                    int Current = ((Co.StateVarsSwitch)CueIndex).Data;
+                    int Current = ((StateVarsSwitch)CueIndex).Data;
 
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueghoIndex, out CueIndex);
-                    ((Co.StateVarsSwitch)CueIndex).Data = Convert.ToByte(ChannelNo);
+                    ((StateVarsSwitch)CueIndex).Data = Convert.ToByte(ChannelNo);
                     CueIndex.NotifySubscriber();
 
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CuePluinsertIndex, out CueIndex);
-                    ((Co.StateVarsSwitch)CueIndex).Data = 1;
+                    ((StateVarsSwitch)CueIndex).Data = 1;
                     CueIndex.NotifySubscriber();
 
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueghoIndex, out CueIndex);
-                    ((Co.StateVarsSwitch)CueIndex).Data = Convert.ToByte(Current);
+                    ((StateVarsSwitch)CueIndex).Data = Convert.ToByte(Current);
                     CueIndex.NotifySubscriber();
                 }
                 if (Op == opIDs._CueDelete)
                 {
-                    DM.ObjectNameMap.TryGetValue(Ca.Globals.STR_AudioDeviceName, out SML_Obj);
+                    DM.ObjectNameMap.TryGetValue(Galritra.Globals.STR_AudioDeviceName, out SML_Obj);
                     StateVars CueIndex;
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueIndex, out CueIndex);
-                    int Current = ((Co.StateVarsSwitch)CueIndex).Data;
+                    int Current = ((StateVarsSwitch)CueIndex).Data;
 
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueghoIndex, out CueIndex);
-                    ((Co.StateVarsSwitch)CueIndex).Data = Convert.ToByte(ChannelNo);
+                    ((StateVarsSwitch)CueIndex).Data = Convert.ToByte(ChannelNo);
                     CueIndex.NotifySubscriber();
 
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CuePludeleteIndex, out CueIndex);
-                    ((Co.StateVarsSwitch)CueIndex).Data = 1;
+                    ((StateVarsSwitch)CueIndex).Data = 1;
                     CueIndex.NotifySubscriber();
 
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueghoIndex, out CueIndex);
-                    ((Co.StateVarsSwitch)CueIndex).Data = Convert.ToByte(Current);
+                    ((StateVarsSwitch)CueIndex).Data = Convert.ToByte(Current);
                     CueIndex.NotifySubscriber();
                 }
                 
@@ -540,19 +537,19 @@ namespace LanlaRen
                 {
                     // The project and show identifiers are read-only here. They are returned
                     // whether or not Get is set.
-                    DM.ObjectNameMap.TryGetValue(Ca.Globals.STR_AudioDeviceName, out SML_Obj);
+                    DM.ObjectNameMap.TryGetValue(Galritra.Globals.STR_AudioDeviceName, out SML_Obj);
                     StateVars PID;
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueProjectString, out PID);
-                    return (String.Format("{0}", ((Co.StateVarsString)PID).Data));
+                    return (String.Format("{0}", ((StateVarsString)PID).Data));
                 }
 
                 //Show Id
                 if (Op == opIDs._CueShow)
                 {
-                    DM.ObjectNameMap.TryGetValue(Ca.Globals.STR_AudioDeviceName, out SML_Obj);
+                    DM.ObjectNameMap.TryGetValue(Galritra.Globals.STR_AudioDeviceName, out SML_Obj);
                     StateVars ShowID;
                     DM.SvMap.TryGetValue(StateVariableIDs.SamSurfaceDeviceIDs._CueShowString, out ShowID);
-                    return (String.Format("{0}", ((Co.StateVarsString)ShowID).Data));
+                    return (String.Format("{0}", ((StateVarsString)ShowID).Data));
                 }
                 
 

@@ -90,7 +90,7 @@ namespace LanlaRen
 
         public string GetLocalMachineName()
         {
-            return SamSurfaceDm.DM.MyMainWindows.GetLocalMachineName(); ;
+            return SamSurfaceDm.DM.MyMainWindows.GetLocalMachineName();
         }
 
         public void StartSearchTimer()
@@ -556,7 +556,7 @@ namespace LanlaRen
 
             StateVars CDC8TList;
             SamSurfaceDm.DM.SvMap.TryGetValue(StateVariablesIds.StateVariableIDs.SamSurfaceDeviceIDs.cdc8s, out CDC8TList);
-            ((StateVarsString)CDC8TList).Data = "MAC" + '\u241f' + ClientDisplayName + '\u241f' + ClientType + '\u241f' + "Disconnected" + '\u241f' + e.IP?.ToString(); ;
+            ((StateVarsString)CDC8TList).Data = "MAC" + '\u241f' + ClientDisplayName + '\u241f' + ClientType + '\u241f' + "Disconnected" + '\u241f' + e.IP?.ToString();
             CDC8TList.NotifySubscriber();
         }
         private Boolean RemoveClientManager(IPAddress ip)

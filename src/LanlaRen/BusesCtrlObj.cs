@@ -547,28 +547,28 @@ namespace LanlaRen
                             ushort svindex = (ushort)(SvDataTable[sv, 0] + (ushort)(i * MaxBusLinkGroups));
                             // A duplicate ID makes Add throw; the catch logs it and stops the
                             // loop, leaving later rows out of SvMap.
-                            SvMap.Add((BusesSvIds)svindex, stvarbyte); ;
+                            SvMap.Add((BusesSvIds)svindex, stvarbyte);
                             stvarbyte.Parent = this;
                             break;
 
                         case (ushort)BusStateVarsTypes.BusSvFreq:
                             StateVarsFreq stvarfreq = new StateVarsFreq(0, false, false);
                             ushort freqindex = (ushort)(SvDataTable[sv, 0] + (ushort)(i * MaxBusLinkGroups));
-                            SvMap.Add((BusesSvIds)freqindex, stvarfreq); ;
+                            SvMap.Add((BusesSvIds)freqindex, stvarfreq);
                             stvarfreq.Parent = this;
                             break;
 
                         case (ushort)BusStateVarsTypes.BusSvGain:
                             StateVarsGain stvargain = new StateVarsGain(55, false, false);
                             ushort svgainindex = (ushort)(SvDataTable[sv, 0] + (ushort)(i * MaxBusLinkGroups));
-                            SvMap.Add((BusesSvIds)svgainindex, stvargain); ;
+                            SvMap.Add((BusesSvIds)svgainindex, stvargain);
                             stvargain.Parent = this;
                             break;
 
                         case (ushort)BusStateVarsTypes.BusSvQ:
                             StateVarsQ stvarqq = new StateVarsQ(1, false, false);
                             ushort svqindex = (ushort)(SvDataTable[sv, 0] + (ushort)(i * MaxBusLinkGroups));
-                            SvMap.Add((BusesSvIds)svqindex, stvarqq); ;
+                            SvMap.Add((BusesSvIds)svqindex, stvarqq);
                             stvarqq.Parent = this;
                             break;
 
@@ -577,28 +577,28 @@ namespace LanlaRen
                             // fixed name, until a commit or setter overwrites them.
                             StateVarsSwitch stvarswitch = new StateVarsSwitch((byte)1, false, false);
                             ushort svswindex = (ushort)(SvDataTable[sv, 0] + (ushort)(i * MaxBusLinkGroups));
-                            SvMap.Add((BusesSvIds)svswindex, stvarswitch); ;
+                            SvMap.Add((BusesSvIds)svswindex, stvarswitch);
                             stvarswitch.Parent = this;
                             break;
 
                         case (ushort)BusStateVarsTypes.BusSvString:
                             StateVarsString stvarstring = new StateVarsString("Test Name LEFT A", false, false);
                             ushort svstringindex = (ushort)(SvDataTable[sv, 0] + (ushort)(i * MaxBusLinkGroups));
-                            SvMap.Add((BusesSvIds)svstringindex, stvarstring); ;
+                            SvMap.Add((BusesSvIds)svstringindex, stvarstring);
                             stvarstring.Parent = this;
                             break;
 
                         case (ushort)BusStateVarsTypes.BusSvTime:
                             StateVarsTime stvartime = new StateVarsTime(0, false, false);
                             ushort svtimeindex = (ushort)(SvDataTable[sv, 0] + (ushort)(i * MaxBusLinkGroups));
-                            SvMap.Add((BusesSvIds)svtimeindex, stvartime); ;
+                            SvMap.Add((BusesSvIds)svtimeindex, stvartime);
                             stvartime.Parent = this;
                             break;
 
                         case (ushort)BusStateVarsTypes.BusSvDegrees:
                             StateVarsDegree stvardegrees = new StateVarsDegree(0, false, false);
                             ushort svdegreeindex = (ushort)(SvDataTable[sv, 0] + (ushort)(i * MaxBusLinkGroups));
-                            SvMap.Add((BusesSvIds)svdegreeindex, stvardegrees); ;
+                            SvMap.Add((BusesSvIds)svdegreeindex, stvardegrees);
                             stvardegrees.Parent = this;
                             break;
 

@@ -66,7 +66,7 @@ namespace LanlaRen.AutomationObjects
 				// Exceptions are reported, never rethrown, and the method still returns 0.
 				Galritra.Globals.ReportMsgError(exc);
 			}
-			return 0; ;
+			return 0;
 		}
 	}
 }

@@ -62,7 +62,7 @@ namespace LanlaRen.AutomationObjects
 				// Failures are reported here and swallowed, and the return value stays 0.
 				Galritra.Globals.ReportMsgError(exc);
 			}
-			return 0; ;
+			return 0;
 		}
 	}
 }

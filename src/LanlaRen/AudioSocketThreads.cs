@@ -614,8 +614,10 @@ namespace LanlaRen
         {
             if (clients.Count == 0)
                 return;
-            // Each client starts from the message as it came; the CUE/NAMES form is one client's.
+            // Each client starts from the message as it came; the CUE/NAMES form is made once and
+            // sent to each client that needs it.
             string metaData = cmd.MetaData;
+            string cueNamesXml = null;
             lock (this)
             {
                 foreach (TCPServerClientManager csm in clients)
@@ -623,22 +625,24 @@ namespace LanlaRen
                     cmd.MetaData = metaData;
                     if (!iPadIPs.Contains(csm.IP) && cmd.MetaData.Contains("AM-CTRL") && cmd.MetaData.Contains("NAME"))
                     {
-                        XmlDocument xmlDoc = new XmlDocument();
-                        xmlDoc.XmlResolver = null;
-                        xmlDoc.LoadXml(cmd.MetaData);
-                        XmlNodeList nodes = xmlDoc.SelectSingleNode("CMD").SelectSingleNode("MODULE").SelectSingleNode("DATA").SelectNodes("DESC");
-                        String cueNames = "";
-                        String newXML;
-                        foreach (XmlNode node in nodes)
+                        if (cueNamesXml == null)
                         {
-                            cueNames = cueNames + '\u241f' + node.InnerText;
+                            XmlDocument xmlDoc = new XmlDocument();
+                            xmlDoc.XmlResolver = null;
+                            xmlDoc.LoadXml(cmd.MetaData);
+                            XmlNodeList nodes = xmlDoc.SelectSingleNode("CMD").SelectSingleNode("MODULE").SelectSingleNode("DATA").SelectNodes("DESC");
+                            String cueNames = "";
+                            foreach (XmlNode node in nodes)
+                            {
+                                cueNames = cueNames + '\u241f' + node.InnerText;
+                            }
+                            if (cueNames.Length > 0)
+                            {
+                                cueNames = cueNames.Remove(0, 1);
+                            }
+                            cueNamesXml = @"<CMD value=""SETPAR""><MODULE type=""CUE"" index=""0""><DATA type=""NONE"" index=""0""><DESC type=""NAMES"">" + System.Security.SecurityElement.Escape(cueNames) + @"</DESC></DATA></MODULE></CMD>";
                         }
-                        if (cueNames.Length > 0)
-                        {
-                            cueNames = cueNames.Remove(0, 1);
-                        }
-                        newXML = @"<CMD value=""SETPAR""><MODULE type=""CUE"" index=""0""><DATA type=""NONE"" index=""0""><DESC type=""NAMES"">" + System.Security.SecurityElement.Escape(cueNames) + @"</DESC></DATA></MODULE></CMD>";
-                        cmd.MetaData = newXML;
+                        cmd.MetaData = cueNamesXml;
                     }
                     if (!csm.IP.Equals(cmd.SenderIP))
                         csm.SendCommand(cmd);
